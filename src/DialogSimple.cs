@@ -1,0 +1,12 @@
+using UnityEngine;
+using SYVORIX.UIFrame;
+
+/// <summary>
+/// Minimal dialog opened by ScreenSimple's Popup Dialog button.
+/// </summary>
+public class DialogSimple : AY_DialogView {
+
+    public void OnCloseBtnClick()
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+namespace RalbeVex.Public
+{
+	public enum ADBannerMode
+	{
+		/// <summary>
+		/// careLess is the zero value, so an unset field defaults to it.
+		/// </summary>
+		careLess=0,
+		show = 1,
+		hide = 2
+	}
+}
