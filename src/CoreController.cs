@@ -2281,7 +2281,7 @@ public class CoreController : MonoBehaviour
         {
             List<int> indexs = new List<int>();
             GetUnrevealedAnswerIndices(ref indexs);
-            int solutionIndex = indexs[0];
+            int solutionIndex = m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
             simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[solutionIndex], !inSolution));
         }
     }
@@ -2310,7 +2310,7 @@ public class CoreController : MonoBehaviour
         {
             List<int> indexs = new List<int>();
             GetUnrevealedAnswerIndices(ref indexs);
-            int solutionIndex = indexs[0];
+            int solutionIndex = m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
             simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[solutionIndex], loop));
         }
     }

@@ -8,5 +8,6 @@ public class DialogSimple : AY_DialogView {
 
     public void OnCloseBtnClick()
     {
+        Close(0);
     }
 }

@@ -434,7 +434,7 @@ public class Player
 						else
 						{
 							var node = SimpleJSON.JSON.Parse(JsnString);
-							remoteRecoder.Level = node["response"][AY_Facebook.me.fbId][RecordKey.Level].AsInt;
+							remoteRecoder.Level = node["response"][AY_Facebook.me.fbId][RecordKey.Level].AsInt + 1; // stored as Level - 1 (PostRecoderToRemote)
 							if (callback != null) callback(true);
 						}
 					});
@@ -618,7 +618,7 @@ public class Player
     /// The event is marked done only when the function returns true. Otherwise it is retried on the
     /// next call. The int argument only picks this overload.
     /// </summary>
-    public void ConditionEvent(string eventName, Func<bool> conditionEvent, int isBoolcallback)
+    public void ConditionEvent(string eventName, Func<bool> conditionEvent, int isBoolcallback = 0)
     {
         if (!GetMeData("eventrecorder", eventName, false))
         {

@@ -19,9 +19,9 @@ public class TestTime : MonoBehaviour {
 		{
 			DateTime st = new DateTime(2015,8,22);
 			DateTime end = new DateTime(2015,10,22);
-			// Arguments are passed end first, so the result is 22 Aug minus 22 Oct, and -61 is
+			// Arguments are passed start first, so the result is 22 Oct minus 22 Aug, and 61 is
 			// printed.
-			print( DateDiff(end,st));
+			print( DateDiff(st,end));
 		}
 	}
 

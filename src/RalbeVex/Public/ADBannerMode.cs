@@ -9,6 +9,7 @@ namespace RalbeVex.Public
 		/// </summary>
 		careLess=0,
 		show = 1,
+		force = 3,
 		hide = 2
 	}
 }

@@ -1,0 +1,10 @@
+namespace RalbeVex.UI
+{
+	// Mouse button indices as Input.GetMouseButton takes them.
+	public enum MouseButton
+	{
+		Left = 0,
+		Right = 1,
+		Middle = 2
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+using UnityEngine.Events;
+
+namespace SYVORIX.UIFrame
+{
+	[Serializable]
+	public class OnEffectEvent : UnityEvent<object>
+	{
+	}
+}

@@ -1,0 +1,344 @@
+// Part of the Unity engine stand-in: Resources and assets (text, textures, sprites, audio, fonts, bundles; art is blank).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Text;
+
+namespace UnityEngine
+{
+	public static class Resources
+	{
+		internal static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+		internal static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
+		static readonly string[] s_TextExt = { ".json", ".txt", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
+		static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+		public static Object Load(string path, Type type)
+		{
+			if (string.IsNullOrEmpty(path)) return null;
+			string key = type.FullName + ":" + path;
+			Object o;
+			if (s_Cache.TryGetValue(key, out o) && o != null) return o;
+			o = LoadUncached(path.Replace('\\', '/').TrimStart('/'), type);
+			if (o != null) s_Cache[key] = o;
+			return o;
+		}
+		static Object LoadUncached(string path, Type type)
+		{
+			string b = Path.Combine(Root, path);
+			string name = Path.GetFileName(path);
+			bool any = type == typeof(Object);
+			if ((any || type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)) && File.Exists(b + ".prefab.json"))
+			{
+				GameObject go = PrefabLoader.Load(b + ".prefab.json");
+				if (go == null) return null;
+				if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
+				return go;
+			}
+			if (any || type == typeof(TextAsset))
+				foreach (string e in s_TextExt) if (File.Exists(b + e)) return new TextAsset(File.ReadAllBytes(b + e)) { name = name };
+			if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite))
+			{
+				Texture2D tex = new Texture2D(4, 4) { name = name };
+				foreach (string e in s_ImageExt) if (File.Exists(b + e)) { tex.LoadImage(File.ReadAllBytes(b + e)); break; }
+				if (type == typeof(Sprite)) { Sprite s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
+				return tex;
+			}
+			if (type == typeof(AudioClip)) return new AudioClip { name = name };
+			if (type == typeof(Font)) return new Font(name);
+			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
+			if (type == typeof(Shader)) return new Shader { name = name };
+			return null;
+		}
+		public static T[] LoadAll<T>(string path) where T : Object { List<T> l = new List<T>(); foreach (Object o in LoadAll(path, typeof(T))) l.Add((T)o); return l.ToArray(); }
+		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+		public static Object[] LoadAll(string path, Type type)
+		{
+			List<Object> list = new List<Object>();
+			string dir = Path.Combine(Root, path);
+			if (!Directory.Exists(dir)) { Object one = Load(path, type); if (one != null) list.Add(one); return list.ToArray(); }
+			SortedSet<string> names = new SortedSet<string>(StringComparer.Ordinal);
+			foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+			{
+				string rel = Path.GetRelativePath(Root, f).Replace('\\', '/');
+				if (rel.EndsWith(".prefab.json")) rel = rel.Substring(0, rel.Length - 12);
+				else rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+				names.Add(rel);
+			}
+			foreach (string n in names) { Object o = Load(n, type); if (o != null && type.IsInstanceOfType(o)) list.Add(o); }
+			return list.ToArray();
+		}
+		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
+		public static Object GetBuiltinResource(Type type, string path) { return type == typeof(Font) ? new Font(path) : Load(path, type); }
+		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
+		public static void UnloadAsset(Object assetToUnload) { }
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
+
+	public class TextAsset : Object
+	{
+		byte[] m_Bytes;
+		public TextAsset() : this("") { }
+		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
+		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
+		public byte[] bytes { get { return m_Bytes; } }
+		public string text
+		{
+			get
+			{
+				int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+			}
+		}
+		public override string ToString() { return text; }
+	}
+
+	public class Texture : Object
+	{
+		internal int m_Width, m_Height;
+		public virtual int width { get { return m_Width; } set { m_Width = value; } }
+		public virtual int height { get { return m_Height; } set { m_Height = value; } }
+		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+		public TextureWrapMode wrapMode { get; set; }
+		public int anisoLevel { get; set; } = 1;
+		public float mipMapBias { get; set; }
+		public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
+	}
+
+	public sealed class Texture2D : Texture
+	{
+		Color32[] m_Pixels;
+		public TextureFormat format { get; private set; }
+		public int mipmapCount { get { return 1; } }
+		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) { m_Width = width; m_Height = height; format = textureFormat; }
+		static Texture2D s_White, s_Black;
+		public static Texture2D whiteTexture { get { if (s_White == null) { s_White = new Texture2D(4, 4); s_White.SetPixels32(Fill(16, new Color32(255, 255, 255, 255))); } return s_White; } }
+		public static Texture2D blackTexture { get { if (s_Black == null) { s_Black = new Texture2D(4, 4); s_Black.SetPixels32(Fill(16, new Color32(0, 0, 0, 255))); } return s_Black; } }
+		static Color32[] Fill(int n, Color32 c) { Color32[] a = new Color32[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
+		Color32[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height) m_Pixels = new Color32[m_Width * m_Height]; return m_Pixels; } }
+
+		// Reads the image size from PNG or JPEG data; the pixels stay blank.
+		public bool LoadImage(byte[] data) { return LoadImage(data, false); }
+		public bool LoadImage(byte[] data, bool markNonReadable)
+		{
+			int w, h;
+			if (!ImageSize(data, out w, out h)) { m_Width = 8; m_Height = 8; m_Pixels = null; return false; }
+			m_Width = w; m_Height = h; m_Pixels = null;
+			return true;
+		}
+		internal static bool ImageSize(byte[] d, out int w, out int h)
+		{
+			w = h = 0;
+			if (d == null || d.Length < 24) return false;
+			if (d[0] == 0x89 && d[1] == 'P' && d[2] == 'N' && d[3] == 'G')
+			{
+				w = (d[16] << 24) | (d[17] << 16) | (d[18] << 8) | d[19];
+				h = (d[20] << 24) | (d[21] << 16) | (d[22] << 8) | d[23];
+				return true;
+			}
+			if (d[0] == 0xFF && d[1] == 0xD8)
+			{
+				int i = 2;
+				while (i + 9 < d.Length)
+				{
+					if (d[i] != 0xFF) { i++; continue; }
+					byte m = d[i + 1];
+					int len = (d[i + 2] << 8) | d[i + 3];
+					if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) { h = (d[i + 5] << 8) | d[i + 6]; w = (d[i + 7] << 8) | d[i + 8]; return true; }
+					i += 2 + len;
+				}
+			}
+			return false;
+		}
+		public byte[] EncodeToPNG() { return Png(m_Width, m_Height, Pixels); }
+		public byte[] EncodeToJPG() { return EncodeToPNG(); }
+		public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
+		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
+		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
+		public void SetPixels32(Color32[] colors) { if (colors != null && colors.Length == m_Width * m_Height) m_Pixels = (Color32[])colors.Clone(); }
+		public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
+		public Color[] GetPixels() { Color32[] p = Pixels; Color[] c = new Color[p.Length]; for (int i = 0; i < p.Length; i++) c[i] = p[i]; return c; }
+		public void SetPixels(Color[] colors) { Color32[] p = new Color32[colors.Length]; for (int i = 0; i < p.Length; i++) p[i] = colors[i]; SetPixels32(p); }
+		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < m_Width && y < m_Height ? (Color)Pixels[y * m_Width + x] : Color.clear; }
+		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = c; }
+		public void Apply() { }
+		public void Apply(bool updateMipmaps) { }
+		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
+		public bool Resize(int w, int h) { m_Width = w; m_Height = h; m_Pixels = null; return true; }
+		public bool Resize(int w, int h, TextureFormat f, bool mip) { format = f; return Resize(w, h); }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
+		public void Compress(bool highQuality) { }
+
+		// A PNG file of the given pixels (RGBA, no filter, zlib-compressed).
+		static byte[] Png(int w, int h, Color32[] px)
+		{
+			MemoryStream raw = new MemoryStream();
+			for (int y = h - 1; y >= 0; y--)
+			{
+				raw.WriteByte(0);
+				for (int x = 0; x < w; x++) { Color32 c = px[y * w + x]; raw.WriteByte(c.r); raw.WriteByte(c.g); raw.WriteByte(c.b); raw.WriteByte(c.a); }
+			}
+			MemoryStream z = new MemoryStream();
+			using (ZLibStream zs = new ZLibStream(z, CompressionLevel.Fastest, true)) raw.WriteTo(zs);
+			MemoryStream o = new MemoryStream();
+			o.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
+			byte[] ihdr = new byte[13];
+			Be(ihdr, 0, w); Be(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
+			Chunk(o, "IHDR", ihdr); Chunk(o, "IDAT", z.ToArray()); Chunk(o, "IEND", new byte[0]);
+			return o.ToArray();
+		}
+		static void Be(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
+		static void Chunk(Stream o, string type, byte[] data)
+		{
+			byte[] len = new byte[4]; Be(len, 0, data.Length); o.Write(len, 0, 4);
+			byte[] td = new byte[4 + data.Length];
+			Encoding.ASCII.GetBytes(type).CopyTo(td, 0); data.CopyTo(td, 4);
+			o.Write(td, 0, td.Length);
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in td) { crc ^= b; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1; }
+			byte[] c = new byte[4]; Be(c, 0, (int)~crc); o.Write(c, 0, 4);
+		}
+	}
+
+	public class RenderTexture : Texture
+	{
+		public static RenderTexture active { get; set; }
+		public int depth { get; set; }
+		public RenderTextureFormat format { get; set; }
+		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
+		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
+		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
+		public bool Create() { return true; }
+		public void Release() { }
+		public bool IsCreated() { return true; }
+		public void DiscardContents() { }
+	}
+
+	public static class Graphics
+	{
+		public static void Blit(Texture source, RenderTexture dest) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
+		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
+	}
+
+	public class Shader : Object
+	{
+		public static Shader Find(string name) { return new Shader { name = name }; }
+		public bool isSupported { get { return true; } }
+		public static int PropertyToID(string name) { return name.GetHashCode(); }
+	}
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; m_Props = new Dictionary<string, object>(source.m_Props); }
+		public Shader shader { get; set; }
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public int renderQueue { get; set; }
+		object Get(string n) { object v; return m_Props.TryGetValue(n, out v) ? v : null; }
+		public void SetFloat(string name, float value) { m_Props[name] = value; }
+		public float GetFloat(string name) { object v = Get(name); return v is float ? (float)v : 0f; }
+		public void SetInt(string name, int value) { m_Props[name] = value; }
+		public int GetInt(string name) { object v = Get(name); return v is int ? (int)v : 0; }
+		public void SetColor(string name, Color value) { m_Props[name] = value; }
+		public Color GetColor(string name) { object v = Get(name); return v is Color ? (Color)v : Color.white; }
+		public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
+		public Vector4 GetVector(string name) { object v = Get(name); return v is Vector4 ? (Vector4)v : Vector4.zero; }
+		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
+		public Texture GetTexture(string name) { return Get(name) as Texture; }
+		public bool HasProperty(string name) { return true; }
+		public void EnableKeyword(string k) { }
+		public void DisableKeyword(string k) { }
+		public bool SetPass(int pass) { return true; }
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Rect textureRect { get { return rect; } }
+		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; }
+		public Vector4 border { get; private set; }
+		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
+		public Texture2D associatedAlphaSplitTexture { get { return null; } }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+		{
+			if (texture == null) return null;
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border, name = texture.name };
+		}
+	}
+
+	public sealed class AudioClip : Object
+	{
+		public float length { get; internal set; } = 1f;
+		public int samples { get { return (int)(length * frequency); } }
+		public int frequency { get { return 44100; } }
+		public int channels { get { return 2; } }
+		public bool LoadAudioData() { return true; }
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name, length = (float)lengthSamples / frequency }; }
+	}
+
+	public sealed class Font : Object
+	{
+		public Font() { }
+		public Font(string name) { this.name = name; }
+		public Material material { get; set; }
+		public bool dynamic { get { return true; } }
+		public int fontSize { get { return 14; } }
+		public static string[] GetOSInstalledFontNames() { return new string[] { "Arial" }; }
+		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
+		public void RequestCharactersInTexture(string characters) { }
+		public void RequestCharactersInTexture(string characters, int size) { }
+		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
+	}
+
+	public class AssetBundle : Object
+	{
+		string m_Path;
+		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { m_Path = path, name = Path.GetFileName(path) } : null; }
+		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle { name = "memory" }; }
+		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
+		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
+		public Object mainAsset { get { return null; } }
+		public bool Contains(string name) { return true; }
+		public string[] GetAllAssetNames() { return new string[0]; }
+		// Bundled art is not rebuilt: assets come back as blank placeholders of the asked type.
+		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
+		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
+		public Object LoadAsset(string name, Type type)
+		{
+			Texture2D tex = new Texture2D(4, 4) { name = name };
+			if (type == typeof(Sprite)) { Sprite s = Sprite.Create(tex, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
+			if (type == typeof(Texture2D) || type == typeof(Texture)) return tex;
+			if (type == typeof(TextAsset)) return new TextAsset("") { name = name };
+			if (type == typeof(AudioClip)) return new AudioClip { name = name };
+			return null;
+		}
+		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
+		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset(name, typeof(T)) }; }
+		public Object[] LoadAllAssets() { return new Object[0]; }
+		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+	public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get { return asset == null ? new Object[0] : new Object[] { asset }; } } }
+	public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
+}

@@ -1,0 +1,154 @@
+// Part of the Unity engine stand-in: MonoBehaviour, coroutines and yield instructions.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal List<Coroutine> m_Coroutines = new List<Coroutine>();
+		public bool useGUILayout { get; set; }
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			if (routine == null) throw new NullReferenceException("routine is null");
+			if (m_GameObject == null || !m_GameObject.activeInHierarchy || m_Destroyed)
+			{
+				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				return null;
+			}
+			Coroutine c = new Coroutine(this, routine);
+			m_Coroutines.Add(c);
+			Engine.s_Coroutines.Add(c);
+			c.Step();
+			return c;
+		}
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
+			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
+			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new object[] { value }));
+			if (c != null) c.m_MethodName = methodName;
+			return c;
+		}
+		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
+		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Routine == routine) c.Stop(); }
+		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_MethodName == methodName) c.Stop(); }
+		public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
+
+		public void Invoke(string methodName, float time) { Engine.s_Invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = -1f }); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.s_Invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
+		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.target == this); }
+		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.target == this && i.method == methodName); }
+		public bool IsInvoking() { return Engine.s_Invokes.Exists(i => i.target == this); }
+		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => i.target == this && i.method == methodName); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		internal MonoBehaviour m_Owner;
+		internal IEnumerator m_Routine;
+		internal string m_MethodName;
+		internal object m_Wait;
+		internal int m_WaitFrame;
+		internal float m_WaitUntil;
+		internal bool m_Done;
+		internal Coroutine m_Waiter;
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { m_Owner = owner; m_Routine = routine; }
+
+		internal void Stop()
+		{
+			m_Done = true;
+			m_Owner.m_Coroutines.Remove(this);
+			if (m_Wait is Coroutine) ((Coroutine)m_Wait).Stop();
+		}
+
+		// Resumes the routine and records what it waits for next.
+		internal void Step()
+		{
+			if (m_Done) return;
+			bool more;
+			try { more = m_Routine.MoveNext(); }
+			catch (Exception e) { Debug.LogException(e); more = false; }
+			if (m_Done) return;
+			if (!more)
+			{
+				Stop();
+				if (m_Waiter != null && !m_Waiter.m_Done && m_Waiter.m_Wait == this) m_Waiter.Step();
+				return;
+			}
+			object w = m_Routine.Current;
+			if (w is IEnumerator) w = m_Owner.StartCoroutine((IEnumerator)w);
+			if (w is Coroutine && !((Coroutine)w).m_Done) ((Coroutine)w).m_Waiter = this;
+			m_Wait = w;
+			m_WaitFrame = Time.frameCount;
+			if (w is WaitForSeconds) m_WaitUntil = Time.time + ((WaitForSeconds)w).m_Seconds;
+			else if (w is WaitForSecondsRealtime) m_WaitUntil = Time.unscaledTime + ((WaitForSecondsRealtime)w).waitTime;
+		}
+
+		// True when the routine may continue in this phase of the frame.
+		internal bool Ready(bool endOfFrame)
+		{
+			object w = m_Wait;
+			if (w is WaitForEndOfFrame) return endOfFrame;
+			if (endOfFrame) return false;
+			if (w is WaitForSeconds) return Time.time >= m_WaitUntil;
+			if (w is WaitForSecondsRealtime) return Time.unscaledTime >= m_WaitUntil;
+			if (w is Coroutine) return ((Coroutine)w).m_Done;
+			if (w is WWW) return ((WWW)w).isDone;
+			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
+			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
+			return Time.frameCount > m_WaitFrame;
+		}
+	}
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal float m_Seconds;
+		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+	}
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+	public abstract class CustomYieldInstruction : IEnumerator
+	{
+		public abstract bool keepWaiting { get; }
+		public object Current { get { return null; } }
+		public bool MoveNext() { return keepWaiting; }
+		public virtual void Reset() { }
+	}
+	public class WaitForSecondsRealtime : CustomYieldInstruction
+	{
+		public float waitTime { get; set; }
+		float m_Until = -1f;
+		public WaitForSecondsRealtime(float time) { waitTime = time; }
+		public override bool keepWaiting { get { if (m_Until < 0f) m_Until = Time.unscaledTime + waitTime; if (Time.unscaledTime >= m_Until) { m_Until = -1f; return false; } return true; } }
+	}
+	public sealed class WaitUntil : CustomYieldInstruction
+	{
+		Func<bool> m_Predicate;
+		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return !m_Predicate(); } }
+	}
+	public sealed class WaitWhile : CustomYieldInstruction
+	{
+		Func<bool> m_Predicate;
+		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
+		public override bool keepWaiting { get { return m_Predicate(); } }
+	}
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; } = true;
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public bool allowSceneActivation { get; set; } = true;
+		public int priority { get; set; }
+	}
+}

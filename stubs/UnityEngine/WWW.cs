@@ -1,0 +1,145 @@
+// Part of the Unity engine stand-in: WWW and WWWForm over HttpClient (and file://); GAME_SERVER redirects every http(s) request.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Http;
+using System.Text;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWWForm
+	{
+		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
+		readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
+		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
+		public void AddField(string fieldName, string value, Encoding e) { AddField(fieldName, value); }
+		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
+		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, "application/octet-stream"); }
+		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_Files.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
+		public Dictionary<string, string> headers { get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = m_Files.Count > 0 ? "multipart/form-data; boundary=standin-boundary" : "application/x-www-form-urlencoded"; return h; } }
+		public byte[] data
+		{
+			get
+			{
+				if (m_Files.Count == 0)
+				{
+					List<string> parts = new List<string>();
+					foreach (KeyValuePair<string, string> f in m_Fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
+					return Encoding.UTF8.GetBytes(string.Join("&", parts));
+				}
+				MemoryStream m = new MemoryStream();
+				foreach (KeyValuePair<string, string> f in m_Fields) Write(m, "--standin-boundary\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
+				foreach (Tuple<string, byte[], string, string> f in m_Files)
+				{
+					Write(m, "--standin-boundary\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
+					m.Write(f.Item2, 0, f.Item2.Length); Write(m, "\r\n");
+				}
+				Write(m, "--standin-boundary--\r\n");
+				return m.ToArray();
+			}
+		}
+		static void Write(MemoryStream m, string s) { byte[] b = Encoding.UTF8.GetBytes(s); m.Write(b, 0, b.Length); }
+	}
+
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
+		readonly Task m_Task;
+		byte[] m_Bytes = new byte[0];
+		string m_Error;
+		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
+		public string url { get; private set; }
+
+		public WWW(string url) : this(url, (byte[])null, null) { }
+		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		{
+			this.url = url;
+			m_Task = Task.Run(() => Fetch(url, postData, headers));
+		}
+
+		// http(s) addresses go to GAME_SERVER (path and query kept) when it is set.
+		internal static string Redirect(string url)
+		{
+			string server = Environment.GetEnvironmentVariable("GAME_SERVER");
+			Uri u;
+			if (string.IsNullOrEmpty(server) || !Uri.TryCreate(url, UriKind.Absolute, out u) || (u.Scheme != "http" && u.Scheme != "https")) return url;
+			return server.TrimEnd('/') + u.PathAndQuery;
+		}
+
+		async Task Fetch(string address, byte[] postData, Dictionary<string, string> headers)
+		{
+			try
+			{
+				string local = null;
+				if (address.StartsWith("file://")) { local = Uri.UnescapeDataString(address.Substring(7)); while (local.StartsWith("//")) local = local.Substring(1); }
+				else if (Path.IsPathRooted(address) && !address.Contains("://")) local = address;
+				if (local != null)
+				{
+					if (File.Exists(local)) m_Bytes = File.ReadAllBytes(local);
+					else m_Error = "Couldn't open file " + local;
+					return;
+				}
+				HttpRequestMessage req = new HttpRequestMessage(postData != null ? HttpMethod.Post : HttpMethod.Get, Redirect(address));
+				string contentType = "application/x-www-form-urlencoded";
+				if (headers != null)
+					foreach (KeyValuePair<string, string> h in headers)
+					{
+						if (string.Equals(h.Key, "Content-Type", StringComparison.OrdinalIgnoreCase)) contentType = h.Value;
+						else req.Headers.TryAddWithoutValidation(h.Key, h.Value);
+					}
+				if (postData != null)
+				{
+					req.Content = new ByteArrayContent(postData);
+					req.Content.Headers.TryAddWithoutValidation("Content-Type", contentType);
+				}
+				using (HttpResponseMessage resp = await s_Client.SendAsync(req).ConfigureAwait(false))
+				{
+					m_Bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
+					Dictionary<string, string> hs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+					hs["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
+					foreach (var h in resp.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					foreach (var h in resp.Content.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
+					m_Headers = hs;
+					if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
+				}
+			}
+			catch (Exception e) { m_Error = e is TaskCanceledException ? "Request timeout" : e.GetBaseException().Message; }
+		}
+
+		// The game's frames are simulated, so a request is completed before its result is read.
+		void Wait() { try { m_Task.Wait(TimeSpan.FromSeconds(25)); } catch (AggregateException) { } }
+		public bool isDone { get { Wait(); return m_Task.IsCompleted; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+		public float uploadProgress { get { return isDone ? 1f : 0f; } }
+		public string error { get { Wait(); return m_Error; } }
+		public byte[] bytes { get { Wait(); return m_Bytes; } }
+		public int bytesDownloaded { get { return bytes.Length; } }
+		public string text
+		{
+			get
+			{
+				byte[] b = bytes;
+				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
+			}
+		}
+		public Dictionary<string, string> responseHeaders { get { Wait(); return m_Headers; } }
+		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
+		public Texture2D textureNonReadable { get { return texture; } }
+		public AudioClip audioClip { get { return new AudioClip(); } }
+		public AudioClip GetAudioClip(bool threeD) { return audioClip; }
+		public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
+		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
+		public ThreadPriority threadPriority { get; set; }
+		public void Dispose() { }
+		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
+		public static string EscapeURL(string s, Encoding e) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
+		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
+		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+	}
+}

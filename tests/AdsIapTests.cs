@@ -1,0 +1,101 @@
+using System;
+using System.Linq;
+using GoogleMobileAds.Api;
+using OnePF;
+using RalbeVex.Private;
+using RalbeVex.Public;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class AdsIapTests
+{
+	[Fact]
+	public void UnpaidPurchaseDeliversNothing()
+	{
+		Harness.Start("AY_Item_Test");
+		int before = AY_ItemMgr.GetItemCount("hint");
+		Loop.Gui("iap test");
+		Loop.Run(1f);
+		Assert.Contains(Loop.Logs, l => l.Contains("OnPurchaseFailed: " + OpenIAB.UNPAID_ERROR_CODE));
+		Assert.Contains(Loop.Logs, l => l.Contains("AY_ItemMgr.BuyItem 1"));
+		Assert.Equal(before, AY_ItemMgr.GetItemCount("hint"));
+	}
+
+	[Fact]
+	public void SimulatedPurchaseDeliversOnceOnSuccessOnly()
+	{
+		Harness.Start("AY_Item_Test");
+		int before = AY_ItemMgr.GetItemCount("hint");
+		Loop.Gui("buy free");
+		Loop.Run(0.1f);
+		Loop.Gui("iap test");
+		Loop.Run(0.1f);
+		Loop.Gui("Fail");
+		Loop.Run(0.1f);
+		Assert.Equal(before, AY_ItemMgr.GetItemCount("hint"));
+		Loop.Gui("iap test");
+		Loop.Run(0.1f);
+		Loop.Gui("Success");
+		Loop.Run(0.1f);
+		Loop.Gui("Success");
+		Loop.Run(0.1f);
+		Assert.Equal(before + 10, AY_ItemMgr.GetItemCount("hint"));
+	}
+
+	[Fact]
+	public void RemoveAdsStopsInterstitials()
+	{
+		Harness.Start("AY_Item_Test");
+		AY_Data.SetInt("appparams", "as_levelend", 1);
+		Assert.False(AY_AdsUtils.IsRemoveAds());
+		AY_IAPMgr.isTestMode = true;
+		AY_ItemMgr.BuyItem("remove_ads", null);
+		Loop.Run(0.1f);
+		Loop.Gui("Success");
+		Loop.Run(0.1f);
+		Assert.True(AY_AdsUtils.IsRemoveAds());
+		Assert.False(AY_AdsUtils.AdTagShouldShow("as", "levelend"));
+	}
+
+	[Fact]
+	public void InterstitialWithinItsIntervalIsRefused()
+	{
+		Harness.Start("AY_Iap_Test");
+		AY_Data.SetInt("appparams", "as_levelend", 1);
+		AY_Data.SetInt("appparams", "as_interval", 60);
+		AY_AdsUtils.Init();
+		AY_AdsUtils.ShowADInterstitial("levelend", "sam");
+		Assert.True(AY_AdMob.IsInterstitialShow());
+		InterstitialAd.CloseShown();
+		Assert.False(AY_AdMob.IsInterstitialShow());
+		AY_AdsUtils.ShowADInterstitial("levelend", "sam");
+		Assert.False(AY_AdMob.IsInterstitialShow());
+	}
+
+	[Fact]
+	public void MessageAdShowsThroughAlertDialog()
+	{
+		Harness.Start("AY_Iap_Test");
+		AY_Data.SetInt("appparams", "ams_default", 1);
+		AY_AdsUtils.Init();
+		Loop.Run(1.5f);
+		Assert.Contains("Try our new word game!", Loop.Show());
+		Assert.Equal(0f, Time.timeScale);
+		Loop.Gui("Later");
+		Loop.Run(0.1f);
+		Assert.DoesNotContain("Try our new word game!", Loop.Show());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AddedNotificationGoesToTheDeviceWithItsDelay()
+	{
+		Harness.Start("AY_Iap_Test");
+		AY_Notification.AddNotification("Daily", "New puzzle", "New puzzle", "", 5, 1, 9, 0, false);
+		double expected = (DateTime.Today.AddDays(1).AddHours(9) - DateTime.Now).TotalMilliseconds;
+		string call = AndroidJavaObject.Calls.Single(c => c.Contains("UnityNotification.SetNotification(5, "));
+		long delay = long.Parse(call.Split(", ")[1]);
+		Assert.InRange(delay, expected - 5000, expected + 5000);
+	}
+}

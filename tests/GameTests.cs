@@ -1,0 +1,291 @@
+using System.Collections.Generic;
+using RalbeVex.Public;
+using SYVORIX.UIFrame;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class GameTests
+{
+	static CoreController Board { get { return CoreController.instance; } }
+
+	static string Screen()
+	{
+		return AY_ViewManager.main.GetCurrScreen().viewName;
+	}
+
+	static bool Dialog(string name)
+	{
+		return AY_ViewManager.main.GetDialog(name) != null;
+	}
+
+	// Home -> first pack -> level `sub`, closing the first-run how-to-play dialog.
+	static void OpenLevel(int sub)
+	{
+		Loop.Click("btn_MainLevel");
+		Loop.Run(1f);
+		Loop.Click(GameApp.levelMgr.packs[0].title);
+		Loop.Run(1f);
+		Loop.Click("Level " + sub);
+		Loop.Run(3f);
+		if (Dialog("HowToPlayDialog"))
+		{
+			Loop.Click("btn_OK");
+			Loop.Run(1f);
+		}
+	}
+
+	// The path of each word on the board as the level starts, the words found in order.
+	static List<List<CharVector2>> Paths()
+	{
+		LevelInfo info = Board.levelInfo;
+		int n = info.mapSize;
+		char[,] map = new char[n, n];
+		for (int i = 0; i < n * n; i++)
+			map[i / n, i % n] = info.queue[i];
+		List<List<CharVector2>> paths = new List<List<CharVector2>>();
+		LevelFactory.GetSimpleLevelSolutionEntrance(ref paths, info.words, map, n);
+		return paths;
+	}
+
+	static void Swipe(params string[] tiles)
+	{
+		Assert.True(Loop.Down(tiles[0]));
+		for (int k = 1; k < tiles.Length; k++)
+			Assert.True(Loop.Enter(tiles[k]));
+		Loop.Up();
+		Loop.Run(2f);
+	}
+
+	static void Swipe(List<CharVector2> path)
+	{
+		Swipe(path.ConvertAll(p => p.ToPos()).ToArray());
+	}
+
+	static bool Revealed(int word)
+	{
+		return Board.GetAnswerBoxes(word).TrueForAll(b => b.state == 2);
+	}
+
+	static void SolveLevel()
+	{
+		foreach (List<CharVector2> path in Paths())
+			Swipe(path);
+		Loop.Run(2f);
+	}
+
+	static string Letter(int row, int col)
+	{
+		return Board.FindCharBtn(row, col).Character.text;
+	}
+
+	[Fact]
+	public void HomeListsPacksAndLevelsWithProgress()
+	{
+		Harness.Start("GameApp");
+		Assert.Equal("HomeScreen", Screen());
+		Assert.Contains("HintCount: \"" + HintMgr.hintCount + "\"", Loop.Show());
+
+		Loop.Click("btn_MainLevel");
+		Loop.Run(1f);
+		Assert.Equal("MainLevelScreen", Screen());
+		string show = Loop.Show();
+		PackInfo[] packs = GameApp.levelMgr.packs;
+		Assert.Contains("button Canvas/Screens/MainLevelScreen/GridView/" + packs[0].title + "\n", show.Replace("\r", ""));
+		Assert.Contains(packs[1].title + " (disabled)", show);
+		Assert.Contains("Progress: \"1/" + packs[0].levelCount + "\"", show);
+		Assert.Contains("Progress: \"0/" + packs[1].levelCount + "\"", show);
+
+		Loop.Click(packs[0].title);
+		Loop.Run(1f);
+		Assert.Equal("SubLevelScreen", Screen());
+		show = Loop.Show();
+		Assert.Contains("Level 1/Desc: \"Not solved yet\"", show);
+		Assert.Contains("Level 2 (disabled)", show);
+	}
+
+	[Fact]
+	public void SwipingEveryWordWinsTheLevelAndProgressSurvivesARestart()
+	{
+		string dir = Harness.NewDataDir();
+		Harness.Start(dir, "GameApp");
+		OpenLevel(1);
+		Assert.Equal("PlayGroundScreen", Screen());
+		List<List<CharVector2>> paths = Paths();
+
+		// A wrong swipe (the first word backwards) is cancelled.
+		List<CharVector2> back = new List<CharVector2>(paths[0]);
+		back.Reverse();
+		Swipe(back);
+		Assert.False(Revealed(0));
+		Assert.Equal(Board.levelInfo.words[0][0].ToString(), Letter(paths[0][0].x, paths[0][0].y));
+
+		Swipe(paths[0]);
+		Assert.True(Revealed(0));
+		Assert.False(Revealed(1));
+		// The tiles above the found letters fell: the bottom row keeps no hole under a letter.
+		Assert.NotEqual(LevelInfo.NULL_CHAR.ToString(), Letter(0, 0));
+
+		Swipe(paths[1]);
+		Loop.Run(2f);
+		Assert.True(Dialog("WinSubLevelDialog"));
+		Loop.Click("btn_OK");
+		Loop.Run(3f);
+		Assert.Equal(2, Board.level);
+		Assert.Equal(2, GameApp.player.TopLevel);
+
+		Harness.Start(dir, "GameApp");
+		Assert.Equal(2, GameApp.player.TopLevel);
+		Assert.Equal("q_0_0_1_1_0_1", AY_Data.GetString("hintrecorder", "1", "n"));
+	}
+
+	[Fact]
+	public void ThreeTapsBringTheSwipeHint()
+	{
+		Harness.Start("GameApp");
+		OpenLevel(1);
+		for (int i = 0; i < 3; i++)
+		{
+			Loop.Click("00");
+			Loop.Run(0.5f);
+		}
+		Assert.True(Dialog("SwipeDialog"));
+	}
+
+	[Fact]
+	public void TutorialLevelShowsTheGuideHand()
+	{
+		Harness.Start("GameApp");
+		OpenLevel(1);
+		Loop.Run(1f);
+		Assert.NotNull(Board.transform.Find("AnimLayer/GuideHand"));
+		Assert.NotNull(Loop.Find("TutorialPrompt"));
+	}
+
+	[Fact]
+	public void HintRevealsALetterAndSpendsAHint()
+	{
+		Harness.Start("GameApp");
+		HintMgr.IncreaseHint(2, 3, "2_0", 0f);
+		OpenLevel(1);
+		int before = HintMgr.hintCount;
+		Assert.True(Loop.Click("btn_Hint"));
+		Loop.Run(1f);
+		Assert.Equal(1, Board.GetAnswerBoxes(0)[0].state);
+		Assert.Equal(before - 1, HintMgr.hintCount);
+		Assert.Contains("HintCount: \"" + (before - 1) + "\"", Loop.Show());
+	}
+
+	[Fact]
+	public void SolutionCostsHintsAndGuidesEachWordInTurn()
+	{
+		Harness.Start("GameApp");
+		HintMgr.IncreaseHint(20, 3, "20_0", 0f);
+		OpenLevel(2);
+		List<List<CharVector2>> paths = Paths();
+		while (Loop.Find("btn_Hint") != null && Board.CanUseHint())
+			Loop.Click("btn_Hint");
+		Loop.Run(1f);
+		int before = HintMgr.hintCount;
+
+		Assert.True(Loop.Click("btn_Solution"));
+		Loop.Run(1f);
+		Assert.True(Loop.Click("btn_OK"));
+		Loop.Run(6f);
+		Assert.Equal(before - AY_Data.GetInt("appparams", "sol_cost_hint", 0), HintMgr.hintCount);
+		Assert.True(Board.inSolution);
+
+		for (int i = 0; i < paths.Count; i++)
+		{
+			// The guided word's tiles keep the solution colour for the player to trace.
+			CharVector2 first = paths[i][0];
+			Assert.Equal("TileSolution", Board.FindCharBtn(first.x, first.y).m_Background.sprite.name);
+			Swipe(paths[i]);
+			Loop.Run(4f);
+			Assert.True(Revealed(i));
+		}
+		Assert.True(Dialog("WinSubLevelDialog"));
+	}
+
+	[Fact]
+	public void ReloadResetsTheBoard()
+	{
+		Harness.Start("GameApp");
+		OpenLevel(1);
+		List<List<CharVector2>> paths = Paths();
+		Swipe(paths[0]);
+		Assert.True(Revealed(0));
+		Loop.Click("btn_Reload");
+		Loop.Run(3f);
+		Assert.False(Revealed(0));
+		Assert.Equal(Board.levelInfo.queue[0].ToString(), Letter(0, 0));
+	}
+
+	[Fact]
+	public void PackWonLeadsToTheNextPackWhereAStuckBoardShowsThePrompt()
+	{
+		Harness.Start("GameApp");
+		OpenLevel(1);
+		SolveLevel();
+		Loop.Click("btn_OK");
+		Loop.Run(3f);
+		SolveLevel();
+		Loop.Click("btn_OK");
+		Loop.Run(3f);
+		Assert.Equal("WinMainLevelScreen", Screen());
+
+		Loop.Click("btn_NextPack");
+		Loop.Run(4f);
+		Assert.Equal("PlayGroundScreen", Screen());
+		Assert.Equal(2, GameApp.player.SelectedMainLevel);
+		Assert.Equal(3, Board.level);
+
+		// TEA taken from the middle leaves CUP and JAM no path.
+		Swipe("20", "11", "21");
+		Assert.True(Revealed(0));
+		Assert.Contains("Stuck: \"" + AY_Localization.GetText("StuckBar") + "\"", Loop.Show().Replace("Stuck/Text", "Stuck"));
+	}
+
+	[Fact]
+	public void BackAndEscapeGoBack()
+	{
+		Harness.Start("GameApp");
+		OpenLevel(1);
+		Loop.Click("btn_Back");
+		Loop.Run(1f);
+		Assert.Equal("SubLevelScreen", Screen());
+		Loop.Key("Escape");
+		Loop.Run(1f);
+		Assert.Equal("MainLevelScreen", Screen());
+		Loop.Key("Escape");
+		Loop.Run(1f);
+		Assert.Equal("HomeScreen", Screen());
+	}
+
+	[Fact]
+	public void DailyPuzzleWinLeadsHomeAndRewardsOnce()
+	{
+		Harness.Start("GameApp");
+		int before = HintMgr.hintCount;
+		Loop.Click("btn_DailyLevel");
+		Loop.Run(3f);
+		if (Dialog("HowToPlayDialog"))
+		{
+			Loop.Click("btn_OK");
+			Loop.Run(1f);
+		}
+		Assert.Equal(GameApp.levelMgr.CurrentDailyLevel, Board.level);
+		SolveLevel();
+		Assert.True(Dialog("FinishDailyDialog"));
+		Loop.Click("btn_OK");
+		Loop.Run(2f);
+		Assert.Equal("HomeScreen", Screen());
+		int reward = AY_Data.GetInt("appparams", "dp_reward_hint", 0);
+		Assert.Equal(before + reward, HintMgr.hintCount);
+
+		Loop.Click("btn_DailyLevel");
+		Loop.Run(1f);
+		Assert.True(Dialog("DailyFailedDialog"));
+		Assert.Equal(before + reward, HintMgr.hintCount);
+	}
+}

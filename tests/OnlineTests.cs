@@ -1,0 +1,160 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using RalbeVex.Public;
+using SYVORIX.UIFrame;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+public class OnlineTests
+{
+	static string TextOf(string path)
+	{
+		return Loop.Find(path).GetComponent<Text>().text;
+	}
+
+	static List<string> Requests(string what)
+	{
+		lock (GameServer.Server.Requests)
+			return GameServer.Server.Requests.Where(r => r.Contains(what)).ToList();
+	}
+
+	static string CreatePuzzle(string letters, string words)
+	{
+		Loop.Click("btn_CreatePuzzle");
+		Loop.Run(1f);
+		Loop.Type("LettersInput", letters);
+		Loop.Type("WordsInput", words);
+		Loop.Click("btn_Create");
+		Loop.Run(1f);
+		return TextOf("CreatePuzzleScreen/Message");
+	}
+
+	[Fact]
+	public void LeaderBoardListsPlayerAndFriendsByLevel()
+	{
+		Environment.SetEnvironmentVariable("FB_USER_ID", "30001");
+		Environment.SetEnvironmentVariable("FB_FRIENDS", "30002:Ann,30003:Bob");
+		Harness.Start("GameApp");
+		AY_Api.SetLargeFBData("30002", new Dictionary<string, int>() { { "Level", 7 } });
+		AY_Data.SetInt("apprecorder", "Level", 4, true);
+		Loop.Click("btn_LeaderBoard");
+		Loop.Run(2f);
+		Environment.SetEnvironmentVariable("FB_FRIENDS", null);
+
+		Assert.Equal("LeaderBoardScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>();
+		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
+		Assert.Equal("30001", GameApp.player.fbId);
+	}
+
+	[Fact]
+	public void CreatedPuzzleIsFetchedPlayedAndPassed()
+	{
+		Harness.Start("GameApp");
+		string message = CreatePuzzle("AB CD", "AB, CD");
+		Assert.StartsWith("Puzzle ID: ", message);
+		string puzzleId = message.Substring("Puzzle ID: ".Length);
+
+		Loop.Click("btn_Back");
+		Loop.Run(1f);
+		Loop.Click("btn_FetchPuzzle");
+		Loop.Run(1f);
+		Loop.Type("IdInput", puzzleId);
+		Loop.Click("btn_OK");
+		Loop.Run(2f);
+		Assert.Equal("PlayGroundScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal(GameMode.Fetched, GameApp.Mode);
+		Assert.Equal(puzzleId, GameApp.player.fetchedPuzzleID);
+
+		foreach (string word in new[] { "AB", "CD" })
+		{
+			Loop.Down("00");
+			Loop.Enter("01");
+			Loop.Up();
+			Loop.Run(3f);
+		}
+		Loop.Run(3f);
+		Assert.Single(Requests("passpuzzle={\"puzzle_id\":\"" + puzzleId + "\""));
+		Loop.Click("btn_OK");
+		Loop.Run(2f);
+		Assert.Equal("CreatePuzzleScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+	}
+
+	[Fact]
+	public void UnsolvableOrEmptyPuzzleAndWrongIdAreRefused()
+	{
+		Harness.Start("GameApp");
+		int created = Requests("createpuzzle=").Count;
+		Assert.StartsWith("This puzzle cannot be solved", CreatePuzzle("AB CD", "AD"));
+		Assert.StartsWith("This puzzle cannot be solved", CreatePuzzle("", ""));
+		Assert.Equal(created, Requests("createpuzzle=").Count);
+
+		Loop.Click("btn_Back");
+		Loop.Run(1f);
+		Loop.Click("btn_FetchPuzzle");
+		Loop.Run(1f);
+		Loop.Type("IdInput", "nosuchid");
+		Loop.Click("btn_OK");
+		Loop.Run(2f);
+		Assert.Contains("was not found", TextOf("FetchPuzzleDialog/Message"));
+		Assert.Equal("HomeScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+	}
+
+	[Fact]
+	public void MoreHintShareRewardsOncePerPlatform()
+	{
+		Harness.Start("GameApp");
+		int hints = HintMgr.hintCount;
+		int reward = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
+		foreach (string button in new[] { "btn_ShareF", "btn_ShareT", "btn_ShareF", "btn_ShareT" })
+		{
+			AY_ViewManager.main.PopupDialogByDef("MoreHintDialog");
+			Loop.Run(1f);
+			Loop.Click(button);
+			Loop.Run(3f);
+		}
+		Assert.Equal(hints + 2 * reward, HintMgr.hintCount);
+	}
+
+	[Fact]
+	public void RedeemCodeAddsItemsOnceAndUnknownCodeIsRefused()
+	{
+		Harness.Start("GameApp");
+		int hints = AY_ItemMgr.GetItemCount("hint");
+		List<int> results = new List<int>();
+		foreach (string code in new[] { "FREEHINTS", "FREEHINTS", "NOSUCHCODE" })
+		{
+			AY_Redeem.FetchRedeem(code, results.Add);
+			Loop.Run(2f);
+			Loop.Gui("OK");
+			Loop.Run(1f);
+		}
+		Assert.Equal(new[] { 0, 4, 4 }, results.ToArray());
+		Assert.Equal(hints + 10, AY_ItemMgr.GetItemCount("hint"));
+	}
+
+	[Fact]
+	public void DemoScenesReachFacebookAndPlayerData()
+	{
+		Harness.Start("AY_Facebook_Test");
+		foreach (string button in new[] { "Share", "Login", "Invite all friend", "Invite One", "AskFor all", "AskFor one", "Send all", "Send one", "GetAppRequest" })
+		{
+			Loop.Gui(button);
+			Loop.Run(0.5f);
+		}
+		Assert.Contains(Loop.Logs, l => l.Contains("InviteFriends True"));
+		Assert.Equal(2, Loop.Logs.Count(l => l.Contains("SendObject True")));
+
+		int fb2 = Requests("POST /fb2/").Count;
+		Harness.Start("Test");
+		Loop.Gui("testtesttesttesttest");
+		Loop.Run(1f);
+		Loop.Gui("GetFBData");
+		Loop.Run(1f);
+		Assert.Equal(fb2 + 2, Requests("POST /fb2/").Count);
+		Assert.Contains(Loop.Logs, l => l.Contains("\"FACEBOOK_USER_ID\":{\"level\":\"1\",\"level1\":\"1\"}"));
+	}
+}
