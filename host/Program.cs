@@ -25,7 +25,7 @@ static class Program
 				switch (cmd)
 				{
 					case "wait": Loop.Run(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); Console.WriteLine("waited " + arg + "s"); break;
-					case "click": Console.WriteLine(Loop.Click(arg) ? "clicked " + arg : "no active object " + arg); break;
+					case "click": Console.WriteLine(Loop.Click(arg) ? "clicked " + arg : "cannot click " + arg + " (no active object, or input blocked)"); break;
 					case "down": Console.WriteLine(Loop.Down(arg) ? "down on " + arg : "no active object " + arg); break;
 					case "enter": Console.WriteLine(Loop.Enter(arg) ? "entered " + arg : "no active object " + arg); break;
 					case "up": Loop.Up(); Console.WriteLine("up"); break;

@@ -1,3 +1,4 @@
+using System.Reflection;
 using RalbeVex.Public;
 using SimpleJSON;
 using SYVORIX.UIFrame;
@@ -50,5 +51,17 @@ public class GameApp : AY_BaseGameApp
 	{
 		if (action["item_name"] != null && action["value"] != null)
 			AY_ItemMgr.ReceiveItem(action["item_name"].Value, action["value"].AsInt, null, AY_ItemMgr.GET_ITEM_SOURCE_REDEEM);
+	}
+
+	// A debug command (AY_Backdoor) names one of the player's bool test flags.
+	protected override bool OnSetDebugFlag(string flag, bool value)
+	{
+		FieldInfo field = typeof(Player).GetField(flag);
+		if (field == null || field.FieldType != typeof(bool))
+		{
+			return false;
+		}
+		field.SetValue(player, value);
+		return true;
 	}
 }

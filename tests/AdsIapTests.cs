@@ -13,7 +13,7 @@ public class AdsIapTests
 	[Fact]
 	public void UnpaidPurchaseDeliversNothing()
 	{
-		Harness.Start("AY_Item_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Item_Test");
 		int before = AY_ItemMgr.GetItemCount("hint");
 		Loop.Gui("iap test");
 		Loop.Run(1f);
@@ -25,7 +25,7 @@ public class AdsIapTests
 	[Fact]
 	public void SimulatedPurchaseDeliversOnceOnSuccessOnly()
 	{
-		Harness.Start("AY_Item_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Item_Test");
 		int before = AY_ItemMgr.GetItemCount("hint");
 		Loop.Gui("buy free");
 		Loop.Run(0.1f);
@@ -46,7 +46,7 @@ public class AdsIapTests
 	[Fact]
 	public void RemoveAdsStopsInterstitials()
 	{
-		Harness.Start("AY_Item_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Item_Test");
 		AY_Data.SetInt("appparams", "as_levelend", 1);
 		Assert.False(AY_AdsUtils.IsRemoveAds());
 		AY_IAPMgr.isTestMode = true;
@@ -61,7 +61,7 @@ public class AdsIapTests
 	[Fact]
 	public void InterstitialWithinItsIntervalIsRefused()
 	{
-		Harness.Start("AY_Iap_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");
 		AY_Data.SetInt("appparams", "as_levelend", 1);
 		AY_Data.SetInt("appparams", "as_interval", 60);
 		AY_AdsUtils.Init();
@@ -76,7 +76,7 @@ public class AdsIapTests
 	[Fact]
 	public void MessageAdShowsThroughAlertDialog()
 	{
-		Harness.Start("AY_Iap_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");
 		AY_Data.SetInt("appparams", "ams_default", 1);
 		AY_AdsUtils.Init();
 		Loop.Run(1.5f);
@@ -91,7 +91,7 @@ public class AdsIapTests
 	[Fact]
 	public void AddedNotificationGoesToTheDeviceWithItsDelay()
 	{
-		Harness.Start("AY_Iap_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");
 		AY_Notification.AddNotification("Daily", "New puzzle", "New puzzle", "", 5, 1, 9, 0, false);
 		double expected = (DateTime.Today.AddDays(1).AddHours(9) - DateTime.Now).TotalMilliseconds;
 		string call = AndroidJavaObject.Calls.Single(c => c.Contains("UnityNotification.SetNotification(5, "));

@@ -9,6 +9,12 @@ public class GameTests
 {
 	static CoreController Board { get { return CoreController.instance; } }
 
+	// GameApp on a fresh data folder.
+	static void Start()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp");
+	}
+
 	static string Screen()
 	{
 		return AY_ViewManager.main.GetCurrScreen().viewName;
@@ -28,9 +34,14 @@ public class GameTests
 		Loop.Run(1f);
 		Loop.Click("Level " + sub);
 		Loop.Run(3f);
-		if (Dialog("HowToPlayDialog"))
+		Dismiss("HowToPlayDialog");
+	}
+
+	static void Dismiss(string dialog)
+	{
+		if (Dialog(dialog))
 		{
-			Loop.Click("btn_OK");
+			Loop.Click(dialog + "/btn_OK");
 			Loop.Run(1f);
 		}
 	}
@@ -82,7 +93,7 @@ public class GameTests
 	[Fact]
 	public void HomeListsPacksAndLevelsWithProgress()
 	{
-		Harness.Start("GameApp");
+		Start();
 		Assert.Equal("HomeScreen", Screen());
 		Assert.Contains("HintCount: \"" + HintMgr.hintCount + "\"", Loop.Show());
 
@@ -91,7 +102,7 @@ public class GameTests
 		Assert.Equal("MainLevelScreen", Screen());
 		string show = Loop.Show();
 		PackInfo[] packs = GameApp.levelMgr.packs;
-		Assert.Contains("button Canvas/Screens/MainLevelScreen/GridView/" + packs[0].title + "\n", show.Replace("\r", ""));
+		Assert.Contains("GridView/" + packs[0].title + "\n", show.Replace("\r", ""));
 		Assert.Contains(packs[1].title + " (disabled)", show);
 		Assert.Contains("Progress: \"1/" + packs[0].levelCount + "\"", show);
 		Assert.Contains("Progress: \"0/" + packs[1].levelCount + "\"", show);
@@ -123,16 +134,18 @@ public class GameTests
 		Swipe(paths[0]);
 		Assert.True(Revealed(0));
 		Assert.False(Revealed(1));
-		// The tiles above the found letters fell: the bottom row keeps no hole under a letter.
-		Assert.NotEqual(LevelInfo.NULL_CHAR.ToString(), Letter(0, 0));
-
 		Swipe(paths[1]);
-		Loop.Run(2f);
 		Assert.True(Dialog("WinSubLevelDialog"));
 		Loop.Click("btn_OK");
 		Loop.Run(3f);
 		Assert.Equal(2, Board.level);
 		Assert.Equal(2, GameApp.player.TopLevel);
+
+		// Level 2 (W M / E E, row 0 first): ME taken as 01-10 lets the E above 01 fall into it.
+		Swipe("01", "10");
+		Assert.True(Revealed(0));
+		Assert.Equal("E", Letter(0, 1));
+		Assert.Equal(LevelInfo.NULL_CHAR.ToString(), Letter(1, 1));
 
 		Harness.Start(dir, "GameApp");
 		Assert.Equal(2, GameApp.player.TopLevel);
@@ -142,7 +155,7 @@ public class GameTests
 	[Fact]
 	public void ThreeTapsBringTheSwipeHint()
 	{
-		Harness.Start("GameApp");
+		Start();
 		OpenLevel(1);
 		for (int i = 0; i < 3; i++)
 		{
@@ -155,7 +168,7 @@ public class GameTests
 	[Fact]
 	public void TutorialLevelShowsTheGuideHand()
 	{
-		Harness.Start("GameApp");
+		Start();
 		OpenLevel(1);
 		Loop.Run(1f);
 		Assert.NotNull(Board.transform.Find("AnimLayer/GuideHand"));
@@ -165,7 +178,7 @@ public class GameTests
 	[Fact]
 	public void HintRevealsALetterAndSpendsAHint()
 	{
-		Harness.Start("GameApp");
+		Start();
 		HintMgr.IncreaseHint(2, 3, "2_0", 0f);
 		OpenLevel(1);
 		int before = HintMgr.hintCount;
@@ -179,9 +192,9 @@ public class GameTests
 	[Fact]
 	public void SolutionCostsHintsAndGuidesEachWordInTurn()
 	{
-		Harness.Start("GameApp");
+		Start();
 		HintMgr.IncreaseHint(20, 3, "20_0", 0f);
-		OpenLevel(2);
+		OpenLevel(1);
 		List<List<CharVector2>> paths = Paths();
 		while (Loop.Find("btn_Hint") != null && Board.CanUseHint())
 			Loop.Click("btn_Hint");
@@ -210,7 +223,7 @@ public class GameTests
 	[Fact]
 	public void ReloadResetsTheBoard()
 	{
-		Harness.Start("GameApp");
+		Start();
 		OpenLevel(1);
 		List<List<CharVector2>> paths = Paths();
 		Swipe(paths[0]);
@@ -218,13 +231,14 @@ public class GameTests
 		Loop.Click("btn_Reload");
 		Loop.Run(3f);
 		Assert.False(Revealed(0));
-		Assert.Equal(Board.levelInfo.queue[0].ToString(), Letter(0, 0));
+		CharVector2 first = paths[0][0];
+		Assert.Equal(Board.levelInfo.words[0][0].ToString(), Letter(first.x, first.y));
 	}
 
 	[Fact]
 	public void PackWonLeadsToTheNextPackWhereAStuckBoardShowsThePrompt()
 	{
-		Harness.Start("GameApp");
+		Start();
 		OpenLevel(1);
 		SolveLevel();
 		Loop.Click("btn_OK");
@@ -239,17 +253,18 @@ public class GameTests
 		Assert.Equal("PlayGroundScreen", Screen());
 		Assert.Equal(2, GameApp.player.SelectedMainLevel);
 		Assert.Equal(3, Board.level);
+		Dismiss("SizeMentionDialog");
 
 		// TEA taken from the middle leaves CUP and JAM no path.
 		Swipe("20", "11", "21");
 		Assert.True(Revealed(0));
-		Assert.Contains("Stuck: \"" + AY_Localization.GetText("StuckBar") + "\"", Loop.Show().Replace("Stuck/Text", "Stuck"));
+		Assert.Contains("Stuck/Text: \"" + AY_Localization.GetText("StuckBar") + "\"", Loop.Show());
 	}
 
 	[Fact]
 	public void BackAndEscapeGoBack()
 	{
-		Harness.Start("GameApp");
+		Start();
 		OpenLevel(1);
 		Loop.Click("btn_Back");
 		Loop.Run(1f);
@@ -265,15 +280,11 @@ public class GameTests
 	[Fact]
 	public void DailyPuzzleWinLeadsHomeAndRewardsOnce()
 	{
-		Harness.Start("GameApp");
+		Start();
 		int before = HintMgr.hintCount;
 		Loop.Click("btn_DailyLevel");
 		Loop.Run(3f);
-		if (Dialog("HowToPlayDialog"))
-		{
-			Loop.Click("btn_OK");
-			Loop.Run(1f);
-		}
+		Dismiss("HowToPlayDialog");
 		Assert.Equal(GameApp.levelMgr.CurrentDailyLevel, Board.level);
 		SolveLevel();
 		Assert.True(Dialog("FinishDailyDialog"));
@@ -287,5 +298,29 @@ public class GameTests
 		Loop.Run(1f);
 		Assert.True(Dialog("DailyFailedDialog"));
 		Assert.Equal(before + reward, HintMgr.hintCount);
+	}
+
+	[Fact]
+	public void ShopClosesWithOneAfterAPurchaseOnly()
+	{
+		Start();
+		Loop.Click("btn_Shop");
+		Loop.Run(1f);
+		int detail = -1;
+		AY_ViewManager.main.GetDialog("ShopDialog").onClose.AddListener(d => detail = d);
+		Loop.Click("hint_1");
+		Loop.Run(1f);
+		Assert.True(Dialog("ShopDialog"));
+		Assert.Equal(0, HintMgr.hintCount);
+
+		// The purchase test mode asks this test whether the purchase succeeds.
+		AY_IAPMgr.isTestMode = true;
+		Loop.Click("hint_1");
+		Loop.Run(0.1f);
+		Assert.True(Loop.Gui("Success"));
+		Loop.Run(1f);
+		Assert.False(Dialog("ShopDialog"));
+		Assert.Equal(1, detail);
+		Assert.Equal(10, HintMgr.hintCount);
 	}
 }

@@ -36,9 +36,4 @@ static class Harness
 		Loop.Run(1f);
 		return first;
 	}
-
-	public static GameObject Start(params string[] components)
-	{
-		return Start(NewDataDir(), components);
-	}
 }

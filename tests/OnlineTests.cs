@@ -37,7 +37,7 @@ public class OnlineTests
 	{
 		Environment.SetEnvironmentVariable("FB_USER_ID", "30001");
 		Environment.SetEnvironmentVariable("FB_FRIENDS", "30002:Ann,30003:Bob");
-		Harness.Start("GameApp");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
 		AY_Api.SetLargeFBData("30002", new Dictionary<string, int>() { { "Level", 7 } });
 		AY_Data.SetInt("apprecorder", "Level", 4, true);
 		Loop.Click("btn_LeaderBoard");
@@ -53,7 +53,7 @@ public class OnlineTests
 	[Fact]
 	public void CreatedPuzzleIsFetchedPlayedAndPassed()
 	{
-		Harness.Start("GameApp");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
 		string message = CreatePuzzle("AB CD", "AB, CD");
 		Assert.StartsWith("Puzzle ID: ", message);
 		string puzzleId = message.Substring("Puzzle ID: ".Length);
@@ -86,7 +86,7 @@ public class OnlineTests
 	[Fact]
 	public void UnsolvableOrEmptyPuzzleAndWrongIdAreRefused()
 	{
-		Harness.Start("GameApp");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
 		int created = Requests("createpuzzle=").Count;
 		Assert.StartsWith("This puzzle cannot be solved", CreatePuzzle("AB CD", "AD"));
 		Assert.StartsWith("This puzzle cannot be solved", CreatePuzzle("", ""));
@@ -106,7 +106,7 @@ public class OnlineTests
 	[Fact]
 	public void MoreHintShareRewardsOncePerPlatform()
 	{
-		Harness.Start("GameApp");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
 		int hints = HintMgr.hintCount;
 		int reward = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
 		foreach (string button in new[] { "btn_ShareF", "btn_ShareT", "btn_ShareF", "btn_ShareT" })
@@ -122,24 +122,25 @@ public class OnlineTests
 	[Fact]
 	public void RedeemCodeAddsItemsOnceAndUnknownCodeIsRefused()
 	{
-		Harness.Start("GameApp");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
 		int hints = AY_ItemMgr.GetItemCount("hint");
 		List<int> results = new List<int>();
-		foreach (string code in new[] { "FREEHINTS", "FREEHINTS", "NOSUCHCODE" })
+		foreach (string code in new[] { "FREEHINTS", "FREEHINTS", "NOSUCHCODE", "SUPER" })
 		{
 			AY_Redeem.FetchRedeem(code, results.Add);
 			Loop.Run(2f);
 			Loop.Gui("OK");
 			Loop.Run(1f);
 		}
-		Assert.Equal(new[] { 0, 4, 4 }, results.ToArray());
-		Assert.Equal(hints + 10, AY_ItemMgr.GetItemCount("hint"));
+		Assert.Equal(new[] { 0, 4, 4, 0 }, results.ToArray());
+		Assert.Equal(hints + 10 + 50, AY_ItemMgr.GetItemCount("hint"));
+		Assert.Equal(1, AY_Data.GetInt("sys", "is_removeads", 0));
 	}
 
 	[Fact]
 	public void DemoScenesReachFacebookAndPlayerData()
 	{
-		Harness.Start("AY_Facebook_Test");
+		Harness.Start(Harness.NewDataDir(), "AY_Facebook_Test");
 		foreach (string button in new[] { "Share", "Login", "Invite all friend", "Invite One", "AskFor all", "AskFor one", "Send all", "Send one", "GetAppRequest" })
 		{
 			Loop.Gui(button);
@@ -149,7 +150,7 @@ public class OnlineTests
 		Assert.Equal(2, Loop.Logs.Count(l => l.Contains("SendObject True")));
 
 		int fb2 = Requests("POST /fb2/").Count;
-		Harness.Start("Test");
+		Harness.Start(Harness.NewDataDir(), "Test");
 		Loop.Gui("testtesttesttesttest");
 		Loop.Run(1f);
 		Loop.Gui("GetFBData");

@@ -113,35 +113,23 @@ public class UIFrameTests
 	}
 
 	[Fact]
-	public void DialogCoversTheScreenAndReportsItsDetail()
+	public void OnlyTheTopViewTakesInputAndAndroidBackClosesIt()
 	{
 		Harness.Start(Harness.NewDataDir(), "TestRoot");
-		Loop.Gui("Popup Dialog");
-		Loop.Run(1f);
-		AY_DialogView dialog = AY_ViewManager.main.GetDialog("DialogSimple");
 		int detail = -1;
-		dialog.onClose.AddListener(d => detail = d);
-		Assert.True(dialog.interactable);
+		AY_DialogView below = AY_ViewManager.main.PopupDialog("DialogSimple");
+		AY_DialogView top = AY_ViewManager.main.PopupDialogByDef("SolutionConfirmDialog");
+		top.onClose.AddListener(d => detail = d);
+		Loop.Run(1f);
+		Assert.True(top.interactable);
+		Assert.False(below.interactable);
 		Assert.False(AY_ViewManager.main.GetCurrScreen().interactable);
 
-		dialog.Close(1);
-		Loop.Run(1f);
-		Assert.Equal(1, detail);
-		Assert.True(AY_ViewManager.main.GetCurrScreen().interactable);
-	}
-
-	[Fact]
-	public void AndroidBackClosesTheTopPlainDialogWithDetailZero()
-	{
-		Harness.Start(Harness.NewDataDir(), "TestRoot");
-		int detail = -1;
-		AY_ViewManager.main.PopupDialog("DialogSimple");
-		AY_ViewManager.main.PopupDialogByDef("SolutionConfirmDialog").onClose.AddListener(d => detail = d);
-		Loop.Run(1f);
 		Loop.Key("Escape");
 		Loop.Run(1f);
 		Assert.Equal(0, detail);
 		Assert.Equal(new[] { "DialogSimple" }, AY_ViewManager.main.openDialogs);
+		Assert.True(below.interactable);
 
 		AY_ViewManager.main.PopupDialogByDef("SolutionConfirmDialog").onClose.AddListener(d => detail = d);
 		Loop.Run(1f);

@@ -136,7 +136,6 @@ namespace SYVORIX
 			item.gameObject = Instantiate(m_ItemPrefab);
 			item.gameObject.name = caption;
 			item.gameObject.transform.SetParent(transform, false);
-			item.gameObject.SetActive(false);
 			SetText(item.gameObject, "Caption", caption);
 			SetText(item.gameObject, "Desc", desc);
 			Transform iconTrans = item.gameObject.transform.Find("Icon");
@@ -148,6 +147,8 @@ namespace SYVORIX
 			btn.interactable = enabled;
 			btn.onClick.AddListener(() => OnItemClick(item));
 			item.gameObject.SendMessage("SetGridItem", item, SendMessageOptions.DontRequireReceiver);
+			// Hidden until UpdateNow finds it in view (and plays its enter animation).
+			item.gameObject.SetActive(false);
 			m_Items.Insert(index, item);
 			UpdateNow();
 			return item;

@@ -1,6 +1,7 @@
-// Stand-in for the Google Mobile Ads SDK's InterstitialAd: a request loads at once, Show opens it,
-// and the shown one stays open until the host or a test calls InterstitialAd.CloseShown().
+// Stand-in for the Google Mobile Ads SDK's InterstitialAd: a request loads at once, Show opens it over the screen,
+// and the shown one stays open until its "Close" button (host: gui Close) or InterstitialAd.CloseShown() closes it.
 using System;
+using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
@@ -13,6 +14,7 @@ namespace GoogleMobileAds.Api
 		public event EventHandler<EventArgs> OnAdLeavingApplication;
 
 		private static InterstitialAd shown;
+		private static GameObject window;
 		private bool loaded;
 
 		public InterstitialAd(string adUnitId)
@@ -23,6 +25,8 @@ namespace GoogleMobileAds.Api
 		{
 			InterstitialAd ad = shown;
 			shown = null;
+			if (window != null)
+				UnityEngine.Object.Destroy(window);
 			if (ad != null && ad.OnAdClosed != null)
 				ad.OnAdClosed(ad, EventArgs.Empty);
 		}
@@ -49,6 +53,7 @@ namespace GoogleMobileAds.Api
 				return;
 			loaded = false;
 			shown = this;
+			window = new GameObject("InterstitialAd", typeof(AdWindow));
 			if (OnAdOpening != null)
 				OnAdOpening(this, EventArgs.Empty);
 		}
@@ -56,6 +61,17 @@ namespace GoogleMobileAds.Api
 		public void Destroy()
 		{
 			loaded = false;
+		}
+
+		// The shown ad as the player sees it: the ad over the whole screen and its close button.
+		private class AdWindow : MonoBehaviour
+		{
+			void OnGUI()
+			{
+				GUI.Box(new Rect(0, 0, Screen.width, Screen.height), "Interstitial ad");
+				if (GUI.Button(new Rect(Screen.width - 200, 0, 200, 100), "Close"))
+					CloseShown();
+			}
 		}
 	}
 }

@@ -15,6 +15,7 @@ namespace GameServer
 {
 	public static class Server
 	{
+		// "METHOD path?query body" of every request (body form-decoded); lock it to read.
 		public static List<string> Requests = new List<string>();
 
 		static readonly JsonSerializerOptions Plain = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -67,7 +68,7 @@ namespace GameServer
 			string reply;
 			lock (sync)
 			{
-				Requests.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " " + HttpUtility.UrlDecode(body));
+				lock (Requests) Requests.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " " + HttpUtility.UrlDecode(body));
 				if (path == "/p/") reply = Puzzle(form);
 				else if (path == "/r/") reply = Redeem(form);
 				else if (path == "/fb2/") reply = PlayerData(form);

@@ -49,8 +49,6 @@ namespace UnityEngine
 			}
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			if (type == typeof(Font)) return new Font(name);
-			if (type == typeof(Material)) return new Material((Shader)null) { name = name };
-			if (type == typeof(Shader)) return new Shader { name = name };
 			return null;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { List<T> l = new List<T>(); foreach (Object o in LoadAll(path, typeof(T))) l.Add((T)o); return l.ToArray(); }
@@ -61,8 +59,10 @@ namespace UnityEngine
 			string dir = Path.Combine(Root, path);
 			if (!Directory.Exists(dir)) { Object one = Load(path, type); if (one != null) list.Add(one); return list.ToArray(); }
 			SortedSet<string> names = new SortedSet<string>(StringComparer.Ordinal);
+			bool art = type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite);
 			foreach (string f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
 			{
+				if (art && Array.IndexOf(s_ImageExt, Path.GetExtension(f).ToLowerInvariant()) < 0) continue;
 				string rel = Path.GetRelativePath(Root, f).Replace('\\', '/');
 				if (rel.EndsWith(".prefab.json")) rel = rel.Substring(0, rel.Length - 12);
 				else rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
@@ -71,15 +71,8 @@ namespace UnityEngine
 			foreach (string n in names) { Object o = Load(n, type); if (o != null && type.IsInstanceOfType(o)) list.Add(o); }
 			return list.ToArray();
 		}
-		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
-		public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
-		public static ResourceRequest LoadAsync(string path, Type type) { return new ResourceRequest { asset = Load(path, type) }; }
 		public static Object GetBuiltinResource(Type type, string path) { return type == typeof(Font) ? new Font(path) : Load(path, type); }
-		public static T GetBuiltinResource<T>(string path) where T : Object { return (T)GetBuiltinResource(typeof(T), path); }
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
-	public class ResourceRequest : AsyncOperation { public Object asset { get; internal set; } }
 
 	public class TextAsset : Object
 	{
@@ -107,21 +100,17 @@ namespace UnityEngine
 		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode { get; set; }
 		public int anisoLevel { get; set; } = 1;
-		public float mipMapBias { get; set; }
-		public IntPtr GetNativeTexturePtr() { return IntPtr.Zero; }
 	}
 
 	public sealed class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get { return 1; } }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) { m_Width = width; m_Height = height; format = textureFormat; }
-		static Texture2D s_White, s_Black;
+		static Texture2D s_White;
 		public static Texture2D whiteTexture { get { if (s_White == null) { s_White = new Texture2D(4, 4); s_White.SetPixels32(Fill(16, new Color32(255, 255, 255, 255))); } return s_White; } }
-		public static Texture2D blackTexture { get { if (s_Black == null) { s_Black = new Texture2D(4, 4); s_Black.SetPixels32(Fill(16, new Color32(0, 0, 0, 255))); } return s_Black; } }
 		static Color32[] Fill(int n, Color32 c) { Color32[] a = new Color32[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
 		Color32[] Pixels { get { if (m_Pixels == null || m_Pixels.Length != m_Width * m_Height) m_Pixels = new Color32[m_Width * m_Height]; return m_Pixels; } }
 
@@ -159,24 +148,9 @@ namespace UnityEngine
 			return false;
 		}
 		public byte[] EncodeToPNG() { return Png(m_Width, m_Height, Pixels); }
-		public byte[] EncodeToJPG() { return EncodeToPNG(); }
-		public byte[] EncodeToJPG(int quality) { return EncodeToPNG(); }
 		public Color32[] GetPixels32() { return (Color32[])Pixels.Clone(); }
-		public Color32[] GetPixels32(int miplevel) { return GetPixels32(); }
 		public void SetPixels32(Color32[] colors) { if (colors != null && colors.Length == m_Width * m_Height) m_Pixels = (Color32[])colors.Clone(); }
-		public void SetPixels32(Color32[] colors, int miplevel) { SetPixels32(colors); }
-		public Color[] GetPixels() { Color32[] p = Pixels; Color[] c = new Color[p.Length]; for (int i = 0; i < p.Length; i++) c[i] = p[i]; return c; }
-		public void SetPixels(Color[] colors) { Color32[] p = new Color32[colors.Length]; for (int i = 0; i < p.Length; i++) p[i] = colors[i]; SetPixels32(p); }
-		public Color GetPixel(int x, int y) { return x >= 0 && y >= 0 && x < m_Width && y < m_Height ? (Color)Pixels[y * m_Width + x] : Color.clear; }
-		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_Width && y < m_Height) Pixels[y * m_Width + x] = c; }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { m_Width = w; m_Height = h; m_Pixels = null; return true; }
-		public bool Resize(int w, int h, TextureFormat f, bool mip) { format = f; return Resize(w, h); }
-		public void ReadPixels(Rect source, int destX, int destY) { }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
-		public void Compress(bool highQuality) { }
 
 		// A PNG file of the given pixels (RGBA, no filter, zlib-compressed).
 		static byte[] Png(int w, int h, Color32[] px)
@@ -209,120 +183,32 @@ namespace UnityEngine
 		}
 	}
 
-	public class RenderTexture : Texture
-	{
-		public static RenderTexture active { get; set; }
-		public int depth { get; set; }
-		public RenderTextureFormat format { get; set; }
-		public RenderTexture(int width, int height, int depth) { m_Width = width; m_Height = height; this.depth = depth; }
-		public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth) { this.format = format; }
-		public static RenderTexture GetTemporary(int width, int height) { return new RenderTexture(width, height, 0); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer) { return new RenderTexture(width, height, depthBuffer); }
-		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer, format); }
-		public static void ReleaseTemporary(RenderTexture temp) { }
-		public bool Create() { return true; }
-		public void Release() { }
-		public bool IsCreated() { return true; }
-		public void DiscardContents() { }
-	}
-
-	public static class Graphics
-	{
-		public static void Blit(Texture source, RenderTexture dest) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-		public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
-	}
-
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-		public bool isSupported { get { return true; } }
-		public static int PropertyToID(string name) { return name.GetHashCode(); }
-	}
-
-	public class Material : Object
-	{
-		readonly Dictionary<string, object> m_Props = new Dictionary<string, object>();
-		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; m_Props = new Dictionary<string, object>(source.m_Props); }
-		public Shader shader { get; set; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
-		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public int renderQueue { get; set; }
-		object Get(string n) { object v; return m_Props.TryGetValue(n, out v) ? v : null; }
-		public void SetFloat(string name, float value) { m_Props[name] = value; }
-		public float GetFloat(string name) { object v = Get(name); return v is float ? (float)v : 0f; }
-		public void SetInt(string name, int value) { m_Props[name] = value; }
-		public int GetInt(string name) { object v = Get(name); return v is int ? (int)v : 0; }
-		public void SetColor(string name, Color value) { m_Props[name] = value; }
-		public Color GetColor(string name) { object v = Get(name); return v is Color ? (Color)v : Color.white; }
-		public void SetVector(string name, Vector4 value) { m_Props[name] = value; }
-		public Vector4 GetVector(string name) { object v = Get(name); return v is Vector4 ? (Vector4)v : Vector4.zero; }
-		public void SetTexture(string name, Texture value) { m_Props[name] = value; }
-		public Texture GetTexture(string name) { return Get(name) as Texture; }
-		public bool HasProperty(string name) { return true; }
-		public void EnableKeyword(string k) { }
-		public void DisableKeyword(string k) { }
-		public bool SetPass(int pass) { return true; }
-	}
-
 	public sealed class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Rect textureRect { get { return rect; } }
 		public Vector2 pivot { get; private set; }
 		public float pixelsPerUnit { get; private set; }
-		public Vector4 border { get; private set; }
-		public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
-		public Texture2D associatedAlphaSplitTexture { get { return null; } }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight, Vector4.zero); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) { return Create(texture, rect, pivot, pixelsPerUnit, 0, SpriteMeshType.Tight, Vector4.zero); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, SpriteMeshType.Tight, Vector4.zero); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType) { return Create(texture, rect, pivot, pixelsPerUnit, extrude, meshType, Vector4.zero); }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType, Vector4 border)
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
 		{
 			if (texture == null) return null;
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, border = border, name = texture.name };
+			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
 		}
 	}
 
-	public sealed class AudioClip : Object
-	{
-		public float length { get; internal set; } = 1f;
-		public int samples { get { return (int)(length * frequency); } }
-		public int frequency { get { return 44100; } }
-		public int channels { get { return 2; } }
-		public bool LoadAudioData() { return true; }
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) { return new AudioClip { name = name, length = (float)lengthSamples / frequency }; }
-	}
+	public sealed class AudioClip : Object { public float length { get; internal set; } = 1f; }
 
 	public sealed class Font : Object
 	{
 		public Font() { }
 		public Font(string name) { this.name = name; }
-		public Material material { get; set; }
-		public bool dynamic { get { return true; } }
-		public int fontSize { get { return 14; } }
-		public static string[] GetOSInstalledFontNames() { return new string[] { "Arial" }; }
-		public static Font CreateDynamicFontFromOSFont(string fontname, int size) { return new Font(fontname); }
-		public void RequestCharactersInTexture(string characters) { }
-		public void RequestCharactersInTexture(string characters, int size) { }
-		public void RequestCharactersInTexture(string characters, int size, FontStyle style) { }
 	}
 
 	public class AssetBundle : Object
 	{
-		string m_Path;
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { m_Path = path, name = Path.GetFileName(path) } : null; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return binary == null ? null : new AssetBundle { name = "memory" }; }
-		public static AssetBundle CreateFromMemoryImmediate(byte[] binary) { return LoadFromMemory(binary); }
-		public static AssetBundleCreateRequest LoadFromFileAsync(string path) { return new AssetBundleCreateRequest { assetBundle = LoadFromFile(path) }; }
-		public Object mainAsset { get { return null; } }
-		public bool Contains(string name) { return true; }
-		public string[] GetAllAssetNames() { return new string[0]; }
+		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
 		// Bundled art is not rebuilt: assets come back as blank placeholders of the asked type.
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public Object LoadAsset(string name, Type type)
 		{
@@ -333,12 +219,6 @@ namespace UnityEngine
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			return null;
 		}
-		public AssetBundleRequest LoadAssetAsync(string name) { return new AssetBundleRequest { asset = LoadAsset(name) }; }
-		public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object { return new AssetBundleRequest { asset = LoadAsset(name, typeof(T)) }; }
-		public Object[] LoadAllAssets() { return new Object[0]; }
-		public T[] LoadAllAssets<T>() where T : Object { return new T[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
-	public class AssetBundleRequest : AsyncOperation { public Object asset { get; internal set; } public Object[] allAssets { get { return asset == null ? new Object[0] : new Object[] { asset }; } } }
-	public class AssetBundleCreateRequest : AsyncOperation { public AssetBundle assetBundle { get; internal set; } }
 }

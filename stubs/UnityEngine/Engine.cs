@@ -13,13 +13,11 @@ namespace UnityEngine
 		internal static List<Coroutine> s_Coroutines = new List<Coroutine>();
 		internal static List<Object> s_DestroyQueue = new List<Object>();
 		internal static List<KeyValuePair<float, Object>> s_DestroyTimed = new List<KeyValuePair<float, Object>>();
-		internal static List<Invocation> s_Invokes = new List<Invocation>();
-		internal class Invocation { public MonoBehaviour target; public string method; public float at; public float repeat; }
 
 		internal static void Clear()
 		{
 			foreach (GameObject go in s_Roots.ToArray()) { try { DestroyNow(go); } catch (Exception) { } }
-			s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_DestroyTimed.Clear(); s_Invokes.Clear();
+			s_Roots.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_DestroyQueue.Clear(); s_DestroyTimed.Clear();
 		}
 
 		internal static void Register(GameObject root)
@@ -40,10 +38,10 @@ namespace UnityEngine
 		static void AddTree(GameObject go, List<GameObject> list) { list.Add(go); foreach (Transform c in go.transform.m_Children) AddTree(c.gameObject, list); }
 
 		// ---- messages ----
-		static readonly Dictionary<string, MethodInfo> s_Methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> s_Methods = new Dictionary<(Type, string, int), MethodInfo>();
 		internal static MethodInfo FindMethod(Type type, string name, int argc)
 		{
-			string key = type.AssemblyQualifiedName + ":" + name + ":" + argc;
+			var key = (type, name, argc);
 			MethodInfo found;
 			lock (s_Methods)
 			{
@@ -167,7 +165,6 @@ namespace UnityEngine
 			if (mb != null)
 			{
 				mb.StopAllCoroutines();
-				s_Invokes.RemoveAll(i => i.target == mb);
 				if (b.m_Awoken) Send(mb, "OnDestroy");
 				s_Behaviours.Remove(mb);
 			}
@@ -183,12 +180,6 @@ namespace UnityEngine
 				if (!b.m_Started && b.isActiveAndEnabled) { b.m_Started = true; Send(b, "Start"); }
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
-			foreach (Invocation i in s_Invokes.ToArray())
-			{
-				if (Time.time < i.at || !s_Invokes.Contains(i)) continue;
-				if (i.repeat > 0f) i.at += i.repeat; else s_Invokes.Remove(i);
-				if (i.target && i.target.isActiveAndEnabled) Send(i.target, i.method);
-			}
 			RunCoroutines(false);
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: UnityEvent, UnityEvent<T0..T3>, UnityAction, persistent (prefab) listeners.
+// Part of the Unity engine stand-in: UnityEvent, UnityEvent<T0..T2>, UnityAction, persistent (prefab) listeners.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -9,12 +9,10 @@ namespace UnityEngine.Events
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-	public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
-	public enum UnityEventCallState { Off, EditorAndRuntime, RuntimeOnly }
 
 	// A listener set in a prefab: a method on a target object, with an optional fixed argument.
 	[Serializable]
-	public class PersistentCall
+	internal class PersistentCall
 	{
 		public Object target;
 		public string methodName;
@@ -61,10 +59,6 @@ namespace UnityEngine.Events
 		protected void AddCall(Delegate d) { if (d != null) m_Calls.Add(d); }
 		protected void RemoveCall(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
 		public void RemoveAllListeners() { m_Calls.Clear(); }
-		public int GetPersistentEventCount() { return m_PersistentCalls.Count; }
-		public string GetPersistentMethodName(int index) { return m_PersistentCalls[index].methodName; }
-		public Object GetPersistentTarget(int index) { return m_PersistentCalls[index].target; }
-		public void SetPersistentListenerState(int index, UnityEventCallState state) { }
 		internal void AddPersistent(PersistentCall c) { m_PersistentCalls.Add(c); }
 		internal UnityEventBase CloneFor(Dictionary<object, object> map)
 		{
@@ -123,18 +117,6 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(new object[] { arg0, arg1, arg2 });
 			foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2, T3> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1, T2, T3> call) { RemoveCall(call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2, T3 arg3)
-		{
-			foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(new object[] { arg0, arg1, arg2, arg3 });
-			foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1, T2, T3>)d)(arg0, arg1, arg2, arg3);
 		}
 	}
 }

@@ -21,21 +21,19 @@ namespace UnityEngine.StandIn
 		public static void Reset(string dataDir = null)
 		{
 			Engine.Clear();
+			// The new data folder first: the game's static initializers below may read PlayerPrefs.
+			Application.SetDataPath(dataDir);
+			PlayerPrefs.Load();
 			Assembly game = GameAssembly();
 			if (game != null) ResetStatics(game);
 			Time.Reset();
 			Input.Clear();
 			GUI.ResetAll();
-			Event.current = new Event();
 			Resources.s_Cache.Clear();
 			Application.Reset();
 			EventSystem.ResetAll();
 			EventSystems.Pointer.Reset();
-			Selectable.s_List.Clear();
 			Random.InitState(1);
-			Screen.width = 1080; Screen.height = 1920;
-			Application.SetDataPath(dataDir);
-			PlayerPrefs.Load();
 			s_StartComponents.Clear();
 			QuitRequested = false;
 			lock (Logs) Logs.Clear();
@@ -123,7 +121,7 @@ namespace UnityEngine.StandIn
 			EventSystems.Pointer.Press(go);
 			Engine.Frame();
 			Input.Release(KeyCode.Mouse0); Input.Touch(TouchPhase.Ended);
-			EventSystems.Pointer.Release(true);
+			EventSystems.Pointer.Release();
 			Engine.Frame();
 			return true;
 		}
@@ -141,14 +139,14 @@ namespace UnityEngine.StandIn
 			GameObject go = Target(name);
 			if (go == null) return false;
 			Input.Touch(TouchPhase.Moved);
-			EventSystems.Pointer.Drag(go);
+			EventSystems.Pointer.Move(go);
 			Engine.Frame();
 			return true;
 		}
 		public static void Up()
 		{
 			Input.Release(KeyCode.Mouse0); Input.Touch(TouchPhase.Ended);
-			EventSystems.Pointer.Release(true);
+			EventSystems.Pointer.Release();
 			Engine.Frame();
 		}
 
@@ -173,7 +171,7 @@ namespace UnityEngine.StandIn
 			if (f == null || !f.IsInteractable()) return false;
 			f.ActivateInputField();
 			f.text = text;
-			f.EndEdit();
+			f.DeactivateInputField();
 			Engine.Frame();
 			return true;
 		}

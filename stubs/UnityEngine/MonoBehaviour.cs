@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal List<Coroutine> m_Coroutines = new List<Coroutine>();
-		public bool useGUILayout { get; set; }
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -25,27 +24,10 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
-		public Coroutine StartCoroutine(string methodName, object value)
-		{
-			MethodInfo m = Engine.FindMethod(GetType(), methodName, value == null ? 0 : 1);
-			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
-			Coroutine c = StartCoroutine((IEnumerator)m.Invoke(this, value == null ? null : new object[] { value }));
-			if (c != null) c.m_MethodName = methodName;
-			return c;
-		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_Routine == routine) c.Stop(); }
 		public void StopCoroutine(Coroutine routine) { if (routine != null && routine.m_Owner == this) routine.Stop(); }
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in m_Coroutines.ToArray()) if (c.m_MethodName == methodName) c.Stop(); }
 		public void StopAllCoroutines() { foreach (Coroutine c in m_Coroutines.ToArray()) c.Stop(); }
 
-		public void Invoke(string methodName, float time) { Engine.s_Invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = -1f }); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.s_Invokes.Add(new Engine.Invocation { target = this, method = methodName, at = Time.time + time, repeat = repeatRate }); }
-		public void CancelInvoke() { Engine.s_Invokes.RemoveAll(i => i.target == this); }
-		public void CancelInvoke(string methodName) { Engine.s_Invokes.RemoveAll(i => i.target == this && i.method == methodName); }
-		public bool IsInvoking() { return Engine.s_Invokes.Exists(i => i.target == this); }
-		public bool IsInvoking(string methodName) { return Engine.s_Invokes.Exists(i => i.target == this && i.method == methodName); }
 
 		public static void print(object message) { Debug.Log(message); }
 	}
@@ -56,7 +38,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_Owner;
 		internal IEnumerator m_Routine;
-		internal string m_MethodName;
 		internal object m_Wait;
 		internal int m_WaitFrame;
 		internal float m_WaitUntil;
@@ -106,7 +87,6 @@ namespace UnityEngine
 			if (w is Coroutine) return ((Coroutine)w).m_Done;
 			if (w is WWW) return ((WWW)w).isDone;
 			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
-			if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
 			return Time.frameCount > m_WaitFrame;
 		}
 	}
@@ -117,7 +97,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -131,24 +110,5 @@ namespace UnityEngine
 		float m_Until = -1f;
 		public WaitForSecondsRealtime(float time) { waitTime = time; }
 		public override bool keepWaiting { get { if (m_Until < 0f) m_Until = Time.unscaledTime + waitTime; if (Time.unscaledTime >= m_Until) { m_Until = -1f; return false; } return true; } }
-	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitUntil(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return !m_Predicate(); } }
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		Func<bool> m_Predicate;
-		public WaitWhile(Func<bool> predicate) { m_Predicate = predicate; }
-		public override bool keepWaiting { get { return m_Predicate(); } }
-	}
-	public class AsyncOperation : YieldInstruction
-	{
-		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 }

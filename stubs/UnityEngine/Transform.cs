@@ -5,8 +5,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Transform m_Parent;
@@ -14,7 +12,6 @@ namespace UnityEngine
 		[SerializeField] internal Vector3 m_LocalPosition;
 		[SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
 		[SerializeField] internal Vector3 m_LocalScale = Vector3.one;
-		public bool hasChanged { get; set; }
 
 		internal Transform() { }
 
@@ -24,7 +21,7 @@ namespace UnityEngine
 		public Transform GetChild(int index) { return m_Children[index]; }
 		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
-		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; hasChanged = true; } }
+		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
@@ -40,12 +37,8 @@ namespace UnityEngine
 			get { return m_Parent == null ? localPosition : m_Parent.TransformPoint(localPosition); }
 			set { localPosition = m_Parent == null ? value : m_Parent.InverseTransformPoint(value); }
 		}
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
 
 		public Vector3 TransformPoint(Vector3 p) { Vector3 l = m_LocalRotation * Vector3.Scale(m_LocalScale, p) + localPosition; return m_Parent == null ? l : m_Parent.TransformPoint(l); }
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 l = m_Parent == null ? p : m_Parent.InverseTransformPoint(p);
@@ -53,19 +46,6 @@ namespace UnityEngine
 			return new Vector3(Div(d.x, m_LocalScale.x), Div(d.y, m_LocalScale.y), Div(d.z, m_LocalScale.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return TransformPoint(v) - TransformPoint(Vector3.zero); }
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space space) { position += space == Space.Self ? TransformDirection(t) : t; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space) { if (space == Space.Self) m_LocalRotation = m_LocalRotation * Quaternion.Euler(euler); else rotation = Quaternion.Euler(euler) * rotation; }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 axis, float angle) { m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis); }
-		public void LookAt(Transform target) { LookAt(target.position); }
-		public void LookAt(Vector3 worldPosition) { Vector3 d = worldPosition - position; if (d.sqrMagnitude > 0f) rotation = Quaternion.LookRotation(d); }
-		public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -90,7 +70,6 @@ namespace UnityEngine
 			}
 			if (!was && go.activeInHierarchy) Engine.Activate(go);
 		}
-		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.SetParent(null); }
 		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 		public int GetSiblingIndex() { return m_Parent != null ? m_Parent.m_Children.IndexOf(this) : Engine.s_Roots.IndexOf(gameObject); }
 		public void SetSiblingIndex(int index)
@@ -123,9 +102,6 @@ namespace UnityEngine
 
 	public sealed class RectTransform : Transform
 	{
-		public enum Edge { Left, Right, Top, Bottom }
-		public enum Axis { Horizontal, Vertical }
-
 		[SerializeField] Vector2 m_AnchorMin = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 m_AnchorMax = new Vector2(0.5f, 0.5f);
 		[SerializeField] Vector2 m_AnchoredPosition;
@@ -183,35 +159,12 @@ namespace UnityEngine
 				return new Rect(-m_Pivot.x * size.x, -m_Pivot.y * size.y, size.x, size.y);
 			}
 		}
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			Vector2 parentSize = ParentRect.size;
-			int i = (int)axis;
-			Vector2 sd = m_SizeDelta;
-			sd[i] = size - parentSize[i] * (m_AnchorMax[i] - m_AnchorMin[i]);
-			m_SizeDelta = sd;
-		}
-		public void SetInsetAndSizeFromParentEdge(Edge edge, float inset, float size)
-		{
-			int axis = (edge == Edge.Top || edge == Edge.Bottom) ? 1 : 0;
-			bool end = edge == Edge.Top || edge == Edge.Right;
-			float a = end ? 1f : 0f;
-			Vector2 min = m_AnchorMin, max = m_AnchorMax, ap = m_AnchoredPosition, sd = m_SizeDelta;
-			min[axis] = a; max[axis] = a; sd[axis] = size;
-			ap[axis] = end ? -inset - size * (1f - m_Pivot[axis]) : inset + size * m_Pivot[axis];
-			m_AnchorMin = min; m_AnchorMax = max; m_AnchoredPosition = ap; m_SizeDelta = sd;
-		}
-		public void GetLocalCorners(Vector3[] corners)
+		public void GetWorldCorners(Vector3[] corners)
 		{
 			Rect r = rect;
 			corners[0] = new Vector3(r.xMin, r.yMin, 0f); corners[1] = new Vector3(r.xMin, r.yMax, 0f);
 			corners[2] = new Vector3(r.xMax, r.yMax, 0f); corners[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
-		public void GetWorldCorners(Vector3[] corners)
-		{
-			GetLocalCorners(corners);
 			for (int i = 0; i < 4; i++) corners[i] = TransformPoint(corners[i]);
 		}
-		public void ForceUpdateRectTransforms() { }
 	}
 }

@@ -10,37 +10,11 @@ namespace UnityEngine
 {
 	public class WWWForm
 	{
-		readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
-		readonly List<Tuple<string, byte[], string, string>> m_Files = new List<Tuple<string, byte[], string, string>>();
-		public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value ?? "")); }
-		public void AddField(string fieldName, string value, Encoding e) { AddField(fieldName, value); }
+		readonly List<string> m_Fields = new List<string>();
+		public void AddField(string fieldName, string value) { m_Fields.Add(Uri.EscapeDataString(fieldName) + "=" + Uri.EscapeDataString(value ?? "")); }
 		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
-		public void AddBinaryData(string fieldName, byte[] contents) { AddBinaryData(fieldName, contents, "file.dat", "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, "application/octet-stream"); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { m_Files.Add(Tuple.Create(fieldName, contents, fileName, mimeType)); }
-		public Dictionary<string, string> headers { get { Dictionary<string, string> h = new Dictionary<string, string>(); h["Content-Type"] = m_Files.Count > 0 ? "multipart/form-data; boundary=standin-boundary" : "application/x-www-form-urlencoded"; return h; } }
-		public byte[] data
-		{
-			get
-			{
-				if (m_Files.Count == 0)
-				{
-					List<string> parts = new List<string>();
-					foreach (KeyValuePair<string, string> f in m_Fields) parts.Add(Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value));
-					return Encoding.UTF8.GetBytes(string.Join("&", parts));
-				}
-				MemoryStream m = new MemoryStream();
-				foreach (KeyValuePair<string, string> f in m_Fields) Write(m, "--standin-boundary\r\nContent-Disposition: form-data; name=\"" + f.Key + "\"\r\n\r\n" + f.Value + "\r\n");
-				foreach (Tuple<string, byte[], string, string> f in m_Files)
-				{
-					Write(m, "--standin-boundary\r\nContent-Disposition: form-data; name=\"" + f.Item1 + "\"; filename=\"" + f.Item3 + "\"\r\nContent-Type: " + f.Item4 + "\r\n\r\n");
-					m.Write(f.Item2, 0, f.Item2.Length); Write(m, "\r\n");
-				}
-				Write(m, "--standin-boundary--\r\n");
-				return m.ToArray();
-			}
-		}
-		static void Write(MemoryStream m, string s) { byte[] b = Encoding.UTF8.GetBytes(s); m.Write(b, 0, b.Length); }
+		public Dictionary<string, string> headers { get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
+		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", m_Fields)); } }
 	}
 
 	public class WWW : IDisposable
@@ -114,10 +88,8 @@ namespace UnityEngine
 		void Wait() { try { m_Task.Wait(TimeSpan.FromSeconds(25)); } catch (AggregateException) { } }
 		public bool isDone { get { Wait(); return m_Task.IsCompleted; } }
 		public float progress { get { return isDone ? 1f : 0f; } }
-		public float uploadProgress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Wait(); return m_Error; } }
 		public byte[] bytes { get { Wait(); return m_Bytes; } }
-		public int bytesDownloaded { get { return bytes.Length; } }
 		public string text
 		{
 			get
@@ -129,17 +101,10 @@ namespace UnityEngine
 		}
 		public Dictionary<string, string> responseHeaders { get { Wait(); return m_Headers; } }
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-		public Texture2D textureNonReadable { get { return texture; } }
-		public AudioClip audioClip { get { return new AudioClip(); } }
-		public AudioClip GetAudioClip(bool threeD) { return audioClip; }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
-		public ThreadPriority threadPriority { get; set; }
 		public void Dispose() { }
-		public static string EscapeURL(string s) { return EscapeURL(s, Encoding.UTF8); }
-		public static string EscapeURL(string s, Encoding e) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
+		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
-		public static string UnEscapeURL(string s, Encoding e) { return UnEscapeURL(s); }
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
 	}
 }

@@ -8,7 +8,7 @@ namespace RalbeVex.Public
 	{
 		public bool isShow;
 		public Sprite sprite;
-		public Image.Type imageType = Image.Type.Simple;
+		public Image.Type imageType;
 		public Color color = Color.white;
 	}
 }

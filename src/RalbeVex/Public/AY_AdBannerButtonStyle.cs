@@ -8,10 +8,10 @@ namespace RalbeVex.Public
 	{
 		public bool isShow;
 		public Sprite sprite;
-		public Image.Type imageType = Image.Type.Simple;
+		public Image.Type imageType;
 		public Font textFont;
-		public Color textColor = Color.black;
-		public string text = string.Empty;
-		public int textSize = 40;
+		public Color textColor;
+		public string text;
+		public int textSize;
 	}
 }

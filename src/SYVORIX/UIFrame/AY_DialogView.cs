@@ -23,7 +23,8 @@ namespace SYVORIX.UIFrame
 		public DetailEvent onBeginClose = new DetailEvent();
 		public DetailEvent onClose = new DetailEvent();
 
-		internal UnityEngine.GameObject overlay;
+		// The modal backdrop behind this dialog while it is open.
+		internal ModalOverlay overlay;
 		private bool m_CloseCanceled;
 
 		public bool closing { get; set; }
@@ -58,15 +59,6 @@ namespace SYVORIX.UIFrame
 		public void SetIgnoreParentInteractable(bool ignore)
 		{
 			canvasGroup.ignoreParentGroups = ignore;
-		}
-
-		protected override UnityAction DefaultButtonAction(string btnName)
-		{
-			if (GetType() != typeof(AY_DialogView))
-			{
-				return null;
-			}
-			return () => Close(btnName == POSITIVE_BUTTON ? 1 : 0);
 		}
 	}
 }

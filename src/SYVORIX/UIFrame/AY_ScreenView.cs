@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.Events;
 using RalbeVex.Public;
 
 namespace SYVORIX.UIFrame
@@ -56,15 +55,6 @@ namespace SYVORIX.UIFrame
 			{
 				OnAdBannerHide();
 			}
-		}
-
-		protected override UnityAction DefaultButtonAction(string btnName)
-		{
-			if (GetType() != typeof(AY_ScreenView))
-			{
-				return null;
-			}
-			return () => viewManager.GotoScreenBack("HomeScreen");
 		}
 	}
 }

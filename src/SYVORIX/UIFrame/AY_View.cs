@@ -130,14 +130,6 @@ namespace SYVORIX.UIFrame
 			}
 		}
 
-		/// <summary>
-		/// What a button without a BtnActions entry does: nothing here.
-		/// </summary>
-		protected virtual UnityAction DefaultButtonAction(string btnName)
-		{
-			return null;
-		}
-
 		public void SetDisable(float seconds = 0)
 		{
 			m_Disabled = true;
@@ -250,6 +242,25 @@ namespace SYVORIX.UIFrame
 		{
 			UnityAction action;
 			return BtnActions.TryGetValue(btnName, out action) ? action : DefaultButtonAction(btnName);
+		}
+
+		/// <summary>
+		/// What a button without a BtnActions entry does. Only views without a class of their own (a
+		/// plain AY_DialogView or AY_ScreenView on the prefab) have such actions: a dialog closes, with
+		/// detail 1 for its positive button (AY_DialogView.POSITIVE_BUTTON) and 0 for the others; a
+		/// screen goes back to HomeScreen.
+		/// </summary>
+		private UnityAction DefaultButtonAction(string btnName)
+		{
+			if (GetType() == typeof(AY_DialogView))
+			{
+				return () => ((AY_DialogView)this).Close(btnName == AY_DialogView.POSITIVE_BUTTON ? 1 : 0);
+			}
+			if (GetType() == typeof(AY_ScreenView))
+			{
+				return () => viewManager.GotoScreenBack("HomeScreen");
+			}
+			return null;
 		}
 
 		private void UpdateCanvasGroup()

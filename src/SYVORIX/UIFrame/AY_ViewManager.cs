@@ -192,17 +192,18 @@ namespace SYVORIX.UIFrame
 
 		internal AY_View OpenView(AY_ViewType type, string viewName, Transform parent, Hashtable effectParam, object args)
 		{
-			GameObject overlay = null;
-			if (type == AY_ViewType.Dialog)
-			{
-				overlay = NewLayer("ModalOverlay", parent).gameObject;
-				overlay.AddComponent<ModalOverlay>().Init(this);
-			}
 			AY_View view = LoadView(viewName, parent, args);
-			if (view is AY_DialogView)
+			if (view == null)
 			{
-				((AY_DialogView)view).overlay = overlay;
-				m_Dialogs.Add((AY_DialogView)view);
+				return null;
+			}
+			AY_DialogView dialog = type == AY_ViewType.Dialog ? view as AY_DialogView : null;
+			if (dialog != null)
+			{
+				dialog.overlay = NewLayer("ModalOverlay", parent).gameObject.AddComponent<ModalOverlay>();
+				dialog.overlay.transform.SetSiblingIndex(view.transform.GetSiblingIndex());
+				dialog.overlay.Init(this);
+				m_Dialogs.Add(dialog);
 				UpdateCover();
 			}
 			StartCoroutine(EnterView(view, effectParam));
@@ -219,8 +220,8 @@ namespace SYVORIX.UIFrame
 				return;
 			}
 			dialog.closing = true;
-			dialog.overlay.GetComponent<ModalOverlay>().Close();
-			Destroy(dialog.overlay);
+			dialog.overlay.Close();
+			Destroy(dialog.overlay.gameObject);
 			dialog.overlay = null;
 			StartCoroutine(ExitDialog(dialog));
 		}

@@ -1,0 +1,162 @@
+using System;
+using System.IO;
+using RalbeVex.Public;
+using SYVORIX.UIFrame;
+using UnityEngine;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+using Xunit;
+
+public class DemoTests
+{
+	static bool Dialog(string name)
+	{
+		return AY_ViewManager.main.GetDialog(name) != null;
+	}
+
+	// What PlayGroundScreen does when a pack is won.
+	static void WinPack(int pack)
+	{
+		AY_ViewManager.main.GotoScreen("WinMainLevelScreen", null, new Player.LevelWinInfo { SelectedMainLevel = pack });
+		Loop.Run(3f);
+	}
+
+	static void AnswerQuestionnaire()
+	{
+		Assert.True(Loop.Click("btn_Answer2"));
+		Assert.True(Loop.Click("btn_Answer1"));
+		Loop.Run(1f);
+	}
+
+	[Fact]
+	public void ShowTimePrintsTheSpanInDays()
+	{
+		Harness.Start(Harness.NewDataDir(), "TestTime");
+		Loop.Gui("ShowTime");
+		Assert.Contains("61", Loop.Logs);
+		Assert.DoesNotContain("-61", Loop.Logs);
+	}
+
+	[Fact]
+	public void DebugComponentsBesideTheGameShowLabelsAndOpenTheDialog()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp", "TestRectTransform", "TestNewVersionDia");
+		Assert.Contains("sizeDelta (200.0, 100.0)", Loop.Show());
+		Loop.Gui("show NewVersionDia");
+		Loop.Run(1f);
+		Assert.True(Dialog("NewVersionDialog"));
+	}
+
+	[Fact]
+	public void QuestionnaireTracksEachAnswerAndRewardsOnce()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp", "TestQuestionnaireDialog");
+		for (int i = 0; i < 2; i++)
+		{
+			Loop.Gui("Test Questionnaire Dialog");
+			Loop.Run(1f);
+			AnswerQuestionnaire();
+			Assert.False(Dialog("QuestionnaireDialog"));
+		}
+		Assert.Equal(4, Loop.Logs.FindAll(l => l.Contains("\"qu_item\"")).Count);
+		Assert.Equal(3, HintMgr.hintCount);
+		Assert.True(AY_Data.GetBool("apprecorder", RecordKey.QuCmpl, false));
+	}
+
+	[Fact]
+	public void PackWinAsksTheQuestionnaireThenTheRateDialogUntilRatedOrMailed()
+	{
+		foreach (string btn in new[] { "btn_Rate", "btn_Email" })
+		{
+			Harness.Start(Harness.NewDataDir(), "GameApp");
+			WinPack(2);
+			Assert.True(Dialog("QuestionnaireDialog"));
+			AnswerQuestionnaire();
+			WinPack(5);
+			Assert.True(Dialog("RateDialog"));
+			Assert.True(Loop.Click(btn));
+			Loop.Run(1f);
+			Assert.Contains(Loop.Logs, l => l.Contains(btn == "btn_Rate" ? "RateApp market://" : "ShowSupport"));
+			WinPack(5);
+			Assert.False(Dialog("RateDialog"));
+		}
+	}
+
+	[Fact]
+	public void StreamingAssetsTestLoadsThePlaceholderImage()
+	{
+		GameObject go = Harness.Start(Harness.NewDataDir(), "AY_StreamingAssets_Test");
+		Loop.Gui("Load image-------------");
+		Loop.Run(0.5f);
+		Assert.Contains(Loop.Logs, l => l.EndsWith("Sprites/002.png"));
+		Assert.Equal(1, go.GetComponent<AY_StreamingAssets_Test>().image.sprite.texture.width);
+	}
+
+	[Fact]
+	public void TextureLoadersGiveTheBundleSpriteAndTheDefaultForAMissingIcon()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp", "BundleTextureLoader");
+		Image img = Loop.Find("BundleTextureLoader").GetComponent<Image>();
+		Assert.Equal("001", img.sprite.name);
+		Assert.Equal(1f, img.color.a);
+
+		Image icon = Loop.Start("StreamTextureLoader").GetComponent<Image>();
+		Loop.Frame();
+		Assert.Equal(1, icon.sprite.texture.width);
+	}
+
+	[Fact]
+	public void CreateThumbnailBGWritesOneCaptureForEachMapSize()
+	{
+		string dir = Harness.NewDataDir(), cwd = Environment.CurrentDirectory;
+		Directory.CreateDirectory(Path.Combine(dir, "C:"));
+		Environment.CurrentDirectory = dir;
+		try
+		{
+			Harness.Start(Harness.NewDataDir(), "CreateThumbnailBG");
+		}
+		finally
+		{
+			Environment.CurrentDirectory = cwd;
+		}
+		Assert.Equal(12, Directory.GetFiles(Path.Combine(dir, "C:"), "*.png").Length);
+		Texture2D tex = new Texture2D(1, 1);
+		tex.LoadImage(File.ReadAllBytes(Path.Combine(dir, "C:", "3-3-7.png")));
+		Assert.Equal(176, tex.width);
+		Assert.Equal(7, GameObject.Find("3-3-7").transform.childCount);
+	}
+
+	[Fact]
+	public void ButtonSimpleShrinksOnPressAndSpringsBack()
+	{
+		Transform btn = Harness.Start(Harness.NewDataDir(), "AY_ButtonSimple").transform;
+		Loop.Down("AY_ButtonSimple");
+		Loop.Run(1.1f);
+		Assert.Equal(0.7f, btn.localScale.x, 3);
+		Loop.Up();
+		Loop.Run(1.1f);
+		Assert.Equal(1f, btn.localScale.x, 3);
+	}
+
+	[Fact]
+	public void TouchModuleAllowsASingleTouch()
+	{
+		Harness.Start(Harness.NewDataDir(), "AY_TouchModule");
+		Assert.False(Input.multiTouchEnabled);
+	}
+
+	[Fact]
+	public void HitAreaForwardsTheClickToItsParent()
+	{
+		Loop.Reset(Harness.NewDataDir());
+		Button parent = new GameObject("Parent").AddComponent<Button>();
+		int clicks = 0;
+		parent.onClick.AddListener(() => clicks++);
+		GameObject area = new GameObject("HitArea");
+		area.transform.SetParent(parent.transform);
+		area.AddComponent<AY_HitArea>();
+		Loop.Frame();
+		Assert.True(Loop.Click("Parent/HitArea"));
+		Assert.Equal(1, clicks);
+	}
+}
