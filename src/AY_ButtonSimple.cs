@@ -14,14 +14,14 @@ public class AY_ButtonSimple : Selectable{
 	{
 		if (state == SelectionState.Pressed)
 		{
-			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 0.7, "y", 0.7, "easytype", AY_Tween.EaseType.easeOutBack));
+			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 0.7, "y", 0.7, "easetype", AY_Tween.EaseType.easeOutBack));
 			// Makes sure the scale-back tween runs only after a press, not on every highlight or
 			// normal transition.
 			pressed = true;
 		}
 		else if (pressed)
 		{
-			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 1, "y", 1, "easytype", AY_Tween.EaseType.easeOutBack));
+			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 1, "y", 1, "easetype", AY_Tween.EaseType.easeOutBack));
 			pressed = false;
 		}
 	}

@@ -1,4 +1,4 @@
-// Stand-in for the game's web services: puzzles (/p/), redeem codes (/r/), player data and leaderboards (/fb2/).
+// Stand-in for the game's web services: puzzles (/p/), redeem codes (/r/), player data and leaderboards (/fb2/). Ad pictures are blank.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -53,6 +53,9 @@ namespace GameServer
 			}
 		}
 
+		// The in-house ads' pictures (/img/<name>): art is not rebuilt, every picture is a blank 1x1 PNG.
+		static readonly byte[] BlankPng = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8/5+hHgAHggJ/PchI7wAAAABJRU5ErkJggg==");
+
 		static void OnContext(IAsyncResult ar)
 		{
 			HttpListenerContext ctx;
@@ -65,18 +68,20 @@ namespace GameServer
 			string path = ctx.Request.Url.AbsolutePath;
 			NameValueCollection form = HttpUtility.ParseQueryString(body);
 			int status = 200;
-			string reply;
+			string reply = null;
+			byte[] bytes = null;
 			lock (sync)
 			{
 				lock (Requests) Requests.Add(ctx.Request.HttpMethod + " " + ctx.Request.Url.PathAndQuery + " " + HttpUtility.UrlDecode(body));
 				if (path == "/p/") reply = Puzzle(form);
 				else if (path == "/r/") reply = Redeem(form);
 				else if (path == "/fb2/") reply = PlayerData(form);
+				else if (path.StartsWith("/img/")) bytes = BlankPng;
 				else { status = 404; reply = "not found"; }
 			}
-			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			if (bytes == null) bytes = Encoding.UTF8.GetBytes(reply);
 			ctx.Response.StatusCode = status;
-			ctx.Response.ContentType = "application/json";
+			ctx.Response.ContentType = reply == null ? "image/png" : "application/json";
 			ctx.Response.ContentLength64 = bytes.Length;
 			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
 			ctx.Response.Close();

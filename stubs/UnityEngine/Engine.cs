@@ -183,6 +183,10 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+			// The cameras "render": scripts on a camera get OnPreRender, then OnPostRender (no pixels are drawn).
+			foreach (string msg in new[] { "OnPreRender", "OnPostRender" })
+				foreach (MonoBehaviour b in s_Behaviours.ToArray())
+					if (b.m_Started && b.isActiveAndEnabled && FindMethod(b.GetType(), msg, 0) != null && b.GetComponent<Camera>() != null) Send(b, msg);
 			GUI.BeginPass();
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (b.m_Started && b.isActiveAndEnabled && FindMethod(b.GetType(), "OnGUI", 0) != null) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
