@@ -18,7 +18,7 @@ public static class ParamsUtils
 		{ "process_fix_ver", 0 },
 		{ "tutorial_levels", "1,2" },
 		{ "level_size_prompt", "2-3" },
-		{ "req_rate_packs", "2,5" },
+		{ "req_rate_packs", "2,3" },
 	};
 
 	public static T GetDefault<T>(string key)

@@ -82,12 +82,12 @@ public class DemoTests
 			WinPack(2);
 			Assert.True(Dialog("QuestionnaireDialog"));
 			AnswerQuestionnaire();
-			WinPack(5);
+			WinPack(3);
 			Assert.True(Dialog("RateDialog"));
 			Assert.True(Loop.Click(btn));
 			Loop.Run(1f);
 			Assert.Contains(Loop.Logs, l => l.Contains(btn == "btn_Rate" ? "RateApp market://" : "ShowSupport"));
-			WinPack(5);
+			WinPack(3);
 			Assert.False(Dialog("RateDialog"));
 		}
 	}
