@@ -29,7 +29,9 @@ namespace UnityEngine
 	public class GUI
 	{
 		internal static List<string> s_Controls = new List<string>(), s_Last = new List<string>();
-		internal static string s_PendingPress, s_Press, s_PendingText, s_PendingValue;
+		internal static string s_PendingPress, s_Press, s_PendingText;
+		// Values for the next pass's sliders and toggles, in drawing order; "-" leaves a control as it is.
+		internal static Queue<string> s_PendingValues = new Queue<string>();
 		internal static bool s_Pressed;
 		static GUISkin s_Skin;
 		public static GUISkin skin { get { if (s_Skin == null) s_Skin = ScriptableObject.CreateInstance<GUISkin>(); return s_Skin; } set { s_Skin = value; } }
@@ -37,10 +39,10 @@ namespace UnityEngine
 		public static bool enabled { get; set; } = true;
 		public static bool changed { get; set; }
 
-		internal static void ResetAll() { s_Controls.Clear(); s_Last.Clear(); s_PendingPress = s_Press = s_PendingText = s_PendingValue = null; s_Skin = null; depth = 0; enabled = true; }
+		internal static void ResetAll() { s_Controls.Clear(); s_Last.Clear(); s_PendingPress = s_Press = s_PendingText = null; s_PendingValues.Clear(); s_Skin = null; depth = 0; enabled = true; }
 		internal static void BeginPass() { s_Controls = new List<string>(); s_Press = s_PendingPress; s_PendingPress = null; s_Pressed = false; }
 		internal static void BeginBehaviour() { depth = 0; enabled = true; changed = false; }
-		internal static void EndPass() { s_Last = s_Controls; s_Press = null; }
+		internal static void EndPass() { s_Last = s_Controls; s_Press = null; s_PendingValues.Clear(); }
 		internal static void Record(string s) { s_Controls.Add(s); }
 		internal static bool PressButton(string label)
 		{
@@ -56,14 +58,22 @@ namespace UnityEngine
 		}
 		internal static bool EditToggle(bool value, string label)
 		{
-			if (s_PendingValue != null && enabled) { string v = s_PendingValue.Trim().ToLowerInvariant(); s_PendingValue = null; value = v == "true" || v == "1" || v == "on" || v == "yes"; changed = true; }
+			string v = NextValue();
+			if (v == "true" || v == "1" || v == "on" || v == "yes" || v == "false" || v == "0" || v == "off" || v == "no") { s_PendingValues.Dequeue(); value = v == "true" || v == "1" || v == "on" || v == "yes"; changed = true; }
 			Record("Toggle [" + (value ? "x" : " ") + "] \"" + label + "\"");
 			return value;
+		}
+		// The head of the pending values for this control, or null; a "-" is taken here and leaves the control as it is.
+		static string NextValue()
+		{
+			if (s_PendingValues.Count == 0 || !enabled) return null;
+			if (s_PendingValues.Peek() == "-") { s_PendingValues.Dequeue(); return null; }
+			return s_PendingValues.Peek().Trim().ToLowerInvariant();
 		}
 		internal static float EditSlider(float value, float a, float b)
 		{
 			float f;
-			if (s_PendingValue != null && enabled && float.TryParse(s_PendingValue, NumberStyles.Float, CultureInfo.InvariantCulture, out f)) { s_PendingValue = null; value = f; changed = true; }
+			if (float.TryParse(NextValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) { s_PendingValues.Dequeue(); value = f; changed = true; }
 			value = Mathf.Clamp(value, Math.Min(a, b), Math.Max(a, b));
 			Record("Slider " + value.ToString(CultureInfo.InvariantCulture) + " (" + a.ToString(CultureInfo.InvariantCulture) + ".." + b.ToString(CultureInfo.InvariantCulture) + ")");
 			return value;

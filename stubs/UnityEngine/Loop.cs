@@ -162,7 +162,8 @@ namespace UnityEngine.StandIn
 		// IMGUI: the next OnGUI pass sees the button with this label pressed (true if one was drawn).
 		public static bool Gui(string label) { GUI.s_PendingPress = label; Engine.Frame(); return GUI.s_Pressed; }
 		public static void GuiText(string text) { GUI.s_PendingText = text; Engine.Frame(); }
-		public static void GuiValue(string v) { GUI.s_PendingValue = v; Engine.Frame(); }
+		// Values for the sliders and toggles of the next pass, in drawing order ("0.3 - true": the second is left as it is).
+		public static void GuiValue(string v) { foreach (string s in v.Split(' ', StringSplitOptions.RemoveEmptyEntries)) GUI.s_PendingValues.Enqueue(s); Engine.Frame(); }
 
 		public static bool Type(string name, string text)
 		{
