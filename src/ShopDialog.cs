@@ -6,7 +6,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Lists the goods (Data/goods), one copy of the item template each, named by goods id. A bought
-/// item closes the dialog with detail 1; btn_Close closes it with 0.
+/// item closes the dialog with detail 1; btn_Close or the back key closes it with 0.
 /// </summary>
 public class ShopDialog : AY_DialogView
 {
@@ -31,6 +31,7 @@ public class ShopDialog : AY_DialogView
 	protected override void InitButton()
 	{
 		BtnActions.Add("btn_Close", () => Close(0));
+		BtnActions.Add("btn_AndroidBack", () => Close(0));
 		base.InitButton();
 	}
 

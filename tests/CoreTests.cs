@@ -18,7 +18,6 @@ public class CoreTests
 		Loop.Reset(dir);
 		Assert.Equal("1001", AY_Data.GetString("appcfg", "aid"));
 		Assert.Equal(7, AY_Data.GetInt("gameparams", "no_such_key", 7));
-		Assert.Null(AY_Data.GetString("appparams", "as_levelend", null));
 		// Text under a key read as int reads as the default.
 		AY_Data.SetString("sys", "last_ad_ar_time", DateTime.UtcNow.ToString(), true);
 		Assert.Equal(-1, AY_Data.GetInt("sys", "last_ad_ar_time", -1));

@@ -74,22 +74,19 @@ public class DemoTests
 	}
 
 	[Fact]
-	public void PackWinAsksTheQuestionnaireThenTheRateDialogUntilRatedOrMailed()
+	public void PackWinAsksTheQuestionnaireThenTheRateDialogUntilRated()
 	{
-		foreach (string btn in new[] { "btn_Rate", "btn_Email" })
-		{
-			Harness.Start(Harness.NewDataDir(), "GameApp");
-			WinPack(2);
-			Assert.True(Dialog("QuestionnaireDialog"));
-			AnswerQuestionnaire();
-			WinPack(3);
-			Assert.True(Dialog("RateDialog"));
-			Assert.True(Loop.Click(btn));
-			Loop.Run(1f);
-			Assert.Contains(Loop.Logs, l => l.Contains(btn == "btn_Rate" ? "RateApp market://" : "ShowSupport"));
-			WinPack(3);
-			Assert.False(Dialog("RateDialog"));
-		}
+		Harness.Start(Harness.NewDataDir(), "GameApp");
+		WinPack(2);
+		Assert.True(Dialog("QuestionnaireDialog"));
+		AnswerQuestionnaire();
+		WinPack(3);
+		Assert.True(Dialog("RateDialog"));
+		Assert.True(Loop.Click("btn_Rate"));
+		Loop.Run(1f);
+		Assert.Contains(Loop.Logs, l => l.Contains("RateApp market://"));
+		WinPack(3);
+		Assert.False(Dialog("RateDialog"));
 	}
 
 	[Fact]

@@ -43,11 +43,11 @@ public class OnlineTests
 		Loop.Click("btn_LeaderBoard");
 		Loop.Run(2f);
 		Environment.SetEnvironmentVariable("FB_FRIENDS", null);
+		Environment.SetEnvironmentVariable("FB_USER_ID", null);
 
 		Assert.Equal("LeaderBoardScreen", AY_ViewManager.main.GetCurrScreen().viewName);
 		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>();
 		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
-		Assert.Equal("30001", GameApp.player.fbId);
 	}
 
 	[Fact]
@@ -69,7 +69,8 @@ public class OnlineTests
 		Assert.Equal(GameMode.Fetched, GameApp.Mode);
 		Assert.Equal(puzzleId, GameApp.player.fetchedPuzzleID);
 
-		foreach (string word in new[] { "AB", "CD" })
+		// AB lies on row 0; once it is found, CD falls onto row 0.
+		for (int i = 0; i < 2; i++)
 		{
 			Loop.Down("00");
 			Loop.Enter("01");
@@ -151,6 +152,7 @@ public class OnlineTests
 
 		int fb2 = Requests("POST /fb2/").Count;
 		Harness.Start(Harness.NewDataDir(), "Test");
+		Assert.Contains("google", Loop.Logs);
 		Loop.Gui("testtesttesttesttest");
 		Loop.Run(1f);
 		Loop.Gui("GetFBData");

@@ -1,5 +1,5 @@
 // Stand-in for OpenIAB's OnePF.OpenIAB billing: setup succeeds, the inventory owns nothing, and a purchase fails
-// as the store reports it unpaid. Only a test that sets testPaidPurchase gets a paid answer.
+// as the store reports it unpaid.
 using System;
 
 namespace OnePF
@@ -7,9 +7,6 @@ namespace OnePF
 	public static class OpenIAB
 	{
 		public const int UNPAID_ERROR_CODE = 6;
-
-		// Set only by a test's own code: the next purchases answer paid with this purchase.
-		public static Purchase testPaidPurchase;
 
 		public static void enableDebugLogging(bool enabled)
 		{
@@ -31,10 +28,7 @@ namespace OnePF
 
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
-			if (testPaidPurchase != null)
-				OpenIABEventManager.Answer(() => OpenIABEventManager.PurchaseSucceeded(testPaidPurchase));
-			else
-				OpenIABEventManager.Answer(() => OpenIABEventManager.PurchaseFailed(UNPAID_ERROR_CODE, "Purchase not paid: " + sku));
+			OpenIABEventManager.Answer(() => OpenIABEventManager.PurchaseFailed(UNPAID_ERROR_CODE, "Purchase not paid: " + sku));
 		}
 
 		public static void purchaseSubscription(string sku, string developerPayload)

@@ -51,12 +51,6 @@ public class OpenIABEventManager : MonoBehaviour
 			queryInventorySucceededEvent(inventory);
 	}
 
-	internal static void PurchaseSucceeded(Purchase purchase)
-	{
-		if (purchaseSucceededEvent != null)
-			purchaseSucceededEvent(purchase);
-	}
-
 	internal static void PurchaseFailed(int errorCode, string message)
 	{
 		if (purchaseFailedEvent != null)

@@ -20,16 +20,12 @@ namespace UnityEngine
 		}
 		public static Camera current { get { return main; } }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-		public int pixelWidth { get { return Screen.width; } }
-		public int pixelHeight { get { return Screen.height; } }
 	}
 
 	public sealed class Canvas : Behaviour
 	{
 		[SerializeField] RenderMode m_RenderMode;
 		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-		public int sortingOrder { get; set; }
-		public bool overrideSorting { get; set; }
 		public float scaleFactor { get; set; } = 1f;
 		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 		public Canvas rootCanvas { get { Canvas c = this; for (Transform t = transform.parent; t != null; t = t.parent) { Canvas p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
@@ -95,7 +91,6 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing && (m_Loop || m_Clip == null || Time.unscaledTime - m_Start < m_Clip.length); } }
 		public void Play() { m_Playing = true; m_Start = Time.unscaledTime; }
 		public void PlayOneShot(AudioClip clip) { }
-		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 		public void Stop() { m_Playing = false; }
 		public void Pause() { m_Playing = false; }
 		public void UnPause() { m_Playing = true; }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; }
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get; private set; }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; private set; }
 		internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0f; timeScale = 1f; frameCount = 0; }
@@ -50,7 +49,6 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 
 		internal static void Press(KeyCode key) { s_PendDown.Add(key); }
@@ -78,7 +76,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 1080; } }
 		public static int height { get { return 1920; } }
-		public static float dpi { get { return 420f; } }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
@@ -87,21 +84,14 @@ namespace UnityEngine
 	public static class Application
 	{
 		static string s_DataPath;
-		static readonly List<string> s_OpenedUrls = new List<string>();
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return true; } }
 		// From UNITY_DATA_PATH (default ./.data) or the folder given to Loop.Reset.
 		public static string persistentDataPath { get { if (s_DataPath == null) SetDataPath(null); return s_DataPath; } }
-		public static string temporaryCachePath { get { string p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string dataPath { get { return AppContext.BaseDirectory.TrimEnd('/', '\\'); } }
 		public static string version { get { return "1.0"; } }
 		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = 60;
-		// Every address the game asked to open, in order.
-		public static string[] OpenedUrls { get { return s_OpenedUrls.ToArray(); } }
-		public static void OpenURL(string url) { s_OpenedUrls.Add(url); Debug.Log("Application.OpenURL " + url); }
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.BroadcastAll("OnApplicationQuit", null); StandIn.Loop.QuitRequested = true; }
 		internal static void SetDataPath(string dir)
 		{
@@ -110,14 +100,12 @@ namespace UnityEngine
 			s_DataPath = Path.GetFullPath(dir);
 			Directory.CreateDirectory(s_DataPath);
 		}
-		internal static void Reset() { s_OpenedUrls.Clear(); internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
+		internal static void Reset() { internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "StandIn Phone"; } }
-		public static string deviceUniqueIdentifier { get { return "standin-device-0001"; } }
-		public static string operatingSystem { get { return "Android OS 7.0 / API-24"; } }
 	}
 
 	public static class Handheld
@@ -145,9 +133,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { int v; return s_Store.i.TryGetValue(key, out v) ? v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { float v; return s_Store.f.TryGetValue(key, out v) ? v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { string v; return s_Store.s.TryGetValue(key, out v) ? v : defaultValue; }
-		public static bool HasKey(string key) { return s_Store.i.ContainsKey(key) || s_Store.f.ContainsKey(key) || s_Store.s.ContainsKey(key); }
-		public static void DeleteKey(string key) { Remove(key); Save(); }
-		public static void DeleteAll() { s_Store = new Store(); Save(); }
 	}
 
 	// Prints to stdout and appends to Loop.Logs.
@@ -163,7 +148,6 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) { Log(string.Format(format, args)); }
 		public static void LogWarning(object message) { Write("Warning: ", message); }
 		public static void LogError(object message) { Write("Error: ", message); }
-		public static void LogErrorFormat(string format, params object[] args) { LogError(string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write("Exception: ", exception); }
 	}
 }

@@ -36,7 +36,6 @@ namespace UnityEngine.EventSystems
 		public GameObject pointerPress { get; set; }
 		public RaycastResult pointerCurrentRaycast { get; set; }
 		public bool eligibleForClick { get; set; }
-		public int pointerId { get; set; }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
 		public Vector2 pressPosition { get; set; }
@@ -52,11 +51,8 @@ namespace UnityEngine.EventSystems
 	{
 		static readonly List<EventSystem> s_Systems = new List<EventSystem>();
 		public static EventSystem current { get { return s_Systems.Count > 0 ? s_Systems[s_Systems.Count - 1] : null; } }
-		public GameObject currentSelectedGameObject { get; private set; }
 		protected override void OnEnable() { s_Systems.Add(this); }
 		protected override void OnDisable() { s_Systems.Remove(this); }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-		public bool IsPointerOverGameObject() { return Pointer.s_Data != null && Pointer.s_Data.pointerEnter != null; }
 		internal static void ResetAll() { s_Systems.Clear(); }
 	}
 

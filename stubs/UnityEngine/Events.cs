@@ -58,7 +58,6 @@ namespace UnityEngine.Events
 
 		protected void AddCall(Delegate d) { if (d != null) m_Calls.Add(d); }
 		protected void RemoveCall(Delegate d) { int i = m_Calls.LastIndexOf(d); if (i >= 0) m_Calls.RemoveAt(i); }
-		public void RemoveAllListeners() { m_Calls.Clear(); }
 		internal void AddPersistent(PersistentCall c) { m_PersistentCalls.Add(c); }
 		internal UnityEventBase CloneFor(Dictionary<object, object> map)
 		{

@@ -10,7 +10,6 @@ namespace UnityEngine
 		public string name = "";
 		public int fontSize;
 		public TextAnchor alignment;
-		public bool wordWrap;
 	}
 
 	public sealed class GUISkin : ScriptableObject
@@ -100,8 +99,6 @@ namespace UnityEngine
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.EditToggle(value, text); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return GUI.EditSlider(value, leftValue, rightValue); }
 		public static void Space(float pixels) { }
-		public static void BeginHorizontal(params GUILayoutOption[] options) { }
-		public static void EndHorizontal() { }
 		public static void BeginVertical(params GUILayoutOption[] options) { }
 		public static void EndVertical() { }
 		public static void BeginArea(Rect screenRect) { }

@@ -14,7 +14,6 @@ namespace UnityEngine
 		[SerializeField] private string m_Name = "";
 
 		public virtual string name { get { return m_Name; } set { m_Name = value ?? ""; } }
-		public int GetInstanceID() { return m_InstanceId; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return m_InstanceId; }
 		public override bool Equals(object other) { Object o = other as Object; if (o == null && other != null) return false; return this == o; }
@@ -84,7 +83,6 @@ namespace UnityEngine
 		{
 			GameObject go = new GameObject(src.name, true);
 			go.m_ActiveSelf = src.m_ActiveSelf;
-			go.tag = src.tag; go.layer = src.layer;
 			map[src] = go;
 			foreach (Component c in src.m_Components)
 			{

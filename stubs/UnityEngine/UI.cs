@@ -9,7 +9,6 @@ namespace UnityEngine.UI
 	public class VertexHelper
 	{
 		readonly List<UIVertex> m_Verts = new List<UIVertex>();
-		public int currentVertCount { get { return m_Verts.Count; } }
 		public void Clear() { m_Verts.Clear(); }
 		public void AddUIVertexQuad(UIVertex[] verts) { m_Verts.AddRange(verts); }
 	}
@@ -18,14 +17,10 @@ namespace UnityEngine.UI
 	public abstract class Graphic : UIBehaviour
 	{
 		[SerializeField] Color m_Color = Color.white;
-		[SerializeField] bool m_RaycastTarget = true;
 		public virtual Color color { get { return m_Color; } set { m_Color = value; } }
-		public virtual bool raycastTarget { get { return m_RaycastTarget; } set { m_RaycastTarget = value; } }
 		public virtual Texture mainTexture { get { return Texture2D.whiteTexture; } }
 		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
 		public virtual void SetNativeSize() { }
 		protected virtual void OnPopulateMesh(VertexHelper vh) { vh.Clear(); }
 	}
@@ -37,11 +32,8 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		[SerializeField] Sprite m_Sprite;
 		[SerializeField] Type m_Type;
-		[SerializeField] float m_FillAmount = 1f;
 		public Sprite sprite { get { return m_Sprite; } set { m_Sprite = value; } }
-		public Sprite overrideSprite { get; set; }
 		public Type type { get { return m_Type; } set { m_Type = value; } }
-		public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
 		public override Texture mainTexture { get { return m_Sprite != null ? m_Sprite.texture : Texture2D.whiteTexture; } }
 		public override void SetNativeSize() { if (m_Sprite != null) rectTransform.sizeDelta = m_Sprite.rect.size; }
 	}
@@ -72,7 +64,6 @@ namespace UnityEngine.UI
 		[SerializeField] Graphic m_TargetGraphic;
 		bool m_PointerInside, m_PointerDown;
 		public Transition transition { get { return m_Transition; } set { m_Transition = value; } }
-		public Graphic targetGraphic { get { return m_TargetGraphic; } set { m_TargetGraphic = value; } }
 		public Image image { get { return m_TargetGraphic as Image; } set { m_TargetGraphic = value; } }
 		public bool interactable { get { return m_Interactable; } set { if (m_Interactable == value) return; m_Interactable = value; Evaluate(false); } }
 		public virtual bool IsInteractable() { return m_Interactable && CanvasGroup.Allows(transform, false); }
@@ -112,27 +103,20 @@ namespace UnityEngine.UI
 	{
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
 		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
-		[SerializeField] protected Text m_TextComponent;
 		[SerializeField] protected string m_Text = "";
-		[SerializeField] int m_CharacterLimit;
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
 		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; } }
-		public int characterLimit { get { return m_CharacterLimit; } set { m_CharacterLimit = value; } }
-		public SubmitEvent onEndEdit { get { return m_OnEndEdit; } set { m_OnEndEdit = value; } }
 		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public bool isFocused { get; private set; }
-		// Setting the text shows it in the text component and reports the change, as typing does.
+		// Setting the text reports the change, as typing does.
 		public string text
 		{
 			get { return m_Text; }
 			set
 			{
 				value = value ?? "";
-				if (m_CharacterLimit > 0 && value.Length > m_CharacterLimit) value = value.Substring(0, m_CharacterLimit);
 				if (value == m_Text) return;
 				m_Text = value;
-				if (m_TextComponent != null) m_TextComponent.text = value;
 				m_OnValueChanged.Invoke(m_Text);
 			}
 		}

@@ -23,7 +23,6 @@ namespace UnityEngine
 		readonly Task m_Task;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
-		Dictionary<string, string> m_Headers = new Dictionary<string, string>();
 		public string url { get; private set; }
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
@@ -73,11 +72,6 @@ namespace UnityEngine
 				using (HttpResponseMessage resp = await s_Client.SendAsync(req).ConfigureAwait(false))
 				{
 					m_Bytes = await resp.Content.ReadAsByteArrayAsync().ConfigureAwait(false);
-					Dictionary<string, string> hs = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-					hs["STATUS"] = "HTTP/1.1 " + (int)resp.StatusCode + " " + resp.ReasonPhrase;
-					foreach (var h in resp.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					foreach (var h in resp.Content.Headers) hs[h.Key.ToUpperInvariant()] = string.Join(", ", h.Value);
-					m_Headers = hs;
 					if (!resp.IsSuccessStatusCode) m_Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 				}
 			}
@@ -99,12 +93,10 @@ namespace UnityEngine
 				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 			}
 		}
-		public Dictionary<string, string> responseHeaders { get { Wait(); return m_Headers; } }
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public void Dispose() { }
 		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
-		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace('+', ' ')); }
 	}
 }
