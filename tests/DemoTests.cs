@@ -19,11 +19,6 @@ public class DemoTests
 		}
 	}
 
-	static bool Dialog(string name)
-	{
-		return AY_ViewManager.main.GetDialog(name) != null;
-	}
-
 	// What PlayGroundScreen does when a pack is won.
 	static void WinPack(int pack)
 	{
@@ -54,7 +49,7 @@ public class DemoTests
 		Assert.Contains("sizeDelta (200.0, 100.0)", Loop.Show());
 		Loop.Gui("show NewVersionDia");
 		Loop.Run(1f);
-		Assert.True(Dialog("NewVersionDialog"));
+		Assert.True(Harness.Dialog("NewVersionDialog"));
 	}
 
 	[Fact]
@@ -66,7 +61,7 @@ public class DemoTests
 			Loop.Gui("Test Questionnaire Dialog");
 			Loop.Run(1f);
 			AnswerQuestionnaire();
-			Assert.False(Dialog("QuestionnaireDialog"));
+			Assert.False(Harness.Dialog("QuestionnaireDialog"));
 		}
 		Assert.Equal(4, Loop.Logs.FindAll(l => l.Contains("\"qu_item\"")).Count);
 		Assert.Equal(3, HintMgr.hintCount);
@@ -78,15 +73,15 @@ public class DemoTests
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp");
 		WinPack(2);
-		Assert.True(Dialog("QuestionnaireDialog"));
+		Assert.True(Harness.Dialog("QuestionnaireDialog"));
 		AnswerQuestionnaire();
 		WinPack(3);
-		Assert.True(Dialog("RateDialog"));
+		Assert.True(Harness.Dialog("RateDialog"));
 		Assert.True(Loop.Click("btn_Rate"));
 		Loop.Run(1f);
 		Assert.Contains(Loop.Logs, l => l.Contains("RateApp market://"));
 		WinPack(3);
-		Assert.False(Dialog("RateDialog"));
+		Assert.False(Harness.Dialog("RateDialog"));
 	}
 
 	[Fact]

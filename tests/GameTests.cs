@@ -15,16 +15,6 @@ public class GameTests
 		Harness.Start(Harness.NewDataDir(), "GameApp");
 	}
 
-	static string Screen()
-	{
-		return AY_ViewManager.main.GetCurrScreen().viewName;
-	}
-
-	static bool Dialog(string name)
-	{
-		return AY_ViewManager.main.GetDialog(name) != null;
-	}
-
 	// Home -> first pack -> level `sub`, closing the first-run how-to-play dialog.
 	static void OpenLevel(int sub)
 	{
@@ -39,7 +29,7 @@ public class GameTests
 
 	static void Dismiss(string dialog)
 	{
-		if (Dialog(dialog))
+		if (Harness.Dialog(dialog))
 		{
 			Loop.Click(dialog + "/btn_OK");
 			Loop.Run(1f);
@@ -94,12 +84,12 @@ public class GameTests
 	public void HomeListsPacksAndLevelsWithProgress()
 	{
 		Start();
-		Assert.Equal("HomeScreen", Screen());
+		Assert.Equal("HomeScreen", Harness.Screen());
 		Assert.Contains("HintCount: \"" + HintMgr.hintCount + "\"", Loop.Show());
 
 		Loop.Click("btn_MainLevel");
 		Loop.Run(1f);
-		Assert.Equal("MainLevelScreen", Screen());
+		Assert.Equal("MainLevelScreen", Harness.Screen());
 		string show = Loop.Show();
 		PackInfo[] packs = GameApp.levelMgr.packs;
 		Assert.Contains("GridView/" + packs[0].title + "\n", show.Replace("\r", ""));
@@ -109,7 +99,7 @@ public class GameTests
 
 		Loop.Click(packs[0].title);
 		Loop.Run(1f);
-		Assert.Equal("SubLevelScreen", Screen());
+		Assert.Equal("SubLevelScreen", Harness.Screen());
 		show = Loop.Show();
 		Assert.Contains("Level 1/Desc: \"Not solved yet\"", show);
 		Assert.Contains("Level 2 (disabled)", show);
@@ -121,7 +111,7 @@ public class GameTests
 		string dir = Harness.NewDataDir();
 		Harness.Start(dir, "GameApp");
 		OpenLevel(1);
-		Assert.Equal("PlayGroundScreen", Screen());
+		Assert.Equal("PlayGroundScreen", Harness.Screen());
 		List<List<CharVector2>> paths = Paths();
 
 		// A wrong swipe (the first word backwards) is cancelled.
@@ -135,7 +125,7 @@ public class GameTests
 		Assert.True(Revealed(0));
 		Assert.False(Revealed(1));
 		Swipe(paths[1]);
-		Assert.True(Dialog("WinSubLevelDialog"));
+		Assert.True(Harness.Dialog("WinSubLevelDialog"));
 		Loop.Click("btn_OK");
 		Loop.Run(3f);
 		Assert.Equal(2, Board.level);
@@ -162,7 +152,7 @@ public class GameTests
 			Loop.Click("00");
 			Loop.Run(0.5f);
 		}
-		Assert.True(Dialog("SwipeDialog"));
+		Assert.True(Harness.Dialog("SwipeDialog"));
 	}
 
 	[Fact]
@@ -217,7 +207,7 @@ public class GameTests
 			Loop.Run(4f);
 			Assert.True(Revealed(i));
 		}
-		Assert.True(Dialog("WinSubLevelDialog"));
+		Assert.True(Harness.Dialog("WinSubLevelDialog"));
 	}
 
 	[Fact]
@@ -246,11 +236,11 @@ public class GameTests
 		SolveLevel();
 		Loop.Click("btn_OK");
 		Loop.Run(3f);
-		Assert.Equal("WinMainLevelScreen", Screen());
+		Assert.Equal("WinMainLevelScreen", Harness.Screen());
 
 		Loop.Click("btn_NextPack");
 		Loop.Run(4f);
-		Assert.Equal("PlayGroundScreen", Screen());
+		Assert.Equal("PlayGroundScreen", Harness.Screen());
 		Assert.Equal(2, GameApp.player.SelectedMainLevel);
 		Assert.Equal(3, Board.level);
 		Dismiss("SizeMentionDialog");
@@ -268,13 +258,13 @@ public class GameTests
 		OpenLevel(1);
 		Loop.Click("btn_Back");
 		Loop.Run(1f);
-		Assert.Equal("SubLevelScreen", Screen());
+		Assert.Equal("SubLevelScreen", Harness.Screen());
 		Loop.Key("Escape");
 		Loop.Run(1f);
-		Assert.Equal("MainLevelScreen", Screen());
+		Assert.Equal("MainLevelScreen", Harness.Screen());
 		Loop.Key("Escape");
 		Loop.Run(1f);
-		Assert.Equal("HomeScreen", Screen());
+		Assert.Equal("HomeScreen", Harness.Screen());
 	}
 
 	[Fact]
@@ -287,16 +277,16 @@ public class GameTests
 		Dismiss("HowToPlayDialog");
 		Assert.Equal(GameApp.levelMgr.CurrentDailyLevel, Board.level);
 		SolveLevel();
-		Assert.True(Dialog("FinishDailyDialog"));
+		Assert.True(Harness.Dialog("FinishDailyDialog"));
 		Loop.Click("btn_OK");
 		Loop.Run(2f);
-		Assert.Equal("HomeScreen", Screen());
+		Assert.Equal("HomeScreen", Harness.Screen());
 		int reward = AY_Data.GetInt("appparams", "dp_reward_hint", 0);
 		Assert.Equal(before + reward, HintMgr.hintCount);
 
 		Loop.Click("btn_DailyLevel");
 		Loop.Run(1f);
-		Assert.True(Dialog("DailyFailedDialog"));
+		Assert.True(Harness.Dialog("DailyFailedDialog"));
 		Assert.Equal(before + reward, HintMgr.hintCount);
 	}
 
@@ -310,7 +300,7 @@ public class GameTests
 		AY_ViewManager.main.GetDialog("ShopDialog").onClose.AddListener(d => detail = d);
 		Loop.Click("hint_1");
 		Loop.Run(1f);
-		Assert.True(Dialog("ShopDialog"));
+		Assert.True(Harness.Dialog("ShopDialog"));
 		Assert.Equal(0, HintMgr.hintCount);
 
 		// The purchase test mode asks this test whether the purchase succeeds.
@@ -319,7 +309,7 @@ public class GameTests
 		Loop.Run(0.1f);
 		Assert.True(Loop.Gui("Success"));
 		Loop.Run(1f);
-		Assert.False(Dialog("ShopDialog"));
+		Assert.False(Harness.Dialog("ShopDialog"));
 		Assert.Equal(1, detail);
 		Assert.Equal(10, HintMgr.hintCount);
 	}

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using UnityEngine.StandIn;
+using SYVORIX.UIFrame;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -35,5 +36,15 @@ static class Harness
 		}
 		Loop.Run(1f);
 		return first;
+	}
+
+	public static string Screen()
+	{
+		return AY_ViewManager.main.GetCurrScreen().viewName;
+	}
+
+	public static bool Dialog(string name)
+	{
+		return AY_ViewManager.main.GetDialog(name) != null;
 	}
 }

@@ -9,23 +9,18 @@ using Xunit;
 
 public class UIFrameTests
 {
-	static string Screen()
-	{
-		return AY_ViewManager.main.GetCurrScreen().viewName;
-	}
-
 	[Fact]
 	public void TestRootSwitchesScreensAndClosesTheDialog()
 	{
 		Harness.Start(Harness.NewDataDir(), "TestRoot");
-		Assert.Equal("ScreenSimple", Screen());
+		Assert.Equal("ScreenSimple", Harness.Screen());
 
 		Loop.Gui("Goto Screen");
 		Loop.Run(1f);
-		Assert.Equal("ScreenSimple2", Screen());
+		Assert.Equal("ScreenSimple2", Harness.Screen());
 		Loop.Gui("Back");
 		Loop.Run(1f);
-		Assert.Equal("ScreenSimple", Screen());
+		Assert.Equal("ScreenSimple", Harness.Screen());
 
 		Loop.Gui("Popup Dialog");
 		Loop.Run(1f);
@@ -42,7 +37,7 @@ public class UIFrameTests
 		Harness.Start(Harness.NewDataDir(), "TestRoot");
 		Loop.Gui("Audio Manager Test");
 		Loop.Run(1f);
-		Assert.Equal("ScreenAudioTest", Screen());
+		Assert.Equal("ScreenAudioTest", Harness.Screen());
 		AudioSource[] sources = GameObject.Find("AY_AudioMgr").GetComponents<AudioSource>();
 
 		Loop.Gui("Play music");
@@ -66,7 +61,7 @@ public class UIFrameTests
 
 		Loop.Gui("Back");
 		Loop.Run(1f);
-		Assert.Equal("ScreenSimple", Screen());
+		Assert.Equal("ScreenSimple", Harness.Screen());
 	}
 
 	[Fact]
