@@ -18,8 +18,8 @@ static class Program
 		{
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
-			int sp = line.IndexOf(' ');
-			string cmd = sp < 0 ? line : line.Substring(0, sp), arg = sp < 0 ? "" : line.Substring(sp + 1).Trim();
+			string[] words = line.Split(' ', 2);
+			string cmd = words[0], arg = words.Length > 1 ? words[1].Trim() : "";
 			try
 			{
 				switch (cmd)
@@ -34,9 +34,8 @@ static class Program
 					case "guitext": Loop.GuiText(arg); Console.WriteLine("gui text set"); break;
 					case "guivalue": Loop.GuiValue(arg); Console.WriteLine("gui value set"); break;
 					case "type":
-						int s2 = arg.IndexOf(' ');
-						string target = s2 < 0 ? arg : arg.Substring(0, s2), text = s2 < 0 ? "" : arg.Substring(s2 + 1);
-						Console.WriteLine(Loop.Type(target, text) ? "typed into " + target : "no input field " + target);
+						string[] target = arg.Split(' ', 2);
+						Console.WriteLine(Loop.Type(target[0], target.Length > 1 ? target[1] : "") ? "typed into " + target[0] : "no input field " + target[0]);
 						break;
 					case "call": Console.WriteLine("called " + arg + (Loop.Call(arg) is object r ? " -> " + r : "")); break;
 					case "show": Console.Write(Loop.Show()); break;

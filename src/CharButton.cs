@@ -1,4 +1,3 @@
-using System.Collections;
 using RalbeVex.UI;
 using UnityEngine;
 using UnityEngine.UI;
@@ -38,7 +37,7 @@ public class CharButton : MonoBehaviour
 
 	public void Init(int mapSize, string text, CoreController.CharStyle style, Vector2 size)
 	{
-		StopAllCoroutines();
+		StopTweens();
 		m_Style = style;
 		m_Size = size;
 		(transform as RectTransform).sizeDelta = size;
@@ -102,24 +101,25 @@ public class CharButton : MonoBehaviour
 			return;
 		}
 		transform.localScale = Vector3.zero;
-		StartCoroutine(Move(transform.localPosition, Vector3.one, CoreController.instance.tweenParam.charInitTime));
+		AY_Tween.ScaleTo(gameObject, AY_Tween.Hash("x", 1f, "y", 1f, "z", 1f, "time", CoreController.instance.tweenParam.charInitTime));
 	}
 
 	public void TweenOnFall(Vector3 moveTo, float time, Transform animLayer)
 	{
 		transform.SetParent(animLayer, false);
-		StartCoroutine(Move(moveTo, transform.localScale, time));
+		AY_Tween.MoveTo(gameObject, AY_Tween.Hash("position", moveTo, "islocal", true, "time", time));
 	}
 
 	public void TweenOnToAnswerBox(Vector3 toPos, Vector3 toScale, float time, Transform animLayer)
 	{
 		transform.SetParent(animLayer, false);
-		StartCoroutine(Move(toPos, toScale, time));
+		AY_Tween.MoveTo(gameObject, AY_Tween.Hash("position", toPos, "islocal", true, "time", time));
+		AY_Tween.ScaleTo(gameObject, AY_Tween.Hash("x", toScale.x, "y", toScale.y, "z", toScale.z, "time", time));
 	}
 
 	public void ResetAfterTween(Transform parent)
 	{
-		StopAllCoroutines();
+		StopTweens();
 		transform.SetParent(parent, false);
 		transform.localPosition = m_Pos;
 		transform.localScale = Vector3.one;
@@ -131,19 +131,13 @@ public class CharButton : MonoBehaviour
 		m_Pos = transform.localPosition;
 	}
 
-	private IEnumerator Move(Vector3 toPos, Vector3 toScale, float time)
+	private void StopTweens()
 	{
-		Vector3 fromPos = transform.localPosition;
-		Vector3 fromScale = transform.localScale;
-		for (float t = 0f; t < time; t += Time.deltaTime)
+		foreach (AY_Tween tween in GetComponents<AY_Tween>())
 		{
-			float k = t / time;
-			transform.localPosition = fromPos + (toPos - fromPos) * k;
-			transform.localScale = fromScale + (toScale - fromScale) * k;
-			yield return null;
+			tween.enabled = false;
+			Destroy(tween);
 		}
-		transform.localPosition = toPos;
-		transform.localScale = toScale;
 	}
 
 	private void ApplyLook(bool pressed, bool solution)

@@ -81,14 +81,7 @@ public class CreatePuzzleScreen : AY_ScreenView
 		}
 		List<List<CharVector2>> solution = new List<List<CharVector2>>();
 		LevelFactory.GetSimpleLevelSolutionEntrance(ref solution, levelInfo.words, map, mapSize);
-		for (int i = 0; i < words.Length; i++)
-		{
-			if (solution.Count <= i || solution[i] == null || solution[i].Count != words[i].Length)
-			{
-				return null;
-			}
-		}
-		return levelInfo;
+		return solution.Count == words.Length ? levelInfo : null;
 	}
 
 	static bool IsLetters(string text, bool allowPlaceholder)

@@ -8,6 +8,6 @@ public class DialogSimple : AY_DialogView {
 
     public void OnCloseBtnClick()
     {
-        Close(0);
+        Close(0); // btn_Close calls this: the dialog closes
     }
 }

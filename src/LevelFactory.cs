@@ -16,16 +16,13 @@ public static class LevelFactory
 	public static void GetSimpleLevelSolutionEntrance(ref List<List<CharVector2>> solution, string[] words, char[,] map, int mapSize)
 	{
 		solution.Clear();
-		if (!SolveInOrder(solution, words, (char[,])map.Clone(), mapSize))
-		{
-			solution.Clear();
-		}
+		SolveInOrder(solution, words, map, mapSize);
 	}
 
 	/// <summary>True when the remaining words can no longer all be found, in any order.</summary>
 	public static bool ifMapStuck(char[,] map, int mapSize, List<string> words)
 	{
-		return !CanClear((char[,])map.Clone(), mapSize, new List<string>(words), new HashSet<string>());
+		return !CanClear(map, mapSize, new List<string>(words), new HashSet<string>());
 	}
 
 	static bool SolveInOrder(List<List<CharVector2>> solution, string[] words, char[,] map, int mapSize)
@@ -68,7 +65,7 @@ public static class LevelFactory
 			rest.RemoveAt(i);
 			foreach (List<CharVector2> path in FindPaths(map, mapSize, words[i]))
 			{
-				if (CanClear(RemoveAndFall(map, mapSize, path), mapSize, new List<string>(rest), failed))
+				if (CanClear(RemoveAndFall(map, mapSize, path), mapSize, rest, failed))
 				{
 					return true;
 				}

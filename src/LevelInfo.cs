@@ -54,7 +54,6 @@ public class LevelInfo
 		}
 	}
 
-	public int level;
 	public int mapSize;
 	public string queue = string.Empty;
 	public string[] words = new string[0];
@@ -70,7 +69,6 @@ public class LevelInfo
 
 	public LevelInfo(JSONNode json, int level)
 	{
-		this.level = level;
 		FromJson(json);
 	}
 

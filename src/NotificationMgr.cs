@@ -14,8 +14,8 @@ public static class NotificationMgr
 	/// </summary>
 	public static void ModifyDailyNotificationOnDailyFinished()
 	{
-		string title = AY_Localization.GetText("DailyNotificationTitle", "Daily Puzzle");
-		string message = AY_Localization.GetText("DailyNotificationMessage", "A new daily puzzle is waiting for you!");
+		string title = AY_Localization.GetText("DailyNotificationTitle");
+		string message = AY_Localization.GetText("DailyNotificationMessage");
 		AY_Notification.AddNotification(title, message, message, message, DAILY_NOTIFICATION_ID, 1, DAILY_NOTIFICATION_HOUR, 0, false, "daily");
 	}
 }

@@ -22,7 +22,7 @@ public class ShopDialog : AY_DialogView
 			item.name = goodsId;
 			item.transform.SetParent(m_ItemTemplate.transform.parent, false);
 			item.SetActive(true);
-			item.GetComponentInChildren<Text>().text = goods[goodsId]["dest_count"].Value + " " + goods[goodsId]["dest_item"].Value;
+			item.GetComponentInChildren<Text>().text = AY_ItemMgr.GetGoodCountByID(goodsId) + " " + AY_ItemMgr.GetDestItemByID(goodsId);
 			string id = goodsId;
 			item.GetComponent<Button>().onClick.AddListener(() => Buy(id));
 		}

@@ -40,12 +40,8 @@ public class GameTests
 	static List<List<CharVector2>> Paths()
 	{
 		LevelInfo info = Board.levelInfo;
-		int n = info.mapSize;
-		char[,] map = new char[n, n];
-		for (int i = 0; i < n * n; i++)
-			map[i / n, i % n] = info.queue[i];
 		List<List<CharVector2>> paths = new List<List<CharVector2>>();
-		LevelFactory.GetSimpleLevelSolutionEntrance(ref paths, info.words, map, n);
+		LevelFactory.GetSimpleLevelSolutionEntrance(ref paths, info.words, LevelTests.Map(info.queue), info.mapSize);
 		return paths;
 	}
 

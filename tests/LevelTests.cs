@@ -5,7 +5,7 @@ using Xunit;
 
 public class LevelTests
 {
-	static char[,] Map(string queue)
+	internal static char[,] Map(string queue)
 	{
 		int n = (int)System.Math.Round(System.Math.Sqrt(queue.Length));
 		char[,] map = new char[n, n];
@@ -22,7 +22,7 @@ public class LevelTests
 		List<List<CharVector2>> solution = new List<List<CharVector2>>();
 		LevelFactory.GetSimpleLevelSolutionEntrance(ref solution, words, map, n);
 		Assert.Equal(words.Length, solution.Count);
-		Assert.Equal(queue, new string(Flat(map)));
+		Assert.Equal(Map(queue), map);
 		for (int w = 0; w < words.Length; w++)
 		{
 			string spelled = string.Empty;
@@ -56,15 +56,6 @@ public class LevelTests
 						map[r, c] = letters.Count > 0 ? letters.Dequeue() : LevelInfo.NULL_CHAR;
 			}
 		}
-	}
-
-	static char[] Flat(char[,] map)
-	{
-		int n = map.GetLength(0);
-		char[] cells = new char[n * n];
-		for (int i = 0; i < cells.Length; i++)
-			cells[i] = map[i / n, i % n];
-		return cells;
 	}
 
 	[Fact]

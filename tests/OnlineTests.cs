@@ -45,7 +45,7 @@ public class OnlineTests
 		Environment.SetEnvironmentVariable("FB_FRIENDS", null);
 		Environment.SetEnvironmentVariable("FB_USER_ID", null);
 
-		Assert.Equal("LeaderBoardScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal("LeaderBoardScreen", Harness.Screen());
 		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>();
 		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
 	}
@@ -65,7 +65,7 @@ public class OnlineTests
 		Loop.Type("IdInput", puzzleId);
 		Loop.Click("btn_OK");
 		Loop.Run(2f);
-		Assert.Equal("PlayGroundScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal("PlayGroundScreen", Harness.Screen());
 		Assert.Equal(GameMode.Fetched, GameApp.Mode);
 		Assert.Equal(puzzleId, GameApp.player.fetchedPuzzleID);
 
@@ -81,7 +81,7 @@ public class OnlineTests
 		Assert.Single(Requests("passpuzzle={\"puzzle_id\":\"" + puzzleId + "\""));
 		Loop.Click("btn_OK");
 		Loop.Run(2f);
-		Assert.Equal("CreatePuzzleScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal("CreatePuzzleScreen", Harness.Screen());
 	}
 
 	[Fact]
@@ -101,7 +101,7 @@ public class OnlineTests
 		Loop.Click("btn_OK");
 		Loop.Run(2f);
 		Assert.Contains("was not found", TextOf("FetchPuzzleDialog/Message"));
-		Assert.Equal("HomeScreen", AY_ViewManager.main.GetCurrScreen().viewName);
+		Assert.Equal("HomeScreen", Harness.Screen());
 	}
 
 	[Fact]

@@ -99,9 +99,17 @@ namespace GameServer
 			return n == null ? string.Empty : n.ToString();
 		}
 
+		// {"result": result, key: value} (no key: the result alone).
+		static string Reply(int result, string key, JsonNode value)
+		{
+			JsonObject o = new JsonObject { ["result"] = result };
+			if (key != null) o[key] = value;
+			return o.ToJsonString(Plain);
+		}
+
 		static string Error(string msg)
 		{
-			return new JsonObject { ["result"] = 0, ["error_msg"] = msg }.ToJsonString(Plain);
+			return Reply(0, "error_msg", msg);
 		}
 
 		static string Puzzle(NameValueCollection form)
@@ -115,7 +123,7 @@ namespace GameServer
 				string id = ToBase32(nextPuzzle++);
 				puzzles[id] = puzzle;
 				passes[id] = 0;
-				return new JsonObject { ["result"] = 1, ["puzzle_id"] = id }.ToJsonString(Plain);
+				return Reply(1, "puzzle_id", id);
 			}
 			string key = form["fetchpuzzle"] != null ? "fetchpuzzle" : "passpuzzle";
 			string puzzleId = Str(Param(form[key]), "puzzle_id").ToLowerInvariant();
@@ -123,9 +131,9 @@ namespace GameServer
 			if (key == "passpuzzle")
 			{
 				passes[puzzleId]++;
-				return new JsonObject { ["result"] = 1, ["pass_count"] = passes[puzzleId] }.ToJsonString(Plain);
+				return Reply(1, "pass_count", passes[puzzleId]);
 			}
-			return new JsonObject { ["result"] = 1, ["puzzle"] = puzzles[puzzleId] }.ToJsonString(Plain);
+			return Reply(1, "puzzle", puzzles[puzzleId]);
 		}
 
 		static string ToBase32(int value)
@@ -143,7 +151,7 @@ namespace GameServer
 			if (!redeems.ContainsKey(code)) return Error("Invalid support code. Please check and re-enter it.");
 			if (!usedRedeems.Add(code + "/" + Str(p, "did"))) return Error("This code has already been used.");
 			JsonObject data = new JsonObject { ["complete_msg"] = redeems[code][0], ["actions"] = redeems[code][1] };
-			return new JsonObject { ["result"] = 1, ["redeem_data"] = data }.ToJsonString(Plain);
+			return Reply(1, "redeem_data", data);
 		}
 
 		// Form: fbu (one id, or several joined by ","), aid, a=get|set; set: n,v,t then n1,v1,t1...
@@ -158,17 +166,18 @@ namespace GameServer
 			if (form["a"] == "set")
 			{
 				if (!users.ContainsKey(fbu)) users[fbu] = new Dictionary<string, string>();
-				for (int i = 0; form["n" + (i == 0 ? "" : i.ToString())] != null; i++)
+				for (int i = 0; ; i++)
 				{
 					string s = i == 0 ? "" : i.ToString();
 					string name = form["n" + s], value = form["v" + s] ?? string.Empty;
+					if (name == null) break;
 					long oldValue, newValue;
 					if (form["t" + s] == "large" && users[fbu].ContainsKey(name) && long.TryParse(users[fbu][name], out oldValue)
 						&& (!long.TryParse(value, out newValue) || newValue < oldValue))
 						continue;
 					users[fbu][name] = value;
 				}
-				return new JsonObject { ["result"] = 1 }.ToJsonString(Plain);
+				return Reply(1, null, null);
 			}
 			if (form["a"] != "get") return Error("Unknown action.");
 			List<string> names = new List<string>((form["n"] ?? "*").Split(','));
@@ -181,7 +190,7 @@ namespace GameServer
 					if (names.Contains("*") || names.Contains(kv.Key)) values[kv.Key] = kv.Value;
 				if (values.Count > 0) response[user] = values;
 			}
-			return new JsonObject { ["result"] = 1, ["response"] = response }.ToJsonString(Plain);
+			return Reply(1, "response", response);
 		}
 	}
 }

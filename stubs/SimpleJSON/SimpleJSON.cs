@@ -40,20 +40,8 @@ namespace SimpleJSON
 				float v;
 				return float.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0f;
 			}
-			set { SetData(new JSONData(value)); }
 		}
 
-		public bool AsBool
-		{
-			get
-			{
-				bool v;
-				return bool.TryParse(Value, out v) ? v : AsInt != 0;
-			}
-			set { SetData(new JSONData(value)); }
-		}
-
-		public virtual JSONArray AsArray { get { return this as JSONArray; } }
 		public virtual JSONClass AsObject { get { return this as JSONClass; } }
 
 		public override string ToString() { return "{}"; }
@@ -222,8 +210,6 @@ namespace SimpleJSON
 
 		public JSONData(string aData) { m_Data = aData ?? string.Empty; }
 		public JSONData(int aData) { m_Data = aData.ToString(CultureInfo.InvariantCulture); m_Literal = true; }
-		public JSONData(float aData) { m_Data = aData.ToString("R", CultureInfo.InvariantCulture); m_Literal = true; }
-		public JSONData(bool aData) { m_Data = aData ? "true" : "false"; m_Literal = true; }
 
 		internal static JSONData FromLiteral(string token)
 		{
@@ -417,16 +403,6 @@ namespace SimpleJSON
 		protected override void SetData(JSONData aData) { Attach(aData); }
 
 		public override string Value { get { return string.Empty; } set { Attach(new JSONData(value)); } }
-
-		public override JSONArray AsArray
-		{
-			get
-			{
-				JSONArray arr = new JSONArray();
-				Attach(arr);
-				return arr;
-			}
-		}
 
 		public override JSONClass AsObject
 		{

@@ -14,7 +14,6 @@ namespace UnityEngine
 		static readonly string[] s_TextExt = { ".json", ".txt", ".bytes", ".xml", ".csv", ".html", ".htm", ".yaml" };
 		static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg" };
 
-		public static Object Load(string path) { return Load(path, typeof(Object)); }
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type type)
 		{
@@ -40,19 +39,22 @@ namespace UnityEngine
 			}
 			if (any || type == typeof(TextAsset))
 				foreach (string e in s_TextExt) if (File.Exists(b + e)) return new TextAsset(File.ReadAllBytes(b + e)) { name = name };
+			return Blank(type, name, b);
+		}
+		// Art is not rebuilt: a blank texture or sprite (as large as the image file, if any), audio clip or font; null for other types.
+		internal static Object Blank(Type type, string name, string file)
+		{
 			if (type == typeof(Texture2D) || type == typeof(Texture) || type == typeof(Sprite))
 			{
 				Texture2D tex = new Texture2D(4, 4) { name = name };
-				foreach (string e in s_ImageExt) if (File.Exists(b + e)) { tex.LoadImage(File.ReadAllBytes(b + e)); break; }
-				if (type == typeof(Sprite)) { Sprite s = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
-				return tex;
+				if (file != null) foreach (string e in s_ImageExt) if (File.Exists(file + e)) { tex.LoadImage(File.ReadAllBytes(file + e)); break; }
+				return type == typeof(Sprite) ? Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f)) : tex;
 			}
 			if (type == typeof(AudioClip)) return new AudioClip { name = name };
 			if (type == typeof(Font)) return new Font(name);
 			return null;
 		}
 		public static T[] LoadAll<T>(string path) where T : Object { List<T> l = new List<T>(); foreach (Object o in LoadAll(path, typeof(T))) l.Add((T)o); return l.ToArray(); }
-		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
 		public static Object[] LoadAll(string path, Type type)
 		{
 			List<Object> list = new List<Object>();
@@ -77,17 +79,14 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		byte[] m_Bytes;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { m_Bytes = Encoding.UTF8.GetBytes(text ?? ""); }
 		internal TextAsset(byte[] bytes) { m_Bytes = bytes; }
 		public byte[] bytes { get { return m_Bytes; } }
-		public string text
+		public string text { get { return Decode(m_Bytes); } }
+		// UTF-8 text without its byte order mark (also WWW.text).
+		internal static string Decode(byte[] b)
 		{
-			get
-			{
-				int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
-			}
+			int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
+			return Encoding.UTF8.GetString(b, skip, b.Length - skip);
 		}
 		public override string ToString() { return text; }
 	}
@@ -105,10 +104,9 @@ namespace UnityEngine
 	public sealed class Texture2D : Texture
 	{
 		Color32[] m_Pixels;
-		public TextureFormat format { get; private set; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
 		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height, textureFormat, mipChain, false) { }
-		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) { m_Width = width; m_Height = height; format = textureFormat; }
+		public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) { m_Width = width; m_Height = height; }
 		static Texture2D s_White;
 		public static Texture2D whiteTexture { get { if (s_White == null) { s_White = new Texture2D(4, 4); s_White.SetPixels32(Fill(16, new Color32(255, 255, 255, 255))); } return s_White; } }
 		static Color32[] Fill(int n, Color32 c) { Color32[] a = new Color32[n]; for (int i = 0; i < n; i++) a[i] = c; return a; }
@@ -187,13 +185,11 @@ namespace UnityEngine
 	{
 		public Texture2D texture { get; private set; }
 		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f, 0, SpriteMeshType.Tight); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
 		{
 			if (texture == null) return null;
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture.name };
+			return new Sprite { texture = texture, rect = rect, name = texture.name };
 		}
 	}
 
@@ -209,16 +205,7 @@ namespace UnityEngine
 	{
 		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? new AssetBundle { name = Path.GetFileName(path) } : null; }
 		// Bundled art is not rebuilt: assets come back as blank placeholders of the asked type.
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
-		public Object LoadAsset(string name, Type type)
-		{
-			Texture2D tex = new Texture2D(4, 4) { name = name };
-			if (type == typeof(Sprite)) { Sprite s = Sprite.Create(tex, new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f)); s.name = name; return s; }
-			if (type == typeof(Texture2D) || type == typeof(Texture)) return tex;
-			if (type == typeof(TextAsset)) return new TextAsset("") { name = name };
-			if (type == typeof(AudioClip)) return new AudioClip { name = name };
-			return null;
-		}
+		public T LoadAsset<T>(string name) where T : Object { return (T)Resources.Blank(typeof(T), name, null); }
 		public void Unload(bool unloadAllLoadedObjects) { }
 	}
 }

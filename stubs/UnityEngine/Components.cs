@@ -24,9 +24,6 @@ namespace UnityEngine
 
 	public sealed class Canvas : Behaviour
 	{
-		[SerializeField] RenderMode m_RenderMode;
-		public RenderMode renderMode { get { return m_RenderMode; } set { m_RenderMode = value; } }
-		public float scaleFactor { get; set; } = 1f;
 		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 		public Canvas rootCanvas { get { Canvas c = this; for (Transform t = transform.parent; t != null; t = t.parent) { Canvas p = t.GetComponent<Canvas>(); if (p != null) c = p; } return c; } }
 	}

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: Time, Input, Screen, Application, SystemInfo, PlayerPrefs, Debug, Handheld.
+// Part of the Unity engine stand-in: Time, Input, Screen, Application, SystemInfo, PlayerPrefs, Debug.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,7 +79,6 @@ namespace UnityEngine
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
@@ -89,8 +88,6 @@ namespace UnityEngine
 		// From UNITY_DATA_PATH (default ./.data) or the folder given to Loop.Reset.
 		public static string persistentDataPath { get { if (s_DataPath == null) SetDataPath(null); return s_DataPath; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-		public static string version { get { return "1.0"; } }
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		public static void OpenURL(string url) { Debug.Log("Application.OpenURL " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); Engine.BroadcastAll("OnApplicationQuit", null); StandIn.Loop.QuitRequested = true; }
 		internal static void SetDataPath(string dir)
@@ -100,17 +97,11 @@ namespace UnityEngine
 			s_DataPath = Path.GetFullPath(dir);
 			Directory.CreateDirectory(s_DataPath);
 		}
-		internal static void Reset() { internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork; }
 	}
 
 	public static class SystemInfo
 	{
 		public static string deviceModel { get { return "StandIn Phone"; } }
-	}
-
-	public static class Handheld
-	{
-		public static void Vibrate() { Debug.Log("Handheld.Vibrate"); }
 	}
 
 	// Saved to PlayerPrefs.json in Application.persistentDataPath on every change.

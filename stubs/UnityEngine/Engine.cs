@@ -178,18 +178,15 @@ namespace UnityEngine
 			Input.BeginFrame();
 			foreach (MonoBehaviour b in s_Behaviours.ToArray())
 				if (!b.m_Started && b.isActiveAndEnabled) { b.m_Started = true; Send(b, "Start"); }
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				if (b.m_Started && b.isActiveAndEnabled) Send(b, "Update");
+			SendStarted("Update");
 			RunCoroutines(false);
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				if (b.m_Started && b.isActiveAndEnabled) Send(b, "LateUpdate");
+			SendStarted("LateUpdate");
 			// The cameras "render": scripts on a camera get OnPreRender, then OnPostRender (no pixels are drawn).
 			foreach (string msg in new[] { "OnPreRender", "OnPostRender" })
 				foreach (MonoBehaviour b in s_Behaviours.ToArray())
 					if (b.m_Started && b.isActiveAndEnabled && FindMethod(b.GetType(), msg, 0) != null && b.GetComponent<Camera>() != null) Send(b, msg);
 			GUI.BeginPass();
-			foreach (MonoBehaviour b in s_Behaviours.ToArray())
-				if (b.m_Started && b.isActiveAndEnabled && FindMethod(b.GetType(), "OnGUI", 0) != null) { GUI.BeginBehaviour(); Send(b, "OnGUI"); }
+			SendStarted("OnGUI");
 			GUI.EndPass();
 			RunCoroutines(true);
 			foreach (KeyValuePair<float, Object> kv in s_DestroyTimed.ToArray())
@@ -201,6 +198,13 @@ namespace UnityEngine
 				DestroyNow(o);
 			}
 			Input.EndFrame();
+		}
+
+		// The message to every started, active and enabled behaviour.
+		static void SendStarted(string message)
+		{
+			foreach (MonoBehaviour b in s_Behaviours.ToArray())
+				if (b.m_Started && b.isActiveAndEnabled) Send(b, message);
 		}
 
 		static void RunCoroutines(bool endOfFrame)

@@ -20,5 +20,4 @@ namespace UnityEngine
 	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
 	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
 	public enum SpriteMeshType { FullRect, Tight }
-	public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 }

@@ -24,23 +24,13 @@ namespace UnityEngine.EventSystems
 	public class BaseEventData
 	{
 		public BaseEventData(EventSystem eventSystem) { }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 	}
-	public struct RaycastResult { public GameObject gameObject; public Vector2 screenPosition; }
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public GameObject pointerEnter { get; set; }
 		public GameObject pointerPress { get; set; }
-		public RaycastResult pointerCurrentRaycast { get; set; }
-		public bool eligibleForClick { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
-		public int clickCount { get; set; }
-		public InputButton button { get; set; }
 	}
 
 	public abstract class BaseInputModule : UIBehaviour { }
@@ -85,19 +75,16 @@ namespace UnityEngine.EventSystems
 		static PointerEventData Data(GameObject over)
 		{
 			if (s_Data == null) s_Data = new PointerEventData(EventSystem.current);
-			Vector2 pos = over != null ? (Vector2)ScreenPoint(over.transform) : s_Data.position;
-			s_Data.delta = pos - s_Data.position;
-			s_Data.position = pos;
-			s_Data.pointerCurrentRaycast = new RaycastResult { gameObject = over, screenPosition = pos };
-			Input.mousePosition = pos;
+			if (over != null) s_Data.position = ScreenPoint(over.transform);
+			Input.mousePosition = s_Data.position;
 			return s_Data;
 		}
 		static Vector3 ScreenPoint(Transform t)
 		{
 			Canvas c = t.GetComponentInParent<Canvas>();
 			if (c != null) c = c.rootCanvas;
-			if (c == null || c.renderMode == RenderMode.WorldSpace) return t.position;
-			Vector3 local = c.transform.InverseTransformPoint(t.position) * c.scaleFactor;
+			if (c == null) return t.position;
+			Vector3 local = c.transform.InverseTransformPoint(t.position);
 			return new Vector3(local.x + Screen.width / 2f, local.y + Screen.height / 2f, 0f);
 		}
 		// Moves the pointer over `over`: exit for the old objects not shared, enter for the new ones.
@@ -119,7 +106,6 @@ namespace UnityEngine.EventSystems
 		{
 			Move(over);
 			PointerEventData d = Data(over);
-			d.eligibleForClick = true; d.delta = Vector2.zero; d.pressPosition = d.position; d.clickCount = 1;
 			GameObject press = Handler<IPointerDownHandler>(over);
 			if (press != null) Execute<IPointerDownHandler>(press, h => h.OnPointerDown(d));
 			else press = Handler<IPointerClickHandler>(over);
@@ -130,9 +116,9 @@ namespace UnityEngine.EventSystems
 			if (s_Data == null) return;
 			PointerEventData d = s_Data;
 			Execute<IPointerUpHandler>(d.pointerPress, h => h.OnPointerUp(d));
-			if (d.pointerPress != null && d.pointerPress == Handler<IPointerClickHandler>(d.pointerEnter) && d.eligibleForClick)
+			if (d.pointerPress != null && d.pointerPress == Handler<IPointerClickHandler>(d.pointerEnter))
 				Execute<IPointerClickHandler>(d.pointerPress, h => h.OnPointerClick(d));
-			d.eligibleForClick = false; d.pointerPress = null;
+			d.pointerPress = null;
 			Move(null);
 		}
 	}

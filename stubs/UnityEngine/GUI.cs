@@ -12,7 +12,7 @@ namespace UnityEngine
 		public TextAnchor alignment;
 	}
 
-	public sealed class GUISkin : ScriptableObject
+	public sealed class GUISkin : Object
 	{
 		readonly Dictionary<string, GUIStyle> m_Styles = new Dictionary<string, GUIStyle>(StringComparer.OrdinalIgnoreCase);
 		public GUIStyle GetStyle(string styleName)
@@ -33,57 +33,51 @@ namespace UnityEngine
 		internal static Queue<string> s_PendingValues = new Queue<string>();
 		internal static bool s_Pressed;
 		static GUISkin s_Skin;
-		public static GUISkin skin { get { if (s_Skin == null) s_Skin = ScriptableObject.CreateInstance<GUISkin>(); return s_Skin; } set { s_Skin = value; } }
+		public static GUISkin skin { get { if (s_Skin == null) s_Skin = new GUISkin(); return s_Skin; } }
 		public static int depth { get; set; }
-		public static bool enabled { get; set; } = true;
-		public static bool changed { get; set; }
 
-		internal static void ResetAll() { s_Controls.Clear(); s_Last.Clear(); s_PendingPress = s_Press = s_PendingText = null; s_PendingValues.Clear(); s_Skin = null; depth = 0; enabled = true; }
+		internal static void ResetAll() { s_Controls.Clear(); s_Last.Clear(); s_PendingPress = s_Press = s_PendingText = null; s_PendingValues.Clear(); s_Skin = null; }
 		internal static void BeginPass() { s_Controls = new List<string>(); s_Press = s_PendingPress; s_PendingPress = null; s_Pressed = false; }
-		internal static void BeginBehaviour() { depth = 0; enabled = true; changed = false; }
 		internal static void EndPass() { s_Last = s_Controls; s_Press = null; s_PendingValues.Clear(); }
 		internal static void Record(string s) { s_Controls.Add(s); }
 		internal static bool PressButton(string label)
 		{
 			Record("Button \"" + label + "\"");
-			if (s_Press != null && !s_Pressed && enabled && label == s_Press) { s_Pressed = true; changed = true; return true; }
+			if (s_Press != null && !s_Pressed && label == s_Press) { s_Pressed = true; return true; }
 			return false;
 		}
 		internal static string EditText(string text)
 		{
-			if (s_PendingText != null && enabled) { text = s_PendingText; s_PendingText = null; changed = true; }
+			if (s_PendingText != null) { text = s_PendingText; s_PendingText = null; }
 			Record("TextField \"" + text + "\"");
 			return text ?? "";
 		}
 		internal static bool EditToggle(bool value, string label)
 		{
 			string v = NextValue();
-			if (v == "true" || v == "1" || v == "on" || v == "yes" || v == "false" || v == "0" || v == "off" || v == "no") { s_PendingValues.Dequeue(); value = v == "true" || v == "1" || v == "on" || v == "yes"; changed = true; }
+			bool on = v == "true" || v == "1" || v == "on" || v == "yes";
+			if (on || v == "false" || v == "0" || v == "off" || v == "no") { s_PendingValues.Dequeue(); value = on; }
 			Record("Toggle [" + (value ? "x" : " ") + "] \"" + label + "\"");
 			return value;
 		}
 		// The head of the pending values for this control, or null; a "-" is taken here and leaves the control as it is.
 		static string NextValue()
 		{
-			if (s_PendingValues.Count == 0 || !enabled) return null;
+			if (s_PendingValues.Count == 0) return null;
 			if (s_PendingValues.Peek() == "-") { s_PendingValues.Dequeue(); return null; }
 			return s_PendingValues.Peek().Trim().ToLowerInvariant();
 		}
 		internal static float EditSlider(float value, float a, float b)
 		{
 			float f;
-			if (float.TryParse(NextValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) { s_PendingValues.Dequeue(); value = f; changed = true; }
+			if (float.TryParse(NextValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) { s_PendingValues.Dequeue(); value = f; }
 			value = Mathf.Clamp(value, Math.Min(a, b), Math.Max(a, b));
 			Record("Slider " + value.ToString(CultureInfo.InvariantCulture) + " (" + a.ToString(CultureInfo.InvariantCulture) + ".." + b.ToString(CultureInfo.InvariantCulture) + ")");
 			return value;
 		}
 
-		public static void Label(Rect position, string text) { Record("Label \"" + text + "\""); }
 		public static void Box(Rect position, string text) { Record("Box \"" + text + "\""); }
 		public static bool Button(Rect position, string text) { return PressButton(text); }
-		public static string TextField(Rect position, string text) { return EditText(text); }
-		public static bool Toggle(Rect position, bool value, string text) { return EditToggle(value, text); }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return EditSlider(value, leftValue, rightValue); }
 	}
 
 	public class GUILayout
@@ -92,9 +86,7 @@ namespace UnityEngine
 		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record("Label \"" + text + "\""); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(text); }
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.Record("Box \"" + text + "\""); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.PressButton(text); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.PressButton(text); }
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.EditText(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.EditToggle(value, text); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return GUI.EditSlider(value, leftValue, rightValue); }

@@ -68,14 +68,19 @@ namespace UnityEngine
 
 		public Component AddComponent(Type type)
 		{
-			if (typeof(RectTransform).IsAssignableFrom(type)) { UseRectTransform(); return m_Transform; }
-			if (type == typeof(Transform)) return m_Transform;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
-			if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas) || type == typeof(CanvasGroup)) UseRectTransform();
+			Component c = Attach(type);
+			if (activeInHierarchy) Engine.Awaken(c);
+			return c;
+		}
+		// A new component of the type, not awoken yet (also for prefabs and copies); a Transform type gives the object's own transform.
+		internal Component Attach(Type type)
+		{
+			if (typeof(RectTransform).IsAssignableFrom(type) || typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) || type == typeof(Canvas) || type == typeof(CanvasGroup)) UseRectTransform();
+			if (typeof(Transform).IsAssignableFrom(type)) return m_Transform;
 			Component c = (Component)Activator.CreateInstance(type, true);
 			AttachRaw(c);
-			if (activeInHierarchy) Engine.Awaken(c);
 			return c;
 		}
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -136,12 +141,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour && !c.m_Destroyed) found |= Engine.SendArg((MonoBehaviour)c, methodName, value);
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!activeInHierarchy) return;
-			SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform t in m_Transform.m_Children.ToArray()) t.gameObject.BroadcastMessage(methodName, parameter, options);
-		}
 
 		// Active objects only; a name with '/' is a path (leading '/' for a root).
 		public static GameObject Find(string name)
@@ -179,7 +178,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
 		public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
 	}
 
 	public class Behaviour : Component

@@ -1,7 +1,6 @@
 // Part of the Unity engine stand-in: the driver (UnityEngine.StandIn.Loop) that does Unity's part for the host and the tests.
 using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
@@ -30,7 +29,6 @@ namespace UnityEngine.StandIn
 			Input.Clear();
 			GUI.ResetAll();
 			Resources.s_Cache.Clear();
-			Application.Reset();
 			EventSystem.ResetAll();
 			EventSystems.Pointer.Reset();
 			Random.InitState(1);
@@ -115,14 +113,8 @@ namespace UnityEngine.StandIn
 
 		public static bool Click(string name)
 		{
-			GameObject go = Target(name);
-			if (go == null) return false;
-			Input.Press(KeyCode.Mouse0); Input.Touch(TouchPhase.Began);
-			EventSystems.Pointer.Press(go);
-			Engine.Frame();
-			Input.Release(KeyCode.Mouse0); Input.Touch(TouchPhase.Ended);
-			EventSystems.Pointer.Release();
-			Engine.Frame();
+			if (!Down(name)) return false;
+			Up();
 			return true;
 		}
 		public static bool Down(string name)

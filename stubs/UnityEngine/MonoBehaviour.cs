@@ -73,7 +73,6 @@ namespace UnityEngine
 			m_Wait = w;
 			m_WaitFrame = Time.frameCount;
 			if (w is WaitForSeconds) m_WaitUntil = Time.time + ((WaitForSeconds)w).m_Seconds;
-			else if (w is WaitForSecondsRealtime) m_WaitUntil = Time.unscaledTime + ((WaitForSecondsRealtime)w).waitTime;
 		}
 
 		// True when the routine may continue in this phase of the frame.
@@ -83,10 +82,8 @@ namespace UnityEngine
 			if (w is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (w is WaitForSeconds) return Time.time >= m_WaitUntil;
-			if (w is WaitForSecondsRealtime) return Time.unscaledTime >= m_WaitUntil;
 			if (w is Coroutine) return ((Coroutine)w).m_Done;
 			if (w is WWW) return ((WWW)w).isDone;
-			if (w is CustomYieldInstruction) return !((CustomYieldInstruction)w).keepWaiting;
 			return Time.frameCount > m_WaitFrame;
 		}
 	}
@@ -97,18 +94,4 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public abstract class CustomYieldInstruction : IEnumerator
-	{
-		public abstract bool keepWaiting { get; }
-		public object Current { get { return null; } }
-		public bool MoveNext() { return keepWaiting; }
-		public virtual void Reset() { }
-	}
-	public class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		public float waitTime { get; set; }
-		float m_Until = -1f;
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting { get { if (m_Until < 0f) m_Until = Time.unscaledTime + waitTime; if (Time.unscaledTime >= m_Until) { m_Until = -1f; return false; } return true; } }
-	}
 }

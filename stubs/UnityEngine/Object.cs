@@ -40,40 +40,24 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 		public static void DontDestroyOnLoad(Object target) { }
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, false); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Clone(original, parent, instantiateInWorldSpace); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Instantiate((Object)original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Instantiate((Object)original, parent, worldPositionStays); }
-	}
-
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)Activator.CreateInstance(typeof(T), true); }
 	}
 
 	// Deep copy of a GameObject tree as Instantiate does: public and [SerializeField] fields are copied,
 	// references to objects inside the copied tree point to the copies.
 	internal static class Cloner
 	{
-		public static Object Clone(Object original, Transform parent, bool worldStays)
+		public static Object Clone(Object original)
 		{
 			if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject srcGo = original as GameObject ?? (original is Component ? ((Component)original).gameObject : null);
-			if (srcGo == null)
-			{
-				Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-				CopyFields(original, copy, new Dictionary<object, object>());
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			if (srcGo == null) throw new ArgumentException("Only game objects and components are copied: " + original);
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject root = CopyTree(srcGo, map);
 			foreach (KeyValuePair<object, object> kv in new List<KeyValuePair<object, object>>(map))
 				if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map);
 			root.name = srcGo.name + "(Clone)";
-			if (parent != null) root.transform.SetParent(parent, worldStays);
 			Engine.Register(root);
 			root.ActivateTree();
 			return original is GameObject ? (Object)root : (Object)map[original];
@@ -86,14 +70,7 @@ namespace UnityEngine
 			map[src] = go;
 			foreach (Component c in src.m_Components)
 			{
-				Component nc;
-				if (c is Transform)
-				{
-					if (c is RectTransform && !(go.transform is RectTransform)) go.UseRectTransform();
-					nc = go.transform;
-				}
-				else { nc = (Component)Activator.CreateInstance(c.GetType(), true); go.AttachRaw(nc); }
-				map[c] = nc;
+				map[c] = go.Attach(c.GetType());
 			}
 			foreach (Transform child in src.transform.m_Children)
 			{

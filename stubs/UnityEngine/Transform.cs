@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_Parent;
 		internal List<Transform> m_Children = new List<Transform>();
@@ -16,10 +16,8 @@ namespace UnityEngine
 		internal Transform() { }
 
 		public Transform parent { get { return m_Parent; } set { SetParent(value, true); } }
-		public Transform root { get { Transform t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
 		public int childCount { get { return m_Children.Count; } }
 		public Transform GetChild(int index) { return m_Children[index]; }
-		public IEnumerator GetEnumerator() { return m_Children.ToArray().GetEnumerator(); }
 
 		public virtual Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
@@ -110,15 +108,13 @@ namespace UnityEngine
 		public Vector2 anchoredPosition { get { return m_AnchoredPosition; } set { m_AnchoredPosition = value; } }
 		public Vector3 anchoredPosition3D { get { return new Vector3(m_AnchoredPosition.x, m_AnchoredPosition.y, m_LocalPosition.z); } set { m_AnchoredPosition = value; m_LocalPosition.z = value.z; } }
 		public Vector2 sizeDelta { get { Vector2 c; return RootCanvasSize(out c) ? c : m_SizeDelta; } set { m_SizeDelta = value; } }
-		// A root screen-space canvas is as large as the screen (divided by its CanvasScaler's scale).
+		// A root canvas is as large as the screen.
 		bool RootCanvasSize(out Vector2 size)
 		{
 			size = Vector2.zero;
 			Canvas c = m_GameObject != null ? m_GameObject.GetComponent<Canvas>() : null;
-			if (c == null || c.renderMode == RenderMode.WorldSpace || !c.isRootCanvas) return false;
-			float s = c.scaleFactor;
-			if (s <= 0f) s = 1f;
-			size = new Vector2(Screen.width / s, Screen.height / s);
+			if (c == null || !c.isRootCanvas) return false;
+			size = new Vector2(Screen.width, Screen.height);
 			return true;
 		}
 		public Vector2 pivot { get { return m_Pivot; } set { m_Pivot = value; } }

@@ -81,18 +81,9 @@ namespace UnityEngine
 		// The game's frames are simulated, so a request is completed before its result is read.
 		void Wait() { try { m_Task.Wait(TimeSpan.FromSeconds(25)); } catch (AggregateException) { } }
 		public bool isDone { get { Wait(); return m_Task.IsCompleted; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 		public string error { get { Wait(); return m_Error; } }
 		public byte[] bytes { get { Wait(); return m_Bytes; } }
-		public string text
-		{
-			get
-			{
-				byte[] b = bytes;
-				int skip = b.Length >= 3 && b[0] == 0xEF && b[1] == 0xBB && b[2] == 0xBF ? 3 : 0;
-				return Encoding.UTF8.GetString(b, skip, b.Length - skip);
-			}
-		}
+		public string text { get { return TextAsset.Decode(bytes); } }
 		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }

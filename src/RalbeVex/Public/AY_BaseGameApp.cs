@@ -14,25 +14,24 @@ namespace RalbeVex.Public
 			current = this;
 		}
 
+		// The game keeps the library's banner looks (none shown) and leaves notifications on.
 		public static AY_AdBannerBGStyle GetAdBannerBGStyle()
 		{
-			return current != null ? current.OnGetAdBannerBGStyle() : new AY_AdBannerBGStyle();
+			return new AY_AdBannerBGStyle();
 		}
 
 		public static AY_AdBannerButtonStyle GetAdBannerButtonStyle()
 		{
-			return current != null ? current.OnGetAdBannerButtonStyle() : new AY_AdBannerButtonStyle();
+			return new AY_AdBannerButtonStyle();
 		}
 
 		public static void OnADBannerButtonClickInter()
 		{
-			if (current != null)
-				current.OnADBannerButtonClick();
 		}
 
 		public static bool GetNotificationEnabled()
 		{
-			return current != null ? current.OnGetNotificationEnabled() : true;
+			return true;
 		}
 
 		public static void DealRedeemActionInter(JSONNode action)
@@ -45,25 +44,6 @@ namespace RalbeVex.Public
 		public static bool SetDebugFlag(string flag, bool value)
 		{
 			return current != null && current.OnSetDebugFlag(flag, value);
-		}
-
-		protected virtual AY_AdBannerBGStyle OnGetAdBannerBGStyle()
-		{
-			return new AY_AdBannerBGStyle();
-		}
-
-		protected virtual AY_AdBannerButtonStyle OnGetAdBannerButtonStyle()
-		{
-			return new AY_AdBannerButtonStyle();
-		}
-
-		protected virtual void OnADBannerButtonClick()
-		{
-		}
-
-		protected virtual bool OnGetNotificationEnabled()
-		{
-			return true;
 		}
 
 		protected virtual void DealRedeemAction(JSONNode action)

@@ -102,7 +102,7 @@ namespace RalbeVex.Public
 			JSONNode node = Saved(category)[key];
 			if (node == null)
 				node = FromResources(category)[key];
-			return node == null ? null : node;
+			return node;
 		}
 
 		static JSONNode FromResources(string category)
@@ -110,9 +110,7 @@ namespace RalbeVex.Public
 			JSONNode node;
 			if (!resourceData.TryGetValue(category, out node))
 			{
-				node = JSONNode.Parse(AY_File.ReadFromResources("Data/" + category));
-				if (node == null)
-					node = new JSONClass();
+				node = JSONNode.Parse(AY_File.ReadFromResources("Data/" + category)) ?? new JSONClass();
 				resourceData[category] = node;
 			}
 			return node;
@@ -123,9 +121,7 @@ namespace RalbeVex.Public
 			JSONNode node;
 			if (!savedData.TryGetValue(category, out node))
 			{
-				node = JSONNode.Parse(PlayerPrefs.GetString(PREFS_PREFIX + category, string.Empty));
-				if (node == null)
-					node = new JSONClass();
+				node = JSONNode.Parse(PlayerPrefs.GetString(PREFS_PREFIX + category, string.Empty)) ?? new JSONClass();
 				savedData[category] = node;
 			}
 			return node;

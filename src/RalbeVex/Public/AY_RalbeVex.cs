@@ -9,8 +9,7 @@ namespace RalbeVex.Public
 
 		public static void Init()
 		{
-			AY_Helper.GetInstance();
-			AY_Debug.Log("AY_RalbeVex.Init ver " + AY_Data.GetString("appcfg", "ver") + ", before update " + GetVersionBeforeUpdate() + ", store " + AY_Utils.GetStoreTarget());
+			AY_Debug.Log("AY_RalbeVex.Init ver " + AY_Data.GetString("appcfg", "ver") + ", store " + AY_Utils.GetStoreTarget());
 		}
 
 		/// <summary>The appcfg "ver" of the app's previous run; the current one on a fresh install.</summary>

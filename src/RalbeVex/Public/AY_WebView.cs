@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 namespace RalbeVex.Public
@@ -7,7 +8,8 @@ namespace RalbeVex.Public
 		/// <summary>Opens the support page (appcfg "support_url") for this app and device.</summary>
 		public static void ShowSupport()
 		{
-			string url = AY_Data.GetString("appcfg", "support_url") + "?aid=" + WWW.EscapeURL(AY_Data.GetString("appcfg", "aid")) + "&ver=" + WWW.EscapeURL(AY_Data.GetString("appcfg", "ver")) + "&d=" + AY_Utils.GetDeviceId();
+			Dictionary<string, string> query = new Dictionary<string, string>() { { "aid", AY_Data.GetString("appcfg", "aid") }, { "ver", AY_Data.GetString("appcfg", "ver") }, { "d", AY_Utils.GetDeviceId() } };
+			string url = AY_Data.GetString("appcfg", "support_url") + "?" + AY_Utils.ArrayToUrlValuePair(query);
 			AY_Debug.Log("AY_WebView.ShowSupport " + url);
 			Application.OpenURL(url);
 		}
