@@ -47,7 +47,6 @@ public class AdsIapTests
 	public void RemoveAdsStopsInterstitials()
 	{
 		Harness.Start(Harness.NewDataDir(), "AY_Item_Test");
-		AY_Data.SetInt("appparams", "as_levelend", 1);
 		Assert.False(AY_AdsUtils.IsRemoveAds());
 		AY_IAPMgr.isTestMode = true;
 		AY_ItemMgr.BuyItem("remove_ads", null);
@@ -56,6 +55,25 @@ public class AdsIapTests
 		Loop.Run(0.1f);
 		Assert.True(AY_AdsUtils.IsRemoveAds());
 		Assert.False(AY_AdsUtils.AdTagShouldShow("as", "levelend"));
+		Assert.False(AY_AdsUtils.AdTagShouldShow("as", "levelend"));
+	}
+
+	[Fact]
+	public void ASecondInHouseAdHandlesOneClickOnce()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp");
+		for (int shown = 0; shown < 2; shown++)
+		{
+			Loop.Click("AdImage/Close");
+			Loop.Run(1f);
+			AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+			AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+			Loop.Run(1f);
+			Assert.True(AY_ScreenAdsView.IsAdShowed());
+		}
+		Loop.Click("AdImage");
+		Assert.Single(Loop.Logs, l => l.Contains("\"ad_click\""));
+		Assert.Single(Loop.Logs, l => l.StartsWith("Application.OpenURL https://ads.example/"));
 	}
 
 	[Fact]

@@ -56,6 +56,7 @@ public class DemoTests
 	public void QuestionnaireTracksEachAnswerAndRewardsOnce()
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp", "TestQuestionnaireDialog");
+		int before = HintMgr.hintCount;
 		for (int i = 0; i < 2; i++)
 		{
 			Loop.Gui("Test Questionnaire Dialog");
@@ -64,7 +65,7 @@ public class DemoTests
 			Assert.False(Harness.Dialog("QuestionnaireDialog"));
 		}
 		Assert.Equal(4, Loop.Logs.FindAll(l => l.Contains("\"qu_item\"")).Count);
-		Assert.Equal(3, HintMgr.hintCount);
+		Assert.Equal(before + AY_Data.GetInt("appparams", "qu_reward", 0), HintMgr.hintCount);
 		Assert.True(AY_Data.GetBool("apprecorder", RecordKey.QuCmpl, false));
 	}
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using RalbeVex.Private;
 using RalbeVex.Public;
 using SYVORIX.UIFrame;
 using UnityEngine;
@@ -69,6 +70,14 @@ public class GameTests
 		foreach (List<CharVector2> path in Paths())
 			Swipe(path);
 		Loop.Run(2f);
+	}
+
+	// Closes the interstitial that a level win brought: AdMob's close button or the in-house ad's.
+	static void CloseAd()
+	{
+		if (!Loop.Gui("Close"))
+			Loop.Click("AdImage/Close");
+		Loop.Run(1f);
 	}
 
 	static string Letter(int row, int col)
@@ -230,6 +239,7 @@ public class GameTests
 		Loop.Click("btn_OK");
 		Loop.Run(3f);
 		SolveLevel();
+		CloseAd();
 		Loop.Click("btn_OK");
 		Loop.Run(3f);
 		Assert.Equal("WinMainLevelScreen", Harness.Screen());
@@ -245,6 +255,23 @@ public class GameTests
 		Swipe("20", "11", "21");
 		Assert.True(Revealed(0));
 		Assert.Contains("Stuck/Text: \"" + AY_Localization.GetText("StuckBar") + "\"", Loop.Show());
+	}
+
+	[Fact]
+	public void ShippedAdsShowTheBannerInPlayAndAnInterstitialAfterTwoWins()
+	{
+		Start();
+		Assert.True(HintMgr.hintCount > 0);
+		Assert.Equal(AY_Data.GetInt("appparams", "iap_vd_hint", 0), HintMgr.hintCount);
+		OpenLevel(1);
+		SolveLevel();
+		Assert.False(AY_AdMob.IsInterstitialShow() || AY_ScreenAdsView.IsAdShowed());
+		Loop.Click("btn_OK");
+		Loop.Run(3f);
+		Assert.True(AY_AdMob.IsBannerAlreadyShow());
+		Assert.Contains(Loop.Logs, l => l.Contains("adbanner_show"));
+		SolveLevel();
+		Assert.True(AY_AdMob.IsInterstitialShow() || AY_ScreenAdsView.IsAdShowed());
 	}
 
 	[Fact]
@@ -296,8 +323,9 @@ public class GameTests
 		AY_ViewManager.main.GetDialog("ShopDialog").onClose.AddListener(d => detail = d);
 		Loop.Click("hint_1");
 		Loop.Run(1f);
+		int before = HintMgr.hintCount;
 		Assert.True(Harness.Dialog("ShopDialog"));
-		Assert.Equal(0, HintMgr.hintCount);
+		Assert.Equal(before, HintMgr.hintCount);
 
 		// The purchase test mode asks this test whether the purchase succeeds.
 		AY_IAPMgr.isTestMode = true;
@@ -307,6 +335,6 @@ public class GameTests
 		Loop.Run(1f);
 		Assert.False(Harness.Dialog("ShopDialog"));
 		Assert.Equal(1, detail);
-		Assert.Equal(10, HintMgr.hintCount);
+		Assert.Equal(before + 10, HintMgr.hintCount);
 	}
 }

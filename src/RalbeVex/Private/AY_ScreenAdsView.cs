@@ -38,8 +38,6 @@ namespace RalbeVex.Private
             screenAdsView.gameObject.SetActive(false);
             screenAdsView.transform.SetAsLastSibling();
 
-            // Init adds click listeners every time the view is shown, so after n shows one click
-            // runs each handler n times.
             screenAdsView.Init(adData, imageSprite);
 
             screenAdsView.isAdShowed = true;
@@ -99,6 +97,7 @@ namespace RalbeVex.Private
             this.adImageButton.image.sprite = imageSprite;
 
             (this.adImageButton.GetComponent<RectTransform>() as RectTransform).sizeDelta = new Vector2(displayWidth, displayHeight);
+            this.adImageButton.onClick.RemoveListener(this.OnAdClick);
             this.adImageButton.onClick.AddListener(this.OnAdClick);
 
             // Close button layout
@@ -121,6 +120,7 @@ namespace RalbeVex.Private
             TextAsset imageData = Resources.Load<TextAsset>(string.Format("AYImages/{0}", "btn_close"));
             this.adImageCloseButton.image.sprite = AY_AdsUtils.CreateSprite(imageData.bytes);
 
+            this.adImageCloseButton.onClick.RemoveListener(this.OnAdCloseClick);
             this.adImageCloseButton.onClick.AddListener(this.OnAdCloseClick);
 
             this.HandleInterstitialLoaded();
