@@ -124,6 +124,8 @@ public class OnlineTests
 	public void RedeemCodeAddsItemsOnceAndUnknownCodeIsRefused()
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp");
+		GameServer.Server.AddRedeem("FREEHINTS", "You got 10 hints!", "[{\"action\":\"get_item\",\"item_name\":\"hint\",\"value\":10}]");
+		GameServer.Server.AddRedeem("SUPER", "", "[{\"action\":\"super\",\"item_name\":\"hint\",\"value\":50}]");
 		int hints = AY_ItemMgr.GetItemCount("hint");
 		List<int> results = new List<int>();
 		foreach (string code in new[] { "FREEHINTS", "FREEHINTS", "NOSUCHCODE", "SUPER" })

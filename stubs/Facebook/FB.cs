@@ -1,5 +1,6 @@
 // Stand-in for the Facebook SDK's FB: login answers with the user id of setting FB_USER_ID (default "10001"),
-// friends come from FB_FRIENDS / FB_INVITABLE_FRIENDS ("id:name,id:name"), dialogs answer as completed.
+// friends come from FB_FRIENDS / FB_INVITABLE_FRIENDS ("id:name,id:name"), app requests from FB_APP_REQUESTS
+// ("id:from,id:from"), dialogs answer as completed.
 using System;
 using System.Collections.Generic;
 
@@ -53,10 +54,12 @@ namespace Facebook.Unity
 			else
 			{
 				List<object> list = new List<object>();
-				string setting = path == "/me/friends" ? "FB_FRIENDS" : path == "/me/invitable_friends" ? "FB_INVITABLE_FRIENDS" : null;
+				string setting = path == "/me/friends" ? "FB_FRIENDS" : path == "/me/invitable_friends" ? "FB_INVITABLE_FRIENDS" : path == "/me/apprequests" ? "FB_APP_REQUESTS" : null;
 				if (setting != null)
 					foreach (KeyValuePair<string, string> kv in Friends(setting))
-						list.Add(new Dictionary<string, object>() { { "id", kv.Key }, { "name", kv.Value } });
+						list.Add(setting == "FB_APP_REQUESTS"
+							? new Dictionary<string, object>() { { "id", kv.Key }, { "from", new Dictionary<string, object>() { { "id", kv.Value } } } }
+							: new Dictionary<string, object>() { { "id", kv.Key }, { "name", kv.Value } });
 				result["data"] = list;
 			}
 			if (callback != null) callback(new GraphResult(result));

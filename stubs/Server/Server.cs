@@ -28,12 +28,8 @@ namespace GameServer
 		// aid -> user -> name -> value
 		static Dictionary<string, Dictionary<string, Dictionary<string, string>>> userData = new Dictionary<string, Dictionary<string, Dictionary<string, string>>>();
 		static HashSet<string> usedRedeems = new HashSet<string>();
-		static Dictionary<string, string[]> redeems = new Dictionary<string, string[]>()
-		{
-			{ "FREEHINTS", new string[] { "You got 10 hints!", "[{\"action\":\"get_item\",\"item_name\":\"hint\",\"value\":10}]" } },
-			{ "NOADS", new string[] { "Ads removed!", "[{\"action\":\"remove_ad\"}]" } },
-			{ "SUPER", new string[] { "", "[{\"action\":\"super\",\"item_name\":\"hint\",\"value\":50}]" } },
-		};
+		// Redeem codes are keys to paid goods: there are none until a test adds one.
+		static Dictionary<string, string[]> redeems = new Dictionary<string, string[]>();
 
 		public static string Start()
 		{
@@ -142,6 +138,12 @@ namespace GameServer
 			string s = string.Empty;
 			do { s = digits[value % 32] + s; value /= 32; } while (value > 0);
 			return s;
+		}
+
+		// For tests: a code, the message shown when it is redeemed and its actions (a JSON array as text).
+		public static void AddRedeem(string code, string completeMsg, string actions)
+		{
+			lock (sync) redeems[code.Trim().ToUpperInvariant()] = new string[] { completeMsg, actions };
 		}
 
 		static string Redeem(NameValueCollection form)
