@@ -29,6 +29,7 @@ static class Program
 					case "down": Console.WriteLine(Loop.Down(arg) ? "down on " + arg : "no active object " + arg); break;
 					case "enter": Console.WriteLine(Loop.Enter(arg) ? "entered " + arg : "no active object " + arg); break;
 					case "up": Loop.Up(); Console.WriteLine("up"); break;
+					case "pause": Loop.Pause(float.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)); Console.WriteLine("back after " + arg + "s in the background"); break;
 					case "key": Loop.Key(arg); Console.WriteLine("key " + arg); break;
 					case "gui": Console.WriteLine(Loop.Gui(arg) ? "pressed GUI button " + arg : "no GUI button " + arg); break;
 					case "guitext": Loop.GuiText(arg); Console.WriteLine("gui text set"); break;
@@ -40,7 +41,7 @@ static class Program
 					case "call": Console.WriteLine("called " + arg + (Loop.Call(arg) is object r ? " -> " + r : "")); break;
 					case "show": Console.Write(Loop.Show()); break;
 					case "quit": return 0;
-					default: Console.WriteLine("unknown command " + cmd + " (wait, click, down, enter, up, key, gui, guitext, guivalue, type, call, show, quit)"); break;
+					default: Console.WriteLine("unknown command " + cmd + " (wait, click, down, enter, up, pause, key, gui, guitext, guivalue, type, call, show, quit)"); break;
 				}
 			}
 			catch (Exception e) { Console.WriteLine("error: " + e.Message); }

@@ -89,6 +89,18 @@ public class AdsIapTests
 	}
 
 	[Fact]
+	public void BackFromTheBackgroundAfterResumeIntervalShowsTheMessageAd()
+	{
+		Harness.Start(Harness.NewDataDir(), "GameApp");
+		Loop.Run(1f);
+		AY_Data.SetInt("appparams", "ams_default", 1);
+		AY_Data.SetInt("appparams", "resume_interval", 0);
+		Loop.Pause(1f);
+		Loop.Run(1f);
+		Assert.Contains("Try our new word game!", Loop.Show());
+	}
+
+	[Fact]
 	public void AddedNotificationGoesToTheDeviceWithItsDelay()
 	{
 		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");

@@ -87,8 +87,18 @@ namespace UnityEngine.StandIn
 		}
 
 		public static void Frame() { Engine.Frame(); }
-		// The app goes to the background (true) or comes back (false): OnApplicationPause and OnApplicationFocus, then one frame.
-		public static void Pause(bool paused) { Engine.BroadcastAll("OnApplicationFocus", !paused); Engine.BroadcastAll("OnApplicationPause", paused); Engine.Frame(); }
+		// The app goes to the background (OnApplicationFocus false, OnApplicationPause true), no frames run while the given
+		// seconds pass on the clock (the code measures time away by it), and it comes back (OnApplicationPause false,
+		// OnApplicationFocus true), then one frame.
+		public static void Pause(float seconds)
+		{
+			Engine.BroadcastAll("OnApplicationFocus", false);
+			Engine.BroadcastAll("OnApplicationPause", true);
+			System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+			Engine.BroadcastAll("OnApplicationPause", false);
+			Engine.BroadcastAll("OnApplicationFocus", true);
+			Engine.Frame();
+		}
 		public static void Run(float seconds) { int n = (int)Math.Round(seconds * 60f); for (int i = 0; i < n; i++) Engine.Frame(); }
 
 		// Active object whose name or path ends with the text; the last in hierarchy order (topmost) wins.
