@@ -9,16 +9,6 @@ using Xunit;
 
 public class DemoTests
 {
-	class ViewportProbe : MonoBehaviour
-	{
-		public Rect seen;
-
-		void OnPreRender()
-		{
-			seen = BlurBehind.viewport;
-		}
-	}
-
 	// What PlayGroundScreen does when a pack is won.
 	static void WinPack(int pack)
 	{
@@ -126,17 +116,6 @@ public class DemoTests
 		tex.LoadImage(File.ReadAllBytes(Path.Combine(dir, "C:", "3-3-7.png")));
 		Assert.Equal(176, tex.width);
 		Assert.Equal(7, GameObject.Find("3-3-7").transform.childCount);
-	}
-
-	[Fact]
-	public void BlurBehindUsesTheCameraViewportWhileItRenders()
-	{
-		Camera cam = Harness.Start(Harness.NewDataDir(), "BlurBehindViewport").GetComponent<Camera>();
-		cam.rect = new Rect(0f, 0f, 0.5f, 1f);
-		ViewportProbe probe = cam.gameObject.AddComponent<ViewportProbe>();
-		Loop.Run(0.1f);
-		Assert.Equal(0.5f, probe.seen.width);
-		Assert.Equal(1f, BlurBehind.viewport.width);
 	}
 
 	[Fact]

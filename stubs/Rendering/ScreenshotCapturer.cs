@@ -1,11 +1,9 @@
+// Stand-in for the render-to-texture capture (outside rendering code): the texture of the given size is blank,
+// handed over at the end of the frame as a capture would be.
 using System;
 using System.Collections;
 using UnityEngine;
 
-/// <summary>
-/// Captures a GameObject into a texture of the given size. Rendering is not rebuilt, so the texture
-/// is blank; it is handed over at the end of the frame, as a render-to-texture capture would be.
-/// </summary>
 public class ScreenshotCapturer : MonoBehaviour
 {
 	private static ScreenshotCapturer s_Instance;
