@@ -46,7 +46,7 @@ public class OnlineTests
 		Environment.SetEnvironmentVariable("FB_USER_ID", null);
 
 		Assert.Equal("LeaderBoardScreen", Harness.Screen());
-		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>();
+		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>(false);
 		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
 	}
 

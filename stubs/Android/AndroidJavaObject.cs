@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
 		/// <summary>Every call made to the Java side, as "Class.method(arg, ...)".</summary>
 		public static List<string> Calls = new List<string>();
@@ -44,10 +44,6 @@ namespace UnityEngine
 		static T As<T>(object value)
 		{
 			return value == null ? default(T) : (T)value;
-		}
-
-		public void Dispose()
-		{
 		}
 
 		object Answer(string name, object[] args)

@@ -3,24 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour
-	{
-		// The first enabled camera in the scene (one is made if there is none).
-		public static Camera main
-		{
-			get
-			{
-				foreach (GameObject go in Engine.AllObjects())
-				{
-					Camera c = go.activeInHierarchy ? go.GetComponent<Camera>() : null;
-					if (c != null && c.enabled) return c;
-				}
-				return new GameObject("Main Camera").AddComponent<Camera>();
-			}
-		}
-		public static Camera current { get { return main; } }
-		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
-	}
+	public class Camera : Behaviour { }
 
 	public sealed class Canvas : Behaviour
 	{
@@ -64,14 +47,9 @@ namespace UnityEngine
 	public sealed class ParticleSystem : Component
 	{
 		[SerializeField] float m_Duration = 1f;
-		[SerializeField] bool m_Loop;
-		bool m_Playing;
-		float m_StartTime;
 		public float duration { get { return m_Duration; } }
-		public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-		public bool isPlaying { get { return m_Playing && (m_Loop || Time.time - m_StartTime < m_Duration); } }
-		public void Play() { m_Playing = true; m_StartTime = Time.time; }
-		public void Stop() { m_Playing = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public sealed class AudioSource : Behaviour

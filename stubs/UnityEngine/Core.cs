@@ -25,49 +25,28 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public struct Touch
-	{
-		public int fingerId { get; set; }
-		public Vector2 position { get; set; }
-		public TouchPhase phase { get; set; }
-		public int tapCount { get; set; }
-	}
-
-	// Keys, mouse buttons and one touch, set by the driver; a press or release takes effect at the start of the next frame.
+	// Keys and mouse buttons, set by the driver; a press or release takes effect at the start of the next frame.
 	public static class Input
 	{
 		static readonly HashSet<KeyCode> s_Held = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
 		static readonly HashSet<KeyCode> s_PendDown = new HashSet<KeyCode>(), s_PendUp = new HashSet<KeyCode>();
-		static readonly List<Touch> s_Touches = new List<Touch>();
-		static TouchPhase? s_PendTouch;
-		public static Vector3 mousePosition { get; set; }
 		public static bool multiTouchEnabled { get; set; } = true;
-		public static int touchCount { get { return s_Touches.Count; } }
-		public static Touch GetTouch(int index) { return s_Touches[index]; }
-		public static bool GetKey(KeyCode key) { return s_Held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
-		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
-		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButton(int button) { return s_Held.Contains(KeyCode.Mouse0 + button); }
+		public static bool GetMouseButtonUp(int button) { return s_Up.Contains(KeyCode.Mouse0 + button); }
 
 		internal static void Press(KeyCode key) { s_PendDown.Add(key); }
 		internal static void Release(KeyCode key) { s_PendUp.Add(key); }
-		internal static void Touch(TouchPhase phase) { s_PendTouch = phase; }
 		internal static void Clear()
 		{
-			s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_PendDown.Clear(); s_PendUp.Clear(); s_Touches.Clear(); s_PendTouch = null;
-			mousePosition = Vector3.zero; multiTouchEnabled = true;
+			s_Held.Clear(); s_Down.Clear(); s_Up.Clear(); s_PendDown.Clear(); s_PendUp.Clear();
+			multiTouchEnabled = true;
 		}
 		internal static void BeginFrame()
 		{
 			foreach (KeyCode k in s_PendDown) { s_Down.Add(k); s_Held.Add(k); }
 			foreach (KeyCode k in s_PendUp) { s_Up.Add(k); s_Held.Remove(k); }
 			s_PendDown.Clear(); s_PendUp.Clear();
-			s_Touches.Clear();
-			TouchPhase? phase = s_PendTouch ?? (s_Held.Contains(KeyCode.Mouse0) ? TouchPhase.Stationary : (TouchPhase?)null);
-			if (phase.HasValue) s_Touches.Add(new Touch { position = mousePosition, phase = phase.Value, tapCount = 1 });
-			s_PendTouch = null;
 		}
 		internal static void EndFrame() { s_Down.Clear(); s_Up.Clear(); }
 	}
@@ -78,13 +57,12 @@ namespace UnityEngine
 		public static int height { get { return 1920; } }
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, WebGLPlayer = 17 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, Android = 11 }
 
 	public static class Application
 	{
 		static string s_DataPath;
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-		public static bool isEditor { get { return false; } }
 		// From UNITY_DATA_PATH (default ./.data) or the folder given to Loop.Reset.
 		public static string persistentDataPath { get { if (s_DataPath == null) SetDataPath(null); return s_DataPath; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
@@ -107,7 +85,7 @@ namespace UnityEngine
 	// Saved to PlayerPrefs.json in Application.persistentDataPath on every change.
 	public static class PlayerPrefs
 	{
-		class Store { public Dictionary<string, int> i { get; set; } = new Dictionary<string, int>(); public Dictionary<string, float> f { get; set; } = new Dictionary<string, float>(); public Dictionary<string, string> s { get; set; } = new Dictionary<string, string>(); }
+		class Store { public Dictionary<string, string> s { get; set; } = new Dictionary<string, string>(); }
 		static Store s_Store = new Store();
 		static string FilePath { get { return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json"); } }
 		internal static void Load()
@@ -117,12 +95,7 @@ namespace UnityEngine
 			catch (Exception e) { Debug.LogWarning("PlayerPrefs: unreadable file " + e.Message); }
 		}
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(s_Store)); }
-		static void Remove(string key) { s_Store.i.Remove(key); s_Store.f.Remove(key); s_Store.s.Remove(key); }
-		public static void SetInt(string key, int value) { Remove(key); s_Store.i[key] = value; Save(); }
-		public static void SetFloat(string key, float value) { Remove(key); s_Store.f[key] = value; Save(); }
-		public static void SetString(string key, string value) { Remove(key); s_Store.s[key] = value ?? ""; Save(); }
-		public static int GetInt(string key, int defaultValue = 0) { int v; return s_Store.i.TryGetValue(key, out v) ? v : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { float v; return s_Store.f.TryGetValue(key, out v) ? v : defaultValue; }
+		public static void SetString(string key, string value) { s_Store.s[key] = value ?? ""; Save(); }
 		public static string GetString(string key, string defaultValue = "") { string v; return s_Store.s.TryGetValue(key, out v) ? v : defaultValue; }
 	}
 

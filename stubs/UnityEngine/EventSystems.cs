@@ -76,7 +76,6 @@ namespace UnityEngine.EventSystems
 		{
 			if (s_Data == null) s_Data = new PointerEventData(EventSystem.current);
 			if (over != null) s_Data.position = ScreenPoint(over.transform);
-			Input.mousePosition = s_Data.position;
 			return s_Data;
 		}
 		static Vector3 ScreenPoint(Transform t)

@@ -1,4 +1,4 @@
-// Part of the Unity engine stand-in: UnityEvent, UnityEvent<T0..T2>, UnityAction, persistent (prefab) listeners.
+// Part of the Unity engine stand-in: UnityEvent, UnityEvent<T0>, UnityEvent<T0, T1>, UnityAction, persistent (prefab) listeners.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -8,7 +8,6 @@ namespace UnityEngine.Events
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	// A listener set in a prefab: a method on a target object, with an optional fixed argument.
 	[Serializable]
@@ -104,18 +103,6 @@ namespace UnityEngine.Events
 		{
 			foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(new object[] { arg0, arg1 });
 			foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1>)d)(arg0, arg1);
-		}
-	}
-
-	[Serializable]
-	public class UnityEvent<T0, T1, T2> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1, T2> call) { AddCall(call); }
-		public void RemoveListener(UnityAction<T0, T1, T2> call) { RemoveCall(call); }
-		public void Invoke(T0 arg0, T1 arg1, T2 arg2)
-		{
-			foreach (PersistentCall c in m_PersistentCalls.ToArray()) c.Invoke(new object[] { arg0, arg1, arg2 });
-			foreach (Delegate d in m_Calls.ToArray()) ((UnityAction<T0, T1, T2>)d)(arg0, arg1, arg2);
 		}
 	}
 }

@@ -8,7 +8,6 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public string name = "";
-		public int fontSize;
 		public TextAnchor alignment;
 	}
 

@@ -131,7 +131,7 @@ namespace UnityEngine.StandIn
 		{
 			GameObject go = Target(name);
 			if (go == null) return false;
-			Input.Press(KeyCode.Mouse0); Input.Touch(TouchPhase.Began);
+			Input.Press(KeyCode.Mouse0);
 			EventSystems.Pointer.Press(go);
 			Engine.Frame();
 			return true;
@@ -140,19 +140,18 @@ namespace UnityEngine.StandIn
 		{
 			GameObject go = Target(name);
 			if (go == null) return false;
-			Input.Touch(TouchPhase.Moved);
 			EventSystems.Pointer.Move(go);
 			Engine.Frame();
 			return true;
 		}
 		public static void Up()
 		{
-			Input.Release(KeyCode.Mouse0); Input.Touch(TouchPhase.Ended);
+			Input.Release(KeyCode.Mouse0);
 			EventSystems.Pointer.Release();
 			Engine.Frame();
 		}
 
-		// A key down for one frame (GetKeyDown), released at the start of the next (GetKeyUp).
+		// A key down for one frame (GetKeyDown), released at the start of the next.
 		public static void Key(string keyCode)
 		{
 			KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), keyCode, true);

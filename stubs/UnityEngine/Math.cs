@@ -126,8 +126,6 @@ namespace UnityEngine
 	{
 		float m_X, m_Y, m_W, m_H;
 		public Rect(float x, float y, float width, float height) { m_X = x; m_Y = y; m_W = width; m_H = height; }
-		public float x { get { return m_X; } set { m_X = value; } }
-		public float y { get { return m_Y; } set { m_Y = value; } }
 		public float width { get { return m_W; } set { m_W = value; } }
 		public float height { get { return m_H; } set { m_H = value; } }
 		public Vector2 position { get { return new Vector2(m_X, m_Y); } }
@@ -136,7 +134,6 @@ namespace UnityEngine
 		public float yMin { get { return m_Y; } }
 		public float xMax { get { return m_X + m_W; } }
 		public float yMax { get { return m_Y + m_H; } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
 		public override string ToString() { return "(x:" + Vector2.F(m_X) + ", y:" + Vector2.F(m_Y) + ", width:" + Vector2.F(m_W) + ", height:" + Vector2.F(m_H) + ")"; }
 	}
 

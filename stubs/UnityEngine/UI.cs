@@ -102,24 +102,10 @@ namespace UnityEngine.UI
 	public class InputField : Selectable, IPointerClickHandler
 	{
 		[Serializable] public class SubmitEvent : UnityEvent<string> { }
-		[Serializable] public class OnChangeEvent : UnityEvent<string> { }
 		[SerializeField] protected string m_Text = "";
 		[SerializeField] SubmitEvent m_OnEndEdit = new SubmitEvent();
-		[SerializeField] OnChangeEvent m_OnValueChanged = new OnChangeEvent();
-		public OnChangeEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
 		public bool isFocused { get; private set; }
-		// Setting the text reports the change, as typing does.
-		public string text
-		{
-			get { return m_Text; }
-			set
-			{
-				value = value ?? "";
-				if (value == m_Text) return;
-				m_Text = value;
-				m_OnValueChanged.Invoke(m_Text);
-			}
-		}
+		public string text { get { return m_Text; } set { m_Text = value ?? ""; } }
 		public void ActivateInputField() { isFocused = true; }
 		public void DeactivateInputField() { if (!isFocused) return; isFocused = false; m_OnEndEdit.Invoke(m_Text); }
 		public virtual void OnPointerClick(PointerEventData eventData) { if (IsInteractable()) ActivateInputField(); }

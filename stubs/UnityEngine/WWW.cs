@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		public WWW(string url) : this(url, (byte[])null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
@@ -84,7 +83,6 @@ namespace UnityEngine
 		public string error { get { Wait(); return m_Error; } }
 		public byte[] bytes { get { Wait(); return m_Bytes; } }
 		public string text { get { return TextAsset.Decode(bytes); } }
-		public Texture2D texture { get { Texture2D t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
 		public AssetBundle assetBundle { get { return error == null ? new AssetBundle { name = url } : null; } }
 		public void LoadImageIntoTexture(Texture2D tex) { tex.LoadImage(bytes); }
 		public void Dispose() { }

@@ -25,13 +25,6 @@ namespace RalbeVex.Public
 			listeners[eventName] = handlers + handler;
 		}
 
-		public void RemoveListener(string eventName, AY_EventHandler handler)
-		{
-			AY_EventHandler handlers;
-			if (listeners.TryGetValue(eventName, out handlers))
-				listeners[eventName] = handlers - handler;
-		}
-
 		public void Dispatch(string eventName, object data = null)
 		{
 			AY_Debug.Log("AY_EventDispatcher: " + eventName + " " + data);

@@ -4,7 +4,6 @@ namespace RalbeVex.Public
 	/// <summary>Store targets, as AY_Utils.GetTargetType returns them.</summary>
 	public static class AY_TargetType
 	{
-		public const int Apple = 1;
 		public const int Google = 2;
 		public const int Amazon = 3;
 	}

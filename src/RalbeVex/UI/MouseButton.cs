@@ -3,8 +3,6 @@ namespace RalbeVex.UI
 	// Mouse button indices as Input.GetMouseButton takes them.
 	public enum MouseButton
 	{
-		Left = 0,
-		Right = 1,
-		Middle = 2
+		Left = 0
 	}
 }
