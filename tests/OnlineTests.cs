@@ -46,7 +46,7 @@ public class OnlineTests
 		Environment.SetEnvironmentVariable("FB_USER_ID", null);
 
 		Assert.Equal("LeaderBoardScreen", Harness.Screen());
-		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>();
+		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>(false);
 		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
 	}
 
@@ -124,6 +124,8 @@ public class OnlineTests
 	public void RedeemCodeAddsItemsOnceAndUnknownCodeIsRefused()
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp");
+		GameServer.Server.AddRedeem("FREEHINTS", "You got 10 hints!", "[{\"action\":\"get_item\",\"item_name\":\"hint\",\"value\":10}]");
+		GameServer.Server.AddRedeem("SUPER", "", "[{\"action\":\"super\",\"item_name\":\"hint\",\"value\":50}]");
 		int hints = AY_ItemMgr.GetItemCount("hint");
 		List<int> results = new List<int>();
 		foreach (string code in new[] { "FREEHINTS", "FREEHINTS", "NOSUCHCODE", "SUPER" })

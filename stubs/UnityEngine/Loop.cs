@@ -87,8 +87,18 @@ namespace UnityEngine.StandIn
 		}
 
 		public static void Frame() { Engine.Frame(); }
-		// The app goes to the background (true) or comes back (false): OnApplicationPause and OnApplicationFocus, then one frame.
-		public static void Pause(bool paused) { Engine.BroadcastAll("OnApplicationFocus", !paused); Engine.BroadcastAll("OnApplicationPause", paused); Engine.Frame(); }
+		// The app goes to the background (OnApplicationFocus false, OnApplicationPause true), no frames run while the given
+		// seconds pass on the clock (the code measures time away by it), and it comes back (OnApplicationPause false,
+		// OnApplicationFocus true), then one frame.
+		public static void Pause(float seconds)
+		{
+			Engine.BroadcastAll("OnApplicationFocus", false);
+			Engine.BroadcastAll("OnApplicationPause", true);
+			System.Threading.Thread.Sleep(TimeSpan.FromSeconds(seconds));
+			Engine.BroadcastAll("OnApplicationPause", false);
+			Engine.BroadcastAll("OnApplicationFocus", true);
+			Engine.Frame();
+		}
 		public static void Run(float seconds) { int n = (int)Math.Round(seconds * 60f); for (int i = 0; i < n; i++) Engine.Frame(); }
 
 		// Active object whose name or path ends with the text; the last in hierarchy order (topmost) wins.
@@ -121,7 +131,7 @@ namespace UnityEngine.StandIn
 		{
 			GameObject go = Target(name);
 			if (go == null) return false;
-			Input.Press(KeyCode.Mouse0); Input.Touch(TouchPhase.Began);
+			Input.Press(KeyCode.Mouse0);
 			EventSystems.Pointer.Press(go);
 			Engine.Frame();
 			return true;
@@ -130,19 +140,18 @@ namespace UnityEngine.StandIn
 		{
 			GameObject go = Target(name);
 			if (go == null) return false;
-			Input.Touch(TouchPhase.Moved);
 			EventSystems.Pointer.Move(go);
 			Engine.Frame();
 			return true;
 		}
 		public static void Up()
 		{
-			Input.Release(KeyCode.Mouse0); Input.Touch(TouchPhase.Ended);
+			Input.Release(KeyCode.Mouse0);
 			EventSystems.Pointer.Release();
 			Engine.Frame();
 		}
 
-		// A key down for one frame (GetKeyDown), released at the start of the next (GetKeyUp).
+		// A key down for one frame (GetKeyDown), released at the start of the next.
 		public static void Key(string keyCode)
 		{
 			KeyCode k = (KeyCode)Enum.Parse(typeof(KeyCode), keyCode, true);
