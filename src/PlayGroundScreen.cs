@@ -211,6 +211,7 @@ public class PlayGroundScreen : AY_ScreenView
 			{
 				m_SolutionButton.SetActive(false);
 			}
+			if (m_HintOverButton) m_HintOverButton.SetActive(false);
 
 			if (HintMgr.hintCount <= 0)
 			{

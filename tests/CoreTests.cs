@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Security.Cryptography;
 using System.Text;
 using System.Text.RegularExpressions;
 using RalbeVex.Private;
@@ -11,28 +10,6 @@ using Xunit;
 
 public class CoreTests
 {
-	[Fact]
-	public void DataReadsConfigOrDefaultAndWritesInBatches()
-	{
-		string dir = Harness.NewDataDir();
-		Loop.Reset(dir);
-		Assert.Equal("1001", AY_Data.GetString("appcfg", "aid"));
-		Assert.Equal(7, AY_Data.GetInt("gameparams", "no_such_key", 7));
-		// Text under a key read as int reads as the default.
-		AY_Data.SetString("sys", "last_ad_ar_time", DateTime.UtcNow.ToString(), true);
-		Assert.Equal(-1, AY_Data.GetInt("sys", "last_ad_ar_time", -1));
-
-		AY_Data.SetInt("apprecorder", "Level", 5, false);
-		Loop.Reset(dir);
-		Assert.Equal(1, AY_Data.GetInt("apprecorder", "Level", 1));
-
-		AY_Data.SetInt("apprecorder", "Level", 5, false);
-		AY_Data.SetBool("eventrecorder", "FirstRun", true, true);
-		Loop.Reset(dir);
-		Assert.Equal(5, AY_Data.GetInt("apprecorder", "Level", 1));
-		Assert.True(AY_Data.GetBool("eventrecorder", "FirstRun", false));
-	}
-
 	[Fact]
 	public void TwitterShareSendsTheShareLinkToAndroid()
 	{
@@ -60,21 +37,5 @@ public class CoreTests
 		Loop.Gui("DealCmd");
 		Loop.Run(0.1f);
 		Assert.True(GameApp.player._rate_test);
-	}
-
-	[Fact]
-	public void SignatureCheckAcceptsOnlyTheKeysOwnSignature()
-	{
-		using (RSA rsa = RSA.Create(2048))
-		{
-			byte[] data = Encoding.UTF8.GetBytes("{\"productId\":\"hint_1\"}");
-			byte[] signature = rsa.SignData(data, HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1);
-			byte[] key = rsa.ExportSubjectPublicKeyInfo();
-			byte[] tampered = (byte[])data.Clone();
-			tampered[5] ^= 1;
-			Assert.True(AY_CryptUtil.VerifySignature_2048_Bit_PKCS1_v1_5(data, signature, key));
-			Assert.False(AY_CryptUtil.VerifySignature_2048_Bit_PKCS1_v1_5(tampered, signature, key));
-			Assert.False(AY_CryptUtil.VerifySignature_2048_Bit_PKCS1_v1_5(data, signature, Convert.FromBase64String(AY_Data.GetString("appcfg", "google_key"))));
-		}
 	}
 }

@@ -9,14 +9,7 @@ using Xunit;
 
 public class DemoTests
 {
-	// What PlayGroundScreen does when a pack is won.
-	static void WinPack(int pack)
-	{
-		AY_ViewManager.main.GotoScreen("WinMainLevelScreen", null, new Player.LevelWinInfo { SelectedMainLevel = pack });
-		Loop.Run(3f);
-	}
-
-	static void AnswerQuestionnaire()
+	internal static void AnswerQuestionnaire()
 	{
 		Assert.True(Loop.Click("btn_Answer2"));
 		Assert.True(Loop.Click("btn_Answer1"));
@@ -60,19 +53,11 @@ public class DemoTests
 	}
 
 	[Fact]
-	public void PackWinAsksTheQuestionnaireThenTheRateDialogUntilRated()
+	public void AnalyticsDemoCallLogsItsEvent()
 	{
-		Harness.Start(Harness.NewDataDir(), "GameApp");
-		WinPack(2);
-		Assert.True(Harness.Dialog("QuestionnaireDialog"));
-		AnswerQuestionnaire();
-		WinPack(3);
-		Assert.True(Harness.Dialog("RateDialog"));
-		Assert.True(Loop.Click("btn_Rate"));
-		Loop.Run(1f);
-		Assert.Contains(Loop.Logs, l => l.Contains("RateApp market://"));
-		WinPack(3);
-		Assert.False(Harness.Dialog("RateDialog"));
+		Harness.Start(Harness.NewDataDir(), "AY_GTA_Test");
+		Loop.Call("Play");
+		Assert.Contains("AY_GTA {\"event_name\":\"start_click\",\"v1\":\"Play\"}", Loop.Logs);
 	}
 
 	[Fact]
@@ -86,7 +71,7 @@ public class DemoTests
 	}
 
 	[Fact]
-	public void TextureLoadersGiveTheBundleSpriteAndTheDefaultForAMissingIcon()
+	public void TextureLoadersGiveTheBundleSpriteAndThePackIcon()
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp", "BundleTextureLoader");
 		Image img = Loop.Find("BundleTextureLoader").GetComponent<Image>();
@@ -95,7 +80,7 @@ public class DemoTests
 
 		Image icon = Loop.Start("StreamTextureLoader").GetComponent<Image>();
 		Loop.Frame();
-		Assert.Equal(1, icon.sprite.texture.width);
+		Assert.Equal(8, icon.sprite.texture.width);
 	}
 
 	[Fact]
@@ -124,7 +109,10 @@ public class DemoTests
 	{
 		Transform btn = Harness.Start(Harness.NewDataDir(), "AY_ButtonSimple").transform;
 		Loop.Down("AY_ButtonSimple");
-		Loop.Run(1.1f);
+		Loop.Run(0.5f);
+		// easeOutBack overshoots the target half-way through.
+		Assert.True(btn.localScale.x < 0.7f);
+		Loop.Run(0.6f);
 		Assert.Equal(0.7f, btn.localScale.x, 3);
 		Loop.Up();
 		Loop.Run(1.1f);

@@ -4,6 +4,7 @@ using RalbeVex.Public;
 using SYVORIX.UIFrame;
 using UnityEngine;
 using UnityEngine.StandIn;
+using UnityEngine.UI;
 using Xunit;
 
 public class GameTests
@@ -16,15 +17,16 @@ public class GameTests
 		Harness.Start(Harness.NewDataDir(), "GameApp");
 	}
 
-	// Home -> first pack -> level `sub`, closing the first-run how-to-play dialog.
-	static void OpenLevel(int sub)
+	// Home -> pack -> level `sub`, closing the first-run how-to-play and the board size dialogs.
+	internal static void OpenLevel(int sub, int pack = 0)
 	{
 		Loop.Click("btn_MainLevel");
 		Loop.Run(1f);
-		Loop.Click(GameApp.levelMgr.packs[0].title);
+		Loop.Click(GameApp.levelMgr.packs[pack].title);
 		Loop.Run(1f);
 		Loop.Click("Level " + sub);
 		Loop.Run(3f);
+		Dismiss("SizeMentionDialog");
 		Dismiss("HowToPlayDialog");
 	}
 
@@ -65,19 +67,35 @@ public class GameTests
 		return Board.GetAnswerBoxes(word).TrueForAll(b => b.state == 2);
 	}
 
-	static void SolveLevel()
+	internal static void SolveLevel()
 	{
 		foreach (List<CharVector2> path in Paths())
 			Swipe(path);
 		Loop.Run(2f);
 	}
 
-	// Closes the interstitial that a level win brought: AdMob's close button or the in-house ad's.
+	// Closes the ad that a level win brought: AdMob's close button, the message ad's or the in-house ad's.
 	static void CloseAd()
 	{
-		if (!Loop.Gui("Close"))
+		if (!Loop.Gui("Close") && !Loop.Gui("Later"))
 			Loop.Click("AdImage/Close");
 		Loop.Run(1f);
+	}
+
+	// Solves the level, closes the ad that follows and goes on from the win dialog.
+	static void WinLevel()
+	{
+		SolveLevel();
+		CloseAd();
+		Loop.Click("WinSubLevelDialog/btn_OK");
+		Loop.Run(3f);
+	}
+
+	static void NextPack()
+	{
+		Loop.Click("btn_NextPack");
+		Loop.Run(4f);
+		Dismiss("SizeMentionDialog");
 	}
 
 	static string Letter(int row, int col)
@@ -213,6 +231,11 @@ public class GameTests
 			Assert.True(Revealed(i));
 		}
 		Assert.True(Harness.Dialog("WinSubLevelDialog"));
+		// The next level has hints to use again: the used-up button gives way.
+		Loop.Click("btn_OK");
+		Loop.Run(3f);
+		Assert.NotNull(Loop.Find("btn_Hint"));
+		Assert.Null(Loop.Find("btn_HintOver"));
 	}
 
 	[Fact]
@@ -231,25 +254,52 @@ public class GameTests
 	}
 
 	[Fact]
-	public void PackWonLeadsToTheNextPackWhereAStuckBoardShowsThePrompt()
+	public void AllPacksWonAskTheQuestionnaireThenTheRatingAndEndOnTheFinishScreen()
 	{
 		Start();
 		OpenLevel(1);
-		SolveLevel();
-		Loop.Click("btn_OK");
-		Loop.Run(3f);
-		SolveLevel();
-		CloseAd();
-		Loop.Click("btn_OK");
-		Loop.Run(3f);
+		WinLevel();
+		WinLevel();
 		Assert.Equal("WinMainLevelScreen", Harness.Screen());
+		Assert.Equal(8, Loop.Find("PackIcon").GetComponent<Image>().sprite.texture.width);
+		Assert.True(Harness.Dialog("QuestionnaireDialog"));
+		DemoTests.AnswerQuestionnaire();
+		NextPack();
+		Assert.Equal("Kitchen - 1", Loop.Find("PlayGroundScreen/Title").GetComponent<Text>().text);
 
-		Loop.Click("btn_NextPack");
-		Loop.Run(4f);
-		Assert.Equal("PlayGroundScreen", Harness.Screen());
-		Assert.Equal(2, GameApp.player.SelectedMainLevel);
+		for (int i = 0; i < 3; i++)
+			WinLevel();
+		Assert.Equal("WinMainLevelScreen", Harness.Screen());
+		Assert.True(Harness.Dialog("RateDialog"));
+		Assert.True(Loop.Click("btn_Rate"));
+		Loop.Run(1f);
+		Assert.Contains(Loop.Logs, l => l.Contains("RateApp market://"));
+		NextPack();
+
+		WinLevel();
+		WinLevel();
+		Assert.Equal("FinishGameScreen", Harness.Screen());
+		Loop.Click("btn_Home");
+		Loop.Run(1f);
+		Assert.Equal("HomeScreen", Harness.Screen());
+
+		// Once rated, a won pack (the test flag) asks no more.
+		GameApp.player._win_main_panel_test = true;
+		OpenLevel(1);
+		WinLevel();
+		Assert.Equal("WinMainLevelScreen", Harness.Screen());
+		Assert.False(Harness.Dialog("RateDialog"));
+	}
+
+	[Fact]
+	public void AStuckBoardShowsThePrompt()
+	{
+		string dir = Harness.NewDataDir();
+		Harness.Start(dir, "GameApp");
+		AY_Data.SetInt("apprecorder", "Level", 3, true);
+		Harness.Start(dir, "GameApp");
+		OpenLevel(1, 1);
 		Assert.Equal(3, Board.level);
-		Dismiss("SizeMentionDialog");
 
 		// TEA taken from the middle leaves CUP and JAM no path.
 		Swipe("20", "11", "21");

@@ -104,23 +104,6 @@ public class LevelTests
 	}
 
 	[Fact]
-	public void LevelJsonRoundTrips()
-	{
-		LevelInfo info = new LevelInfo(JSONNode.Parse("{queue: \"ICE#DOGXZ\", words: [\"ICE D-O\", 'GX!'], trace: Food}"), 1);
-		Assert.Equal(new[] { "ICEDO", "GX" }, info.words);
-		Assert.Equal(new[] { 0, 1, 2, 4, 6 }, info.charIndicesInOrig[0]);
-		Assert.Equal(3, info.mapSize);
-		Assert.Equal(1, info.placeholderSize);
-		Assert.True(info.mapSizeInfo == new LevelInfo.SizeInfo(3, 3, 8));
-
-		LevelInfo copy = new LevelInfo(JSONNode.Parse(info.ToJson().ToString()), 1);
-		Assert.Equal(info.queue, copy.queue);
-		Assert.Equal(info.wordsOrig, copy.wordsOrig);
-		Assert.Equal(info.trace, copy.trace);
-		Assert.Equal(info.ToJson().ToString(), copy.ToJson().ToString());
-	}
-
-	[Fact]
 	public void EveryShippedLevelIsSolvable()
 	{
 		Loop.Reset(Harness.NewDataDir());

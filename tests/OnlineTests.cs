@@ -48,6 +48,31 @@ public class OnlineTests
 		Assert.Equal("LeaderBoardScreen", Harness.Screen());
 		U_LBPrefab[] rows = Loop.Find("LBPool").GetComponentsInChildren<U_LBPrefab>(false);
 		Assert.Equal(new[] { "Ann:7", "Me:3", "Bob:0" }, rows.Select(r => r.m_NameText.text + ":" + r.m_LevelText.text).ToArray());
+
+		Assert.True(Loop.Click("btn_Invite"));
+		Loop.Run(1f);
+		Assert.Contains("AY_EventDispatcher: " + GameEventType.DoInviteBtnUpdate + " True", Loop.Logs);
+	}
+
+	[Fact]
+	public void RemoteLevelIsReadBackAsTheStoredLevelPlusOne()
+	{
+		Environment.SetEnvironmentVariable("FB_USER_ID", "40001");
+		Harness.Start(Harness.NewDataDir(), "GameApp");
+		// Level 2, stored remotely as 1 (PostRecoderToRemote keeps the level minus one).
+		AY_Api.SetLargeFBData("40001", new Dictionary<string, int>() { { "Level", 1 } });
+		AY_Data.SetInt("apprecorder", "Level", 2, true);
+		Loop.Click("btn_LeaderBoard");
+		Loop.Run(2f);
+		Environment.SetEnvironmentVariable("FB_USER_ID", null);
+		Loop.Click("btn_Back");
+		Loop.Run(1f);
+
+		// Replaying level 1 leaves the top level at 2, which the remote copy already holds.
+		int sets = Requests("fbu=40001&").Count(r => r.Contains("a=set"));
+		GameTests.OpenLevel(1);
+		GameTests.SolveLevel();
+		Assert.Equal(sets, Requests("fbu=40001&").Count(r => r.Contains("a=set")));
 	}
 
 	[Fact]
@@ -105,19 +130,26 @@ public class OnlineTests
 	}
 
 	[Fact]
-	public void MoreHintShareRewardsOncePerPlatform()
+	public void OutOfHintsEachShareRewardsOnceThenTheShopOpens()
 	{
 		Harness.Start(Harness.NewDataDir(), "GameApp");
-		int hints = HintMgr.hintCount;
+		HintMgr.DecreaseHint(HintMgr.hintCount);
+		GameTests.OpenLevel(1);
 		int reward = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
-		foreach (string button in new[] { "btn_ShareF", "btn_ShareT", "btn_ShareF", "btn_ShareT" })
+		foreach (string button in new[] { "btn_ShareF", "btn_ShareT" })
 		{
-			AY_ViewManager.main.PopupDialogByDef("MoreHintDialog");
+			Assert.True(Loop.Click("btn_MoreHint"));
 			Loop.Run(1f);
 			Loop.Click(button);
 			Loop.Run(3f);
+			Assert.Equal(reward, HintMgr.hintCount);
+			for (int i = 0; i < reward; i++)
+				Loop.Click("btn_Hint");
+			Loop.Run(1f);
 		}
-		Assert.Equal(hints + 2 * reward, HintMgr.hintCount);
+		Assert.True(Loop.Click("btn_MoreHint"));
+		Loop.Run(1f);
+		Assert.True(Harness.Dialog("ShopDialog"));
 	}
 
 	[Fact]
