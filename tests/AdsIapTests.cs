@@ -74,6 +74,11 @@ public class AdsIapTests
 		Loop.Click("AdImage");
 		Assert.Single(Loop.Logs, l => l.Contains("\"ad_click\""));
 		Assert.Single(Loop.Logs, l => l.StartsWith("Application.OpenURL https://ads.example/"));
+
+		// Back from the background, the shown ad closes.
+		Loop.Pause(0f);
+		Loop.Run(1f);
+		Assert.False(AY_ScreenAdsView.IsAdShowed());
 	}
 
 	[Fact]
