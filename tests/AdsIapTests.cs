@@ -85,14 +85,16 @@ public class AdsIapTests
 	public void InterstitialWithinItsIntervalIsRefused()
 	{
 		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");
-		AY_Data.SetInt("appparams", "as_levelend", 1);
 		AY_Data.SetInt("appparams", "as_interval", 60);
 		AY_AdsUtils.Init();
-		AY_AdsUtils.ShowADInterstitial("levelend", "sam");
+		// Every second chance by the shipped frequency: the interval refuses the next two.
+		for (int i = 0; i < 2; i++)
+			AY_AdsUtils.ShowADInterstitial("levelend", "sam");
 		Assert.True(AY_AdMob.IsInterstitialShow());
 		InterstitialAd.CloseShown();
 		Assert.False(AY_AdMob.IsInterstitialShow());
-		AY_AdsUtils.ShowADInterstitial("levelend", "sam");
+		for (int i = 0; i < 2; i++)
+			AY_AdsUtils.ShowADInterstitial("levelend", "sam");
 		Assert.False(AY_AdMob.IsInterstitialShow());
 	}
 
