@@ -8,9 +8,8 @@ public class AY_GTA_Test : MonoBehaviour
     {
         AY_RalbeVex.Init();
         // Item counts are read before AY_GTA.Init so the tracker starts with the current stock.
-        // The "arrow" count is stored under the "hint" key.
         var jsonData = JSONNode.Parse("{}");
-        jsonData["items"]["hint"].AsInt = AY_ItemMgr.GetItemCount("arrow");
+        jsonData["items"]["hint"].AsInt = AY_ItemMgr.GetItemCount("hint");
         AY_GTA.Init(jsonData);
         AY_GTA.TrackeventScreenEnter("StartPage");
     }

@@ -11,8 +11,7 @@ public class AY_Iap_Test : MonoBehaviour
         // manager is set up.
         AY_IAPMgr.Init();
         var jsonData = JSONNode.Parse("{}");
-        // The "arrow" count is stored under the "hint" key.
-        jsonData["items"]["hint"].AsInt = AY_ItemMgr.GetItemCount("arrow");
+        jsonData["items"]["hint"].AsInt = AY_ItemMgr.GetItemCount("hint");
         AY_GTA.Init(jsonData);
     }
 }

@@ -42,9 +42,10 @@ public class AnswerBox : MonoBehaviour, ILayoutElement, ILayoutIgnorer
 
     public void Init(string character, int mapSize, CoreController.AnswerCharStyle style, Vector2 boxSize)
     {
-        // Cancels any SetHintedImageEnabled still pending from an earlier ToOpen, so a reused box
-        // does not lose its hinted image later.
+        // Cancels any SetHintedImageEnabled still pending from an earlier ToOpen and turns the
+        // hinted image back on, so a reused box does not lose its hinted image.
         StopAllCoroutines();
+        HintedImage.enabled = true;
         this.style = style;
         this.size = boxSize;
         (this.transform as RectTransform).sizeDelta = boxSize;

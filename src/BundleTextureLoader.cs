@@ -103,17 +103,19 @@ public class BundleTextureLoader : MonoBehaviour
             bundleDict.Add(filePath, null);
             yield return www;
             _assetBundle = www.assetBundle;
-            bundleDict[filePath] = _assetBundle;
+            www.Dispose();
+            // A failed load leaves no entry, so the next request loads the bundle again.
+            if (_assetBundle != null) bundleDict[filePath] = _assetBundle; else bundleDict.Remove(filePath);
         }
         else
         {
             _assetBundle = AssetBundle.LoadFromFile(filePath);
-            bundleDict.Add(filePath,_assetBundle);
+            if (_assetBundle != null) bundleDict.Add(filePath,_assetBundle);
         }
         // Waits one frame so requests queued this frame are also served.
         yield return null;
-        // If the bundle failed to load, the waiting entries are not removed and their images stay
-        // transparent.
+        // If the bundle failed to load, the waiting entries stay queued with their images
+        // transparent until a later request loads the bundle and serves them too.
         if (_assetBundle != null)
         {
             foreach (var e in entityDict[filePath])
@@ -168,7 +170,7 @@ public class BundleTextureLoader : MonoBehaviour
         else
         {
             _assetBundle = AssetBundle.LoadFromFile(filePath);
-            bundleDict.Add(filePath, _assetBundle);
+            if (_assetBundle != null) bundleDict.Add(filePath, _assetBundle);
         }
         if (_assetBundle != null)
         {

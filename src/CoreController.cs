@@ -1312,11 +1312,9 @@ public class CoreController : MonoBehaviour
                 space.name = "Space_" + -i;
                 var comp = space.GetComponent<AnswerBox>();
                 comp.WordIndex = beginWordIdx;
-                // Spacers carry negative indices (-i) so they are never treated as letters. For
-                // the first gap, i is 0 and -i is 0, not negative, so that spacer is still
-                // registered as letter 0 of its word.
-                comp.CharIndex = -i;
-                comp.CharIndexOfAll = -i;
+                // Spacers carry negative indices (-i - 1) so they are never treated as letters.
+                comp.CharIndex = -i - 1;
+                comp.CharIndexOfAll = -i - 1;
 
                 var size = m_LayoutParams[paramIdx].answerSize;
                 size.x = size.x * m_LayoutParams[paramIdx].spaceSize.x;

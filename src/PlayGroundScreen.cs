@@ -1123,7 +1123,7 @@ public class PlayGroundScreen : AY_ScreenView
 		float x1 = Mathf.Max(corners[0].x, corners[2].x);
 		float y0 = Mathf.Min(corners[0].y, corners[1].y);
 		float y1 = Mathf.Max(corners[0].y, corners[1].y);
-		return new Vector2((x1-x0)/2, (y1-y0)/2);
+		return new Vector2((x0+x1)/2, (y0+y1)/2);
 	}
 
 	IEnumerator HandleLetterRevealed(int wordIdx, int letterIdx)

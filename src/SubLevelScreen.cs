@@ -98,6 +98,7 @@ public class SubLevelScreen : AY_ScreenView
 
         if (m_CacheThumbnail)
         {
+            thumbnailsCached = false;
             CacheThumbnails(cachedCallback);
         }
         else

@@ -79,6 +79,34 @@ public class AdsIapTests
 		Loop.Pause(0f);
 		Loop.Run(1f);
 		Assert.False(AY_ScreenAdsView.IsAdShowed());
+
+		// An ad shown while the last one is still closing closes too, and the game goes on.
+		AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+		AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+		Loop.Run(1f);
+		Loop.Click("AdImage/Close");
+		Loop.Run(0.1f);
+		AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+		AY_AdsUtils.ShowADInterstitial("levelend", "sas");
+		Loop.Run(1f);
+		Loop.Click("AdImage/Close");
+		Loop.Run(1f);
+		Assert.False(AY_ScreenAdsView.IsAdShowed());
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void InterstitialPicksEachAdByItsPriority()
+	{
+		Harness.Start(Harness.NewDataDir(), "AY_Iap_Test");
+		AY_Data.SetInt("appparams", "as_levelend", 1);
+		string ads = Resources.Load<TextAsset>("AdsData/ads_google_phone").text;
+		AY_AdsUtils.SetAdsData(SimpleJSON.JSONNode.Parse(ads.Replace("\"priority\": 2", "\"priority\": 1")));
+		for (int i = 0; i < 10; i++)
+			AY_AdsUtils.ShowADInterstitial("levelend", null);
+		// Equal priorities: each ad gets its share.
+		Assert.Contains(Loop.Logs, l => l.StartsWith("ShowADInterstitial adData:") && l.Contains("\"sam\""));
+		Assert.Contains(Loop.Logs, l => l.StartsWith("ShowADInterstitial adData:") && l.Contains("\"sas\""));
 	}
 
 	[Fact]

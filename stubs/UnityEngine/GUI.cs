@@ -9,6 +9,8 @@ namespace UnityEngine
 	{
 		public string name = "";
 		public TextAnchor alignment;
+		public GUIStyle() { }
+		public GUIStyle(GUIStyle other) { name = other.name; alignment = other.alignment; }
 	}
 
 	public sealed class GUISkin : Object

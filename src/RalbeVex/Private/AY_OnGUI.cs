@@ -146,9 +146,8 @@ namespace RalbeVex.Private
                 int guiY = (int)((Screen.height - guiHeight) / 2);
                 int guiX = (int)((Screen.width - guiWidth) / 2);
 
-                // This changes the shared skin's Label style, so every IMGUI label drawn after
-                // this is upper-centred too.
-                GUIStyle labelStyle = GUI.skin.GetStyle("Label");
+                // A copy of the skin's Label style, so other IMGUI labels keep their alignment.
+                GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
                 labelStyle.alignment = TextAnchor.UpperCenter;
 
                 GUI.Box(new Rect(guiX, guiY, guiWidth, guiHeight), string.Empty);
@@ -237,7 +236,7 @@ namespace RalbeVex.Private
                 int guiY = (int)((Screen.height - guiHeight) / 2);
                 int guiX = (int)((Screen.width - guiWidth) / 2);
 
-                GUIStyle labelStyle = GUI.skin.GetStyle("Label");
+                GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
                 labelStyle.alignment = TextAnchor.UpperCenter;
 
                 GUI.Box(new Rect(guiX, guiY, guiWidth, guiHeight), string.Empty);
@@ -342,7 +341,7 @@ namespace RalbeVex.Private
                 int guiY = (int)((Screen.height - guiHeight) / 2);
                 int guiX = (int)((Screen.width - guiWidth) / 2);
 
-                GUIStyle labelStyle = GUI.skin.GetStyle("Label");
+                GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
                 labelStyle.alignment = TextAnchor.UpperCenter;
 
                 GUI.Box(new Rect(guiX, guiY, guiWidth, guiHeight), string.Empty);

@@ -105,6 +105,7 @@ namespace RalbeVex.Private
                     AY_File.WriteToFileByFullPath(filePath, www.bytes);
                 }
             }
+            www.Dispose();
         }
 
         /// <summary>

@@ -34,8 +34,10 @@ namespace RalbeVex.Private
                 screenAdsView.transform.SetParent(AY_Utils.GetUpperCanvasRoot().transform, false);
             }
 
-            // Deactivated before Init so it shows up only after layout is done.
+            // Deactivated before Init so it shows up only after layout is done. That also stops a
+            // close animation still running, so its hiding flag is cleared here.
             screenAdsView.gameObject.SetActive(false);
+            screenAdsView.adHiding = false;
             screenAdsView.transform.SetAsLastSibling();
 
             screenAdsView.Init(adData, imageSprite);
@@ -71,6 +73,7 @@ namespace RalbeVex.Private
             float canvasWidth = AY_Utils.GetUpperCanvasRoot().GetComponent<RectTransform>().rect.width;
             float canvasHeight = AY_Utils.GetUpperCanvasRoot().GetComponent<RectTransform>().rect.height;
 
+            this.adBannerHeight = 0;
             if (AY_AdsUtils.IsADBannerShow())
             {
                 this.adBannerHeight = AY_AdsUtils.GetADBannerHeight();

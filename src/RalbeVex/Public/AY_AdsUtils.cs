@@ -164,11 +164,11 @@ public class AY_AdsUtils
 			adTag = "default";
 		}
 		string paramName = adType + "_" + adTag;
-		// If no "type_tag" key exists, this falls back to GetAdTagDefault. For example, tag
-		// "share-2" becomes "share_default". Both the counter key and the frequency then use the
-		// fallback name.
+		// If no "type_tag" key exists, this falls back to the type and GetAdTagDefault. For
+		// example, type "as" with tag "share-2" becomes "as_share_default". Both the counter key
+		// and the frequency then use the fallback name.
 		if(AY_Data.GetString("appparams", paramName, null) == null) {
-			paramName = GetAdTagDefault(adTag);
+			paramName = adType + "_" + GetAdTagDefault(adTag);
 		}
 		int showPerTime = AY_Data.GetInt ("appparams", paramName, 0);
 		AY_Debug.LogFormat("AY_AdsUtils paramName {0} showPerTime {1}", paramName, showPerTime);
@@ -228,7 +228,9 @@ public class AY_AdsUtils
         try{
             // A 1x1 texture is a placeholder; LoadImage resizes it to the decoded image size.
             Texture2D texture = new Texture2D (1, 1, TextureFormat.ARGB32, false);
-            texture.LoadImage (imageBytes);
+            if (!texture.LoadImage (imageBytes)) {
+                return null;
+            }
             Rect rect = new Rect (0, 0, texture.width, texture.height);
             sprite = Sprite.Create (texture, rect, new Vector2 (0.5f, 0.5f));
         } catch {
@@ -370,8 +372,8 @@ public class AY_AdsUtils
 		}
 
 		// The int overload of Random.Range excludes the upper bound. With priorities 2 and 3
-		// (total 5), r is 1 to 4: r 1–2 picks the first entry and r 3–4 picks the second.
-		int r = UnityEngine.Random.Range(1, totalPriorities);
+		// (total 5), r is 1 to 5: r 1–2 picks the first entry and r 3–5 picks the second.
+		int r = UnityEngine.Random.Range(1, totalPriorities + 1);
 		foreach (JSONNode ad in adsData.Childs){
 			r -= ad["priority"].AsInt;
 			if(r <= 0) return ad;
@@ -998,7 +1000,7 @@ public class AY_AdsUtils
 			}
             
 			// r is between 0 and total-1. The first supported entry whose running priority sum is
-			// at least r is chosen. With priorities 2 and 3, r 0–2 picks the first entry and r 3–4
+			// above r is chosen. With priorities 2 and 3, r 0–1 picks the first entry and r 2–4
 			// picks the second.
 			int r = UnityEngine.Random.Range (0, totalPriorities);
 			int curTotalPriorities = 0;
@@ -1008,7 +1010,7 @@ public class AY_AdsUtils
 						curTotalPriorities += adsData [i] ["priority"].AsInt;
 					}
 
-					if (curTotalPriorities >= r) {
+					if (curTotalPriorities > r) {
 						retAdData = adsData [i];
 						break;
 					}

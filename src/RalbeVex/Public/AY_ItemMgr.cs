@@ -166,6 +166,10 @@ namespace RalbeVex.Public
 		{
             if (count <= 0)
             {
+                if (callback != null)
+                {
+                    callback(false);
+                }
                 return;
             }
 
@@ -197,6 +201,10 @@ namespace RalbeVex.Public
             AY_Debug.Log(string.Format("AY_ItemMgr ReceiveItem itemId:{0} count{1}", itemId, count));
             if (count <= 0)
             {
+                if (callback != null)
+                {
+                    callback(false);
+                }
                 return;
             }
 			SetItemCount(itemId, GetItemCount(itemId) + count);					
