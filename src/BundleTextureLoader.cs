@@ -115,8 +115,9 @@ public class BundleTextureLoader : MonoBehaviour
         // Waits one frame so requests queued this frame are also served.
         yield return null;
         // If the bundle failed to load, the waiting entries stay queued with their images
-        // transparent until a later request loads the bundle and serves them too.
-        if (_assetBundle != null)
+        // transparent until a later request loads the bundle and serves them too. A request that
+        // found the bundle already loaded this frame finds its queue served and gone.
+        if (_assetBundle != null && entityDict.ContainsKey(filePath))
         {
             foreach (var e in entityDict[filePath])
             {

@@ -73,10 +73,12 @@ public class DemoTests
 	[Fact]
 	public void TextureLoadersGiveTheBundleSpriteAndThePackIcon()
 	{
-		Harness.Start(Harness.NewDataDir(), "GameApp", "BundleTextureLoader");
+		// Two images from one bundle on the same frame: one load serves both.
+		Harness.Start(Harness.NewDataDir(), "GameApp", "BundleTextureLoader", "BundleTextureLoader");
 		Image img = Loop.Find("BundleTextureLoader").GetComponent<Image>();
 		Assert.Equal("001", img.sprite.name);
 		Assert.Equal(1f, img.color.a);
+		Assert.DoesNotContain(Loop.Logs, l => l.StartsWith("Exception"));
 
 		Image icon = Loop.Start("StreamTextureLoader").GetComponent<Image>();
 		Loop.Frame();
