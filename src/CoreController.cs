@@ -462,11 +462,10 @@ public class CoreController : MonoBehaviour
             cb.HoverArea.name = btnIdx;
             cb.ClickArea.name = btnIdx;
 
-            CharButton cb2 = m_CharButtonPool.Pool[i].GetComponent<CharButton>();
-            cb2.ClickArea.Add<string>(OnCharBtnClick, cb.ClickArea.name, P_EventType.OnDown);
+            cb.ClickArea.Add<string>(OnCharBtnClick, cb.ClickArea.name, P_EventType.OnDown);
 
-            cb2.HoverArea.Add<string>(OnCharBtnClick, cb.HoverArea.name, P_EventType.OnDown);
-            cb2.HoverArea.Add<string>(OnCharBtnPointerEnter, cb.HoverArea.name, P_EventType.OnEnter);
+            cb.HoverArea.Add<string>(OnCharBtnClick, cb.HoverArea.name, P_EventType.OnDown);
+            cb.HoverArea.Add<string>(OnCharBtnPointerEnter, cb.HoverArea.name, P_EventType.OnEnter);
         }
     }
 
@@ -1088,7 +1087,7 @@ public class CoreController : MonoBehaviour
                 allCharButtons[i].gameObject.SetActive(true);
                 allCharButtons[i].transform.SetParent(m_CharContainer.transform, true);
                 allCharButtons[i].transform.localScale = Vector3.one;
-                SetCBPosition(allCharButtons[i].gameObject, Mathf.FloorToInt(i / _levelInfo.mapSize), Mathf.FloorToInt(i % _levelInfo.mapSize), _levelInfo.placeholderSize);
+                SetCBPosition(allCharButtons[i].gameObject, i / _levelInfo.mapSize, i % _levelInfo.mapSize, _levelInfo.placeholderSize);
                 //didn't change the size of charbtn
             }
         }
@@ -1286,7 +1285,7 @@ public class CoreController : MonoBehaviour
             AnswerBox lastLetter = null;
             for (int j = 0; j < word.Count; ++j)
             {
-                GameObject letter = Instantiate(m_AnswerCharPrefab) as GameObject;
+                GameObject letter = Instantiate(m_AnswerCharPrefab);
                 letter.transform.SetParent(answerLine.transform, true);
                 letter.transform.localScale = Vector3.one;
                 letter.name = allAnswerInfos[beginWordIdx][j].value;
@@ -1306,7 +1305,7 @@ public class CoreController : MonoBehaviour
             preferredwidth -= m_LayoutParams[paramIdx].spacing.x;
             if (i < wordsInLine.Count - 1)
             {
-                GameObject space = Instantiate(m_AnswerCharPrefab) as GameObject;
+                GameObject space = Instantiate(m_AnswerCharPrefab);
                 space.transform.SetParent(answerLine.transform, true);
                 space.transform.localScale = Vector3.one;
                 space.name = "Space_" + -i;
@@ -2168,7 +2167,7 @@ public class CoreController : MonoBehaviour
             Vector3 newPos = charBtn.transform.localPosition;
             if (!inSolution)
             {
-                AY_Tween.MoveTo(guideHand.gameObject.gameObject, AY_Tween.Hash("position", newPos
+                AY_Tween.MoveTo(guideHand.gameObject, AY_Tween.Hash("position", newPos
                                                  , "time", 0.5f
                                                  , "islocal", true
                                                  , "easetype", AY_Tween.EaseType.easeInCubic));
@@ -2279,8 +2278,8 @@ public class CoreController : MonoBehaviour
         {
             List<int> indexs = new List<int>();
             GetUnrevealedAnswerIndices(ref indexs);
-            int solutionIndex = m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
-            simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[solutionIndex], !inSolution));
+            m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
+            simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[m_solutionIndex], !inSolution));
         }
     }
 
@@ -2308,8 +2307,8 @@ public class CoreController : MonoBehaviour
         {
             List<int> indexs = new List<int>();
             GetUnrevealedAnswerIndices(ref indexs);
-            int solutionIndex = m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
-            simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[solutionIndex], loop));
+            m_solutionIndex = indexs[0]; // the guided word is the one SetSolutionCharBtns and the cancels read
+            simulateCoroutine = StartCoroutine(PlayGestureAnim(tutorialSln[m_solutionIndex], loop));
         }
     }
 
@@ -2371,7 +2370,7 @@ public class CoreController : MonoBehaviour
 
     }
 
-    private void SetCBPosition(GameObject CBPrefab, int row, int col,
+    private void SetCBPosition(GameObject cbObject, int row, int col,
                                                                                 int placeholderCount = 0)
     {
         Vector3 pos = Vector3.zero;
@@ -2402,9 +2401,9 @@ public class CoreController : MonoBehaviour
                     (1 + row) * charSize.y - charBoxSize.y * 0.5f + charSpace.y * (row + 0.5f));
         }
 
-        CBPrefab.transform.localPosition = pos + (Vector3)offset;
-        CBPrefab.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
-        CBPrefab.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
+        cbObject.transform.localPosition = pos + (Vector3)offset;
+        cbObject.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
+        cbObject.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
 
     }
 
@@ -2504,7 +2503,7 @@ public class CoreController : MonoBehaviour
         Width
     }
 
-    private void SetCBPositionOld(GameObject CBPrefab, int row, int col,
+    private void SetCBPositionOld(GameObject cbObject, int row, int col,
                                             int placeholderCount = 0)
     {
         Vector3 pos = Vector3.zero;
@@ -2516,7 +2515,7 @@ public class CoreController : MonoBehaviour
         Vector2 CBContainerSize = m_CharContainer.GetComponent<RectTransform>().sizeDelta;
 
         #region WithLayoutParam
-        LayoutParam param = GetIdxFromLayout(sizeInfo);
+        LayoutParam param = FindLayoutParam(sizeInfo);
         Vector2 charSize = param.charSize;
         Vector2 charSpace = param.charSpace;
         #endregion
@@ -2536,15 +2535,15 @@ public class CoreController : MonoBehaviour
                     (1 + row) * charSize.y - charBoxSize.y * 0.5f + charSpace.y * (row + 0.5f));
         }
 
-        CBPrefab.transform.localPosition = pos + (Vector3)offset;
-        CBPrefab.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
-        CBPrefab.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
+        cbObject.transform.localPosition = pos + (Vector3)offset;
+        cbObject.GetComponent<RectTransform>().anchorMin = new Vector2(0.5f, 0.5f);
+        cbObject.GetComponent<RectTransform>().anchorMax = new Vector2(0.5f, 0.5f);
     }
 
     /// <summary>
     /// The entry is looked up by name "x-y-length"; the result is null when no name matches.
     /// </summary>
-    private LayoutParam GetIdxFromLayout(LevelInfo.SizeInfo mapSizeInfo)
+    private LayoutParam FindLayoutParam(LevelInfo.SizeInfo mapSizeInfo)
     {
         string name = mapSizeInfo.x + "-" + mapSizeInfo.y + "-" + mapSizeInfo.length;
         LayoutParam result = Array.Find(m_LayoutParams,
