@@ -22,7 +22,6 @@ public static class GameEventType
 public enum GameMode
 {
 	Normal =0,
-	Pack =0,	// PlayGroundScreen's name for Normal, the pack mode
 	Daily =1,
 	Fetched=2
 }

@@ -90,7 +90,7 @@ public class LevelInfo
 			for (int k = 0; k < wordsOrig[i].Length; k++)
 			{
 				string c = wordsOrig[i][k].ToString();
-				if (wordsOrig[i][k] != NULL_CHAR && !PUNCTUATION_SET.Contains(c))
+				if (wordsOrig[i][k] != SPACE_CHAR && !PUNCTUATION_SET.Contains(c))
 				{
 					indices.Add(k);
 					letters += c;

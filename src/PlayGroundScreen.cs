@@ -241,7 +241,7 @@ public class PlayGroundScreen : AY_ScreenView
 
 	void OnAddHintBtnClick()
 	{
-		HintMgr.IncreaseHint(10, 5, "5_0", 0.017f);
+		HintMgr.IncreaseHint(10, AY_ItemMgr.GET_ITEM_SOURCE_REDEEM, "5_0", 0.017f);
 		HintCountUpdate();
 	}
 
@@ -444,7 +444,7 @@ public class PlayGroundScreen : AY_ScreenView
 
 	void CheckConditionEvents()
 	{
-		if (GameApp.Mode == GameMode.Pack)
+		if (GameApp.Mode == GameMode.Normal)
 		{
 			player.ConditionEvent("FirstHTP", EventFirstHTP);
 			
@@ -501,7 +501,7 @@ public class PlayGroundScreen : AY_ScreenView
 		bool isNewLevel = true;
 		int level = 1;
 		string solvedText = string.Empty;
-		if (GameApp.Mode == GameMode.Pack)
+		if (GameApp.Mode == GameMode.Normal)
 		{
 			levelInfo = levelMgr.GetLevelInfo("levels", player.SelectedLevel);
 			level = player.SelectedLevel;
@@ -560,7 +560,7 @@ public class PlayGroundScreen : AY_ScreenView
 		int evtLevel = 1;
 		string words = string.Empty;
 
-		if (GameApp.Mode == GameMode.Pack)
+		if (GameApp.Mode == GameMode.Normal)
 		{
 			evtLevel = level;
 		} else if (GameApp.Mode == GameMode.Daily)
@@ -601,7 +601,7 @@ public class PlayGroundScreen : AY_ScreenView
 		{
 			// The tutorial runs only in pack mode, on a listed level, once the FirstHTP event has
 			// been recorded. In solution mode the solution is replayed instead.
-			if (GameApp.Mode == GameMode.Pack && tutorialLevels.IndexOf(m_CoreController.level) > -1 && AY_Data.GetBool("eventrecorder", "FirstHTP"))
+			if (GameApp.Mode == GameMode.Normal && tutorialLevels.IndexOf(m_CoreController.level) > -1 && AY_Data.GetBool("eventrecorder", "FirstHTP"))
 			{
 				if (m_TutorialBarText != null)
 				{
@@ -628,7 +628,7 @@ public class PlayGroundScreen : AY_ScreenView
 	string GetTitleDefault()
 	{
 		string result = string.Empty;
-		if (GameApp.Mode == GameMode.Pack)
+		if (GameApp.Mode == GameMode.Normal)
 		{
 			if (m_TitleDefault == TitleDefault.Trace)
 			{
@@ -921,7 +921,7 @@ public class PlayGroundScreen : AY_ScreenView
 
 	void TrackLevelEnd()
 	{
-		if (m_CoreController.gameMode == GameMode.Pack)
+		if (m_CoreController.gameMode == GameMode.Normal)
 		{
 			AY_GTA.TrackeventLevelEnd(2, player.SelectedMainLevel, m_CoreController.TryPressCount, player.SelectedLevel);
 		} else if (m_CoreController.gameMode == GameMode.Daily)
@@ -935,7 +935,7 @@ public class PlayGroundScreen : AY_ScreenView
 
 	void HandleLevelUp()
 	{
-		if (m_CoreController.gameMode == GameMode.Pack)
+		if (m_CoreController.gameMode == GameMode.Normal)
 		{
 			winInfo = player.HandleNormalLevelUp(m_CoreController.TryPressCount, m_PackRewardMsgDelay);
 			
@@ -973,7 +973,7 @@ public class PlayGroundScreen : AY_ScreenView
 	void HandleBack()
 	{
 		TrackLevelEnd();
-		if (m_CoreController.gameMode == GameMode.Pack)
+		if (m_CoreController.gameMode == GameMode.Normal)
 		{
 			viewManager.GotoScreen("SubLevelScreen", GetEffectParam("SubLevelScreen", viewName, SCREEN_BACK));
 		} else if (m_CoreController.gameMode == GameMode.Daily)
@@ -1035,7 +1035,7 @@ public class PlayGroundScreen : AY_ScreenView
 		AY_GTA.TrackeventTutorialView("howtoplay", "autohowtoplay");
 
 		viewManager.PopupDialogByDef("HowToPlayDialog");
-		if (GameApp.Mode == GameMode.Pack && tutorialLevels.IndexOf(m_CoreController.level) > -1)
+		if (GameApp.Mode == GameMode.Normal && tutorialLevels.IndexOf(m_CoreController.level) > -1)
 		{
 			AY_DialogView htpView = viewManager.GetDialog("HowToPlayDialog");
 			UnityEngine.Events.UnityAction<int> OnHTPDlgClose = null;
@@ -1134,14 +1134,13 @@ public class PlayGroundScreen : AY_ScreenView
 		if (m_RevealLetterParticle != null)
 		{
 			List<AnswerBox> answerBoxes = m_CoreController.GetAnswerBoxes(wordIdx);
-			GameObject pgo = Instantiate(m_RevealLetterParticle) as GameObject;
+			GameObject pgo = Instantiate(m_RevealLetterParticle);
 			pgo.transform.SetParent(transform);
 
 			// z is set to -1 for the particle.
 			pgo.transform.position = new Vector3(answerBoxes[letterIdx].transform.position.x, answerBoxes[letterIdx].transform.position.y, -1);
 			pgo.transform.localScale = Vector3.one;
-			ParticleSystem ps = pgo.GetComponent<ParticleSystem>();
-			StartCoroutine(DestroyParticleOnComplete(ps));
+			StartCoroutine(DestroyParticleOnComplete(pgo.GetComponent<ParticleSystem>()));
 		}
 	}
 
