@@ -69,10 +69,8 @@ public class BundleTextureLoader : MonoBehaviour
 
     string GetBundleFullPath(string bundlePath)
     {
-        string filePath = null;
         // The bundle path always points to the Android folder, whatever the platform.
-        filePath = System.IO.Path.Combine(Application.streamingAssetsPath, "bundles/android/" + bundlePath);
-        return filePath;
+        return System.IO.Path.Combine(Application.streamingAssetsPath, "bundles/android/" + bundlePath);
     }
     /// <summary>
     /// Shared by every loader. bundleDict holds each bundle while it loads, and entityDict holds
@@ -123,8 +121,7 @@ public class BundleTextureLoader : MonoBehaviour
             {
                 if (e.displayImage != null)
                 {
-                    Sprite sp = _assetBundle.LoadAsset<Sprite>(e.assetPath);
-                    e.displayImage.sprite = sp;
+                    e.displayImage.sprite = _assetBundle.LoadAsset<Sprite>(e.assetPath);
                     e.displayImage.color = e.initColor;
                     if (e.setNativeSize)
                     {

@@ -65,8 +65,7 @@ public class CreateThumbnailBG : MonoBehaviour
         // limit, so each cell is 80.37 by 69.6.
         xCellSize = (m_GridSize.x - (mapSizeInfo.sizeY - 1) * space) / (0.75f * mapSizeInfo.sizeY + 0.25f);
         yCellSize = (m_GridSize.y - (mapSizeInfo.sizeX - 1) * space) / (mapSizeInfo.sizeX + 0.5f);
-        var temp = GetYByX(xCellSize);
-        yCellSize = Mathf.Min(temp, yCellSize);
+        yCellSize = Mathf.Min(GetYByX(xCellSize), yCellSize);
         return new Vector2(GetXByY(yCellSize), yCellSize);
     }
 
@@ -89,8 +88,8 @@ public class CreateThumbnailBG : MonoBehaviour
             var mapInfo = mapSizes[i];
             var len = mapInfo.sizeX * mapInfo.sizeY;
             // The number of cells left empty in the full sizeX by sizeY rectangle.
-            var count = len - mapInfo.length;
-            var cellSize = CalcCellSize(mapInfo, count);
+            var droppedCount = len - mapInfo.length;
+            var cellSize = CalcCellSize(mapInfo, droppedCount);
             var charGo = new GameObject();
             charGo.name = mapInfo.sizeX.ToString() + '-' + mapInfo.sizeY.ToString() + '-' + mapInfo.length.ToString();
             charGo.transform.SetParent(transform);
@@ -111,15 +110,15 @@ public class CreateThumbnailBG : MonoBehaviour
             }
             // With one or two dropped cells, the grid moves a quarter cell in local y: down for
             // two, up for one.
-            if (count == 2)
+            if (droppedCount == 2)
             {
                 startOffsetY -= (cellSize.y * 0.25f);
             }
-            else if (count == 1)
+            else if (droppedCount == 1)
             {
                 startOffsetY += (cellSize.y * 0.25f);
             }
-            var temp = count;
+            var dropsLeft = droppedCount;
             for (int j = 0; j < len; j++)
             {
                 // Rows run along sizeX and columns along sizeY, and cells are filled row by row.
@@ -127,10 +126,10 @@ public class CreateThumbnailBG : MonoBehaviour
                 // Which cells are dropped: an even count skips the first count even indices, and
                 // an odd count skips odd indices in the last row after its first cell. So 3-3-7
                 // drops cells 0 and 2, and 3-3-8 drops cell 7.
-                if (temp > 0 && ((j % 2 == 0 && count % 2 == 0) ||
-                   ((j - len + mapInfo.sizeY) > 0 && j % 2 != 0 && count % 2 == 1)))
+                if (dropsLeft > 0 && ((j % 2 == 0 && droppedCount % 2 == 0) ||
+                   ((j - len + mapInfo.sizeY) > 0 && j % 2 != 0 && droppedCount % 2 == 1)))
                 {
-                    temp--;
+                    dropsLeft--;
                     continue;
                 }
                 var go = new GameObject();
@@ -152,7 +151,7 @@ public class CreateThumbnailBG : MonoBehaviour
                 byte[] bytes = texture.EncodeToPNG();
                 File.WriteAllBytes(path, bytes);
             };
-            ScreenshotCapturer.instance.CaptureGameObject(charGo.gameObject, m_GridSize, false, callback);
+            ScreenshotCapturer.instance.CaptureGameObject(charGo, m_GridSize, false, callback);
 
             yield return null;
         }

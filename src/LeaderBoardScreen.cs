@@ -56,13 +56,11 @@ public class LeaderBoardScreen : AY_ScreenView {
 		// Drops a result that arrives after the user has left this screen.
 		if(viewManager.GetCurrScreen() != this)
 			return;
-		RectTransform content = LBPool.gameObject.GetComponent<RectTransform>();
 
 		// Caps rows at fifty; ranks start at 1.
 		int maxCount = ret.Count > 50 ? 50 : ret.Count;
 		for(int i=0; i<maxCount; ++i) {
-			U_LBPrefab d = null;
-			d = Instantiate(LBPrefab).GetComponent<U_LBPrefab>();
+			U_LBPrefab d = Instantiate(LBPrefab).GetComponent<U_LBPrefab>();
 			d.transform.SetParent(LBPool, true);
 			d.transform.localScale = Vector3.one;
 			AllLBs.Add(d);

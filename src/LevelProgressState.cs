@@ -1,5 +1,5 @@
 /// <summary>
-/// A sub-level's state in the level list; the values match the literal 0/1/2 MainLevelScreen stores.
+/// A pack's or sub-level's state in the level lists.
 /// </summary>
 public enum LevelProgressState
 {

@@ -97,16 +97,16 @@ public class MainLevelScreen : AY_ScreenView {
 			// Once the top level passes the total level count, the last pack, and any counted
 			// beyond it, shows complete even though TopMainLevel never moves past it.
 			if(n >= levelMgr.packCount && player.TopLevel > levelMgr.levelCount) {
-				itemData["progressState"] = 2;
+				itemData["progressState"] = (int)LevelProgressState.Finished;
 				itemData["progress"] = packs[i].levelCount + "/" + packs[i].levelCount;
 			} else if(n < player.TopMainLevel) {
-				itemData["progressState"] = 2;
+				itemData["progressState"] = (int)LevelProgressState.Finished;
 				itemData["progress"] = packs[i].levelCount + "/" + packs[i].levelCount;
 			} else if(n > player.TopMainLevel) {
-				itemData["progressState"] = 0;
+				itemData["progressState"] = (int)LevelProgressState.NotStarted;
 				itemData["progress"] = "0" + "/" + packs[i].levelCount;
 			} else {
-				itemData["progressState"] = 1;
+				itemData["progressState"] = (int)LevelProgressState.AtPlaying;
 				itemData["progress"] = player.TopSubLevel + "/" + packs[i].levelCount;
 			}
 			// Packs with no matching icon get a null one; a pack is unlocked when its number is at

@@ -40,7 +40,7 @@ public class MoreHintDialog : AY_DialogView
 			if (success && hasReward)
 			{
 				int hintCount = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
-				HintMgr.IncreaseHint(hintCount, 3, hintCount + detailSuffix, .017f);
+				HintMgr.IncreaseHint(hintCount, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hintCount + detailSuffix, .017f);
 				Close(1);
 			}
 		});

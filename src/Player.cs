@@ -160,7 +160,7 @@ public class Player
 		// moves the selection to the next level, so reading them afterwards would describe the
 		// wrong level.
 		LevelWinInfo lastLevelWinInfo = new LevelWinInfo();
-		lastLevelWinInfo.Mode = 0;
+		lastLevelWinInfo.Mode = (int)GameMode.Normal;
 
 		lastLevelWinInfo.SelectedLevel = SelectedLevel;
 		lastLevelWinInfo.SelectedSubLevel = SelectedSubLevel;
@@ -204,7 +204,7 @@ public class Player
 				{
 					lastLevelWinInfo.HasMainLevelReward = true;
 					int hint_count = AY_Data.GetInt("appparams", "levelup_reward", ParamsUtils.GetDefault<int>("levelup_reward"));
-					HintMgr.IncreaseHint(hint_count, 3, hint_count + "_0", packRewardAlertDelay);
+					HintMgr.IncreaseHint(hint_count, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hint_count + "_0", packRewardAlertDelay);
 				}
 			}
 			
@@ -235,7 +235,7 @@ public class Player
     public LevelWinInfo HandleDailyLevelWin(int dailyLevel, int mapSize, int tryPressCount)
     {
 		LevelWinInfo lastLevelWinInfo = new LevelWinInfo();
-		lastLevelWinInfo.Mode = 1;
+		lastLevelWinInfo.Mode = (int)GameMode.Daily;
 		lastLevelWinInfo.SelectedLevel = dailyLevel;
 		lastLevelWinInfo.SelectedSubLevel = 0;
 		lastLevelWinInfo.SelectedMainLevel = 0;
@@ -246,7 +246,7 @@ public class Player
 		if (isRewardDailyLevel(dailyLevel))
 		{
 			int hint_count = AY_Data.GetInt("appparams", "dp_reward_hint", ParamsUtils.GetDefault<int>("dp_reward_hint"));
-			HintMgr.IncreaseHint(hint_count, 3, hint_count + "_0", 0.017f);
+			HintMgr.IncreaseHint(hint_count, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hint_count + "_0", 0.017f);
 		}
 
 		SaveDailyTopFinishedLevel(dailyLevel);
@@ -267,7 +267,7 @@ public class Player
 	public LevelWinInfo HandleFetchedLevelWin(int mapSize, int tryPressCount)
 	{
 		LevelWinInfo lastLevelWinInfo = new LevelWinInfo();
-		lastLevelWinInfo.Mode = 2;
+		lastLevelWinInfo.Mode = (int)GameMode.Fetched;
 		lastLevelWinInfo.SelectedLevel = 0;
 		lastLevelWinInfo.SelectedSubLevel = 0;
 		lastLevelWinInfo.SelectedMainLevel = 0;
@@ -573,23 +573,23 @@ public class Player
 					else
 					{
 						//目前已知程式中的狀況會遇到0、1、2，分別是錯誤、找不到、成功的狀況
-						string aa = (string)node["response"][AY_Facebook.me.fbId][remoteKey];
+						string remoteValue = node["response"][AY_Facebook.me.fbId][remoteKey];
 
 						if (typeof(T) == typeof(bool))
 						{
-							value = (T)(object)DataEntity.ToBool(aa);
+							value = (T)(object)DataEntity.ToBool(remoteValue);
 						}
 						else if (typeof(T) == typeof(int))
 						{
-							value = (T)(object)DataEntity.ToInt(aa);
+							value = (T)(object)DataEntity.ToInt(remoteValue);
 						}
 						else if (typeof(T) == typeof(float))
 						{
-							value = (T)(object)DataEntity.ToFloat(aa);
+							value = (T)(object)DataEntity.ToFloat(remoteValue);
 						}
 						else if (typeof(T) == typeof(string))
 						{
-							value = (T)(object)aa;
+							value = (T)(object)remoteValue;
 						}
 					}
 

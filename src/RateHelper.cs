@@ -23,12 +23,12 @@ public class RateHelper
             {
                 //QuestionnaireInfo的關卡
                 string ratepacks = AY_Data.GetString("gameparams", "req_rate_packs", ParamsUtils.GetDefault<string>("req_rate_packs"));
-                string[] perlevels = ratepacks.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
+                string[] packTexts = ratepacks.Split(new char[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
                 _requireRatePacks.Clear();
-                foreach (var per in perlevels)
+                foreach (var packText in packTexts)
                 {
                     int mainLevel;
-                    int.TryParse(per, out mainLevel);
+                    int.TryParse(packText, out mainLevel);
                     _requireRatePacks.Add(mainLevel);
                 }
                 paramInited = true;
@@ -117,7 +117,7 @@ public class RateHelper
         //先填滿提示
         int hint_count = AY_Data.GetInt("appparams", "qu_reward", ParamsUtils.GetDefault<int>("qu_reward"));
         // The reward is given before the completion flag is saved.
-        HintMgr.IncreaseHint(hint_count, 3, hint_count + "_0", 0.017f);
+        HintMgr.IncreaseHint(hint_count, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hint_count + "_0", 0.017f);
         //不在出現
         AY_Data.SetBool("apprecorder", RecordKey.QuCmpl, true, true);
     }

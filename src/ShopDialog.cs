@@ -18,7 +18,7 @@ public class ShopDialog : AY_DialogView
 		JSONNode goods = JSONNode.Parse(AY_File.ReadFromResources("Data/goods"));
 		foreach (string goodsId in goods.Keys)
 		{
-			GameObject item = Instantiate(m_ItemTemplate) as GameObject;
+			GameObject item = Instantiate(m_ItemTemplate);
 			item.name = goodsId;
 			item.transform.SetParent(m_ItemTemplate.transform.parent, false);
 			item.SetActive(true);

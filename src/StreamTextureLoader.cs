@@ -57,11 +57,11 @@ public class StreamTextureLoader : MonoBehaviour
 	{
 		// A placeholder for LoadImage, which resizes it to the image's real size. If the resource
 		// is missing, the Image shows this 1x1 texture. Last argument: linear, no mip chain.
-		Texture2D texture2D = new Texture2D(1, 1, TextureFormat.RGBA32, false, true);
-		texture2D.filterMode = FilterMode.Bilinear;
-		texture2D.wrapMode = TextureWrapMode.Clamp;
-		texture2D.anisoLevel = 0;
-		return texture2D;
+		Texture2D texture = new Texture2D(1, 1, TextureFormat.RGBA32, false, true);
+		texture.filterMode = FilterMode.Bilinear;
+		texture.wrapMode = TextureWrapMode.Clamp;
+		texture.anisoLevel = 0;
+		return texture;
 	}
 
 	public static Texture2D FetchTexture(string path)
@@ -110,32 +110,32 @@ public class StreamTextureLoader : MonoBehaviour
 		{
 			for (int j = 0; j < width; j++)
 			{
-				// Row-major index. Unity's pixel rows start at the bottom, so num - width is the
+				// Row-major index. Unity's pixel rows start at the bottom, so index - width is the
 				// pixel below.
-				int num = i * width + j;
-				Color32 pixel = pixels[num];
+				int index = i * width + j;
+				Color32 pixel = pixels[index];
 				if (pixel.a != 0)
 				{
 					continue;
 				}
-				bool flag = false;
-				if (!flag && j > 0)
+				bool filled = false;
+				if (!filled && j > 0)
 				{
-					flag = TryAdjacent(ref pixel, pixels[num - 1]);
+					filled = TryAdjacent(ref pixel, pixels[index - 1]);
 				}
-				if (!flag && j < width - 1)
+				if (!filled && j < width - 1)
 				{
-					flag = TryAdjacent(ref pixel, pixels[num + 1]);
+					filled = TryAdjacent(ref pixel, pixels[index + 1]);
 				}
-				if (!flag && i > 0)
+				if (!filled && i > 0)
 				{
-					flag = TryAdjacent(ref pixel, pixels[num - width]);
+					filled = TryAdjacent(ref pixel, pixels[index - width]);
 				}
-				if (!flag && i < height - 1)
+				if (!filled && i < height - 1)
 				{
-					flag = TryAdjacent(ref pixel, pixels[num + width]);
+					filled = TryAdjacent(ref pixel, pixels[index + width]);
 				}
-				pixels[num] = pixel;
+				pixels[index] = pixel;
 			}
 		}
 		texture.SetPixels32(pixels);

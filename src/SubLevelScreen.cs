@@ -67,9 +67,9 @@ public class SubLevelScreen : AY_ScreenView
         for(int i = 0; i < subLevelCount; i ++)
         {
             int subLevel = i + 1;
-            int info = levelMgr.ConvertToLevel(mainLevel, subLevel);
+            int levelNumber = levelMgr.ConvertToLevel(mainLevel, subLevel);
             LevelInfo level = new LevelInfo();
-            level.FromJson(levelMgr.GetLevelInfo("levels", info));
+            level.FromJson(levelMgr.GetLevelInfo("levels", levelNumber));
             levelsInfo[i] = level;
         }
         // In the player's furthest pack, scroll to the current level as a 0-based index
@@ -193,7 +193,7 @@ public class SubLevelScreen : AY_ScreenView
         for(int i = 0; i < subLevelCount; i ++)
         {
             int subLevel = i + 1;
-            int info = levelMgr.ConvertToLevel(mainLevel, subLevel);
+            int levelNumber = levelMgr.ConvertToLevel(mainLevel, subLevel);
             LevelInfo level = levelsInfo[i];
      
             Hashtable data = new Hashtable();
@@ -218,7 +218,7 @@ public class SubLevelScreen : AY_ScreenView
             }
 
             m_GridView.AddItem(string.Format(AY_Localization.GetText("SubLevel1"), subLevel), null, 
-                m_DescContent == DescContent.Trace ? level.trace : GetLevelProgress(info),
+                m_DescContent == DescContent.Trace ? level.trace : GetLevelProgress(levelNumber),
                 mainLevel < player.TopMainLevel ? true : subLevel <= player.TopSubLevel,
                 data);
         }

@@ -123,7 +123,7 @@ public class WinMainLevelScreen : AY_ScreenView
 					() => { 
 						int hintCount = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
 						// The suffix _1 marks a Facebook share reward, and _2 marks a Twitter one.
-						HintMgr.IncreaseHint(hintCount, 3, hintCount + "_1", .017f);
+						HintMgr.IncreaseHint(hintCount, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hintCount + "_1", .017f);
 					});
 	            }
 	        });
@@ -143,7 +143,7 @@ public class WinMainLevelScreen : AY_ScreenView
 					GameUtils.WaitForSecondsDo(1f,
 						() => { 
 							int hintCount = AY_Data.GetInt("appparams", "share_gift_hint", ParamsUtils.GetDefault<int>("share_gift_hint"));
-							HintMgr.IncreaseHint(hintCount, 3, hintCount + "_2", .017f);
+							HintMgr.IncreaseHint(hintCount, AY_ItemMgr.GET_ITEM_SOURCE_GIVEN, hintCount + "_2", .017f);
 						});
 				}
 			});
