@@ -184,9 +184,9 @@ public class AY_AdsUtils
 		// The "type_tag_until" key always uses the original tag, not the fallback name. Calls
 		// numbered below it never show. For example, with until 4 and showPerTime 3, the first
 		// show is on call 6.
-		int adUntill2 = AY_Data.GetInt("appparams", adType + "_" + adTag + "_until", 0);
-		AY_Debug.Log("AY_AdsUtils calltimes < showtimes_until " + callTimes + " " + adUntill2 + " " +(callTimes < adUntill2));
-		if (callTimes < adUntill2) {
+		int adTagUntill = AY_Data.GetInt("appparams", adType + "_" + adTag + "_until", 0);
+		AY_Debug.Log("AY_AdsUtils calltimes < showtimes_until " + callTimes + " " + adTagUntill + " " +(callTimes < adTagUntill));
+		if (callTimes < adTagUntill) {
 			return false;
 		}
 		
@@ -255,17 +255,17 @@ public class AY_AdsUtils
     /// </summary>
     private static JSONNode FilterAdData(JSONNode adData, string adType) {
         // 过滤过期的广告
-        string sDate = "0000-00-00 00:00:00";
+        string unsetDate = "0000-00-00 00:00:00";
         // Dates in the config are compared against local device time, not UTC.
         DateTime now = System.DateTime.Now;
         for (int i = adData.Childs.Count() - 1; i >= 0; --i ) {
             string bDate = adData [i] ["begin_date"];
             string eDate = adData [i] ["end_date"];
-            if (bDate != sDate && DateTime.Parse(bDate) > now) {
+            if (bDate != unsetDate && DateTime.Parse(bDate) > now) {
                 adData.Remove(i);
                 continue;
             }
-            if (eDate != sDate && now > DateTime.Parse(eDate)) {
+            if (eDate != unsetDate && now > DateTime.Parse(eDate)) {
                 adData.Remove(i);
                 continue;
             }
@@ -967,9 +967,9 @@ public class AY_AdsUtils
 
 		public AdsMethod(params string[] mSupportAds)
 		{
-			foreach (var adsType in mSupportAds) {
-				if (!supportAds.Contains(adsType)) {
-					supportAds.Add(adsType);
+			foreach (var adMethod in mSupportAds) {
+				if (!supportAds.Contains(adMethod)) {
+					supportAds.Add(adMethod);
 				}
 			}
 		}

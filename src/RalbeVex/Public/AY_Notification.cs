@@ -44,17 +44,17 @@ namespace RalbeVex.Public
 
         static string unityNotificationClassName = "com.unity.notification.UnityNotification";
         static AndroidJavaClass unityNotificationClass = null;
-        private static Action<bool> lu;
+        private static Action<bool> clearSourceOnPause;
 
         public static void Init()
         {
             notificationEnable = AY_Data.GetInt(AY_Data.STR_SYS, KEY_NOTIFICATION_ENABLE, AY_BaseGameApp.GetNotificationEnabled() ? 1 : 0);
-			Action<bool> lu = (bool isPause)=>{
+			Action<bool> clearSourceOnPause = (bool isPause)=>{
 				if (isPause) {
 					AY_Android.GetCurrentActivity().CallStatic ("ClearNotificationSource");
 				}
 			};
-			AY_Helper.AddOnSystem (lu);
+			AY_Helper.AddOnSystem (clearSourceOnPause);
         }
 
         public static int GetEnable()

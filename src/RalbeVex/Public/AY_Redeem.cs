@@ -13,9 +13,7 @@ namespace RalbeVex.Public
         static List<string> superActions;
         static AY_Redeem()
         {
-            List<string> actionStrs = new List<string>();
-            actionStrs.Add("super");
-            superActions = actionStrs;
+            superActions = new List<string>() { "super" };
         }
 
 		public static void FetchRedeem(string redeemId, Action<int> callback = null)
