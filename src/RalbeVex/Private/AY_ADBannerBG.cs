@@ -33,52 +33,51 @@ namespace RalbeVex.Private
 		{
 			// Always four vertices, ordered bottom-left, top-left, top-right, bottom-right as
 			// AddUIVertexQuad expects.
-			UIVertex[] array = new UIVertex[4];
+			UIVertex[] quad = new UIVertex[4];
 			for (int i = 0; i < vertices.Length; i++)
 			{
-				UIVertex simpleVert = UIVertex.simpleVert;
-				simpleVert.color = color;
-				simpleVert.position = vertices[i];
-				simpleVert.uv0 = uvs[i];
-				array[i] = simpleVert;
+				UIVertex vertex = UIVertex.simpleVert;
+				vertex.color = color;
+				vertex.position = vertices[i];
+				vertex.uv0 = uvs[i];
+				quad[i] = vertex;
 			}
-			return array;
+			return quad;
 		}
 
 		private void AddADBannerBG()
 		{
-			Vector2 zero = new Vector2(0f, 0f);
-			Vector2 zero2 = new Vector2(0f, 0f);
-			Vector2 zero3 = new Vector2(0f, 0f);
-			Vector2 zero4 = new Vector2(0f, 0f);
+			Vector2 uvBottomLeft = new Vector2(0f, 0f);
+			Vector2 uvTopLeft = new Vector2(0f, 0f);
+			Vector2 uvTopRight = new Vector2(0f, 0f);
+			Vector2 uvBottomRight = new Vector2(0f, 0f);
 			if (base.canvas != null)
 			{
 				Rect rect = base.canvas.GetComponent<RectTransform>().rect;
 				// Bottom-left corner, assuming the canvas rect is centred on its pivot. For
 				// example, a 1080x1920 canvas gives (-540, -960); with a banner height of 150 the
 				// top edge sits at y = -810.
-				Vector2 vector = new Vector2((0f - rect.width) / 2f, (0f - rect.height) / 2f);
-				float aDBannerHeight = AY_AdsUtils.GetADBannerHeight();
-				Vector2 vector2 = vector + new Vector2(0f, 0f);
-				Vector2 vector3 = vector + new Vector2(0f, aDBannerHeight);
-				Vector2 vector4 = vector + new Vector2(rect.width, aDBannerHeight);
-				Vector2 vector5 = vector + new Vector2(rect.width, 0f);
-				UIVertex[] item = SetVbo(new Vector2[4]
+				Vector2 canvasBottomLeft = new Vector2((0f - rect.width) / 2f, (0f - rect.height) / 2f);
+				float bannerHeight = AY_AdsUtils.GetADBannerHeight();
+				Vector2 bottomLeft = canvasBottomLeft + new Vector2(0f, 0f);
+				Vector2 topLeft = canvasBottomLeft + new Vector2(0f, bannerHeight);
+				Vector2 topRight = canvasBottomLeft + new Vector2(rect.width, bannerHeight);
+				Vector2 bottomRight = canvasBottomLeft + new Vector2(rect.width, 0f);
+				UIVertex[] quad = SetVbo(new Vector2[4]
 				{
-					vector2,
-					vector3,
-					vector4,
-					vector5
+					bottomLeft,
+					topLeft,
+					topRight,
+					bottomRight
 				}, new Vector2[4]
 				{
-					zero,
-					zero2,
-					zero3,
-					zero4
+					uvBottomLeft,
+					uvTopLeft,
+					uvTopRight,
+					uvBottomRight
 				});
 
-				List<UIVertex[]> list = uiVertexs;
-				list.Add(item);
+				uiVertexs.Add(quad);
 
 			}
 		}

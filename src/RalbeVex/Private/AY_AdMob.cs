@@ -144,7 +144,7 @@ namespace RalbeVex.Private
 				// A request younger than 120 s counts as still loading. The existing view is
 				// shown, but isBannerShow is left to HandleBannerLoaded. An older request is
 				// replaced.
-				if (Time.time - lastBannerRequestTime < (float)bannerRequestTimeout)
+				if (Time.time - lastBannerRequestTime < bannerRequestTimeout)
 				{
 					AY_Debug.Log("AY_AdMob ShowBanner: Loading");
 					if (bannerView != null)
@@ -247,18 +247,16 @@ namespace RalbeVex.Private
 		/// </summary>
 		public static float GetSmartAdBannerHeightPx()
 		{
-			float num = 0f;
-			num = AY_Android.GetSmartBannerHeightPixel();
-			if (num < 0f)
+			float heightPx = AY_Android.GetSmartBannerHeightPixel();
+			if (heightPx < 0f)
 			{
 				return 0f;
 			}
 			if (AY_Utils.GetCanvasRoot() != null)
 			{
-				int height = Screen.height;
-				num = num * AY_Utils.GetCanvasRoot().GetComponent<RectTransform>().sizeDelta.y / (float)height;
+				heightPx = heightPx * AY_Utils.GetCanvasRoot().GetComponent<RectTransform>().sizeDelta.y / Screen.height;
 			}
-			return num;
+			return heightPx;
 		}
 
 		private static bool IsAllControlSourceTrue()
@@ -292,7 +290,7 @@ namespace RalbeVex.Private
 		{
 			// A pending request younger than intersitialRequestTimeout blocks new ones. Past that,
 			// a stalled one is replaced.
-			if (interstitialLoading && Time.time - lastInterstitialRequestTime < (float)intersitialRequestTimeout)
+			if (interstitialLoading && Time.time - lastInterstitialRequestTime < intersitialRequestTimeout)
 			{
 				AY_Debug.LogWarning("AY_AdMob RequestInterstitial load busying!");
 				return;
@@ -339,10 +337,9 @@ namespace RalbeVex.Private
 			AdRequest result;
 			if (AY_Data.GetInt(AY_Data.STR_SYS, "key_admob_test_mode", 0) > 0)
 			{
-				string text = "SIMULATOR";
-				text = AY_Android.GetAdmobDeviceId();
-				Debug.Log("admobDeviceId: " + text);
-				result = new AdRequest.Builder().AddTestDevice(text).Build();
+				string admobDeviceId = AY_Android.GetAdmobDeviceId();
+				Debug.Log("admobDeviceId: " + admobDeviceId);
+				result = new AdRequest.Builder().AddTestDevice(admobDeviceId).Build();
 			}
 			else
 			{

@@ -22,12 +22,12 @@ public class AY_FBAudienceNetwork {
 		}
 		// Reads "deviceIdHash" from the private (mode 0) "FBAdPrefs" preferences. It defaults to
 		// empty, so nothing is registered until that key holds a value.
-		AndroidJavaObject androidJavaObject = AY_Android.GetCurrentActivity().Call<AndroidJavaObject>("getSharedPreferences", new object[2]
+		AndroidJavaObject sharedPreferences = AY_Android.GetCurrentActivity().Call<AndroidJavaObject>("getSharedPreferences", new object[2]
 		{
 			"FBAdPrefs",
 			0
 		});
-		return androidJavaObject.Call<string>("getString", new object[2]
+		return sharedPreferences.Call<string>("getString", new object[2]
 		{
 			"deviceIdHash",
 			string.Empty

@@ -103,7 +103,7 @@ namespace RalbeVex.Private
             private string alertCancelLabel;
             private Action alertActionCancel;
 
-            public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+            public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
             {
                 // With no entry, isInitialized stays false and OnGUI draws nothing.
                 // ShouldCloseWindow never turns true, so the window is never closed by the host.
@@ -112,7 +112,7 @@ namespace RalbeVex.Private
                     return;
                 }
 
-                this.mGuiId = mMGuiId;
+                this.mGuiId = guiId;
                 this.alertTitle = title;
                 this.alertMessage = message;
 
@@ -137,14 +137,14 @@ namespace RalbeVex.Private
 
                 // Higher ids get lower depth, and IMGUI draws lower depth on top, so newer dialogs
                 // cover older ones.
-                GUI.depth = (int)(-1 * this.mGuiId);
+                GUI.depth = -1 * this.mGuiId;
 
                 // The dialog is 80% of the screen width and a quarter of its height, centred. For
                 // a 1000x800 screen: 800x200 at (100, 300).
-                int guiWidth = (int)(Screen.width * 4 / 5);
-                int guiHeight = (int)(Screen.height / 4);
-                int guiY = (int)((Screen.height - guiHeight) / 2);
-                int guiX = (int)((Screen.width - guiWidth) / 2);
+                int guiWidth = Screen.width * 4 / 5;
+                int guiHeight = Screen.height / 4;
+                int guiY = (Screen.height - guiHeight) / 2;
+                int guiX = (Screen.width - guiWidth) / 2;
 
                 // A copy of the skin's Label style, so other IMGUI labels keep their alignment.
                 GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
@@ -194,7 +194,7 @@ namespace RalbeVex.Private
             private Action alertActionCancel;
             private Action alertActionOk;
 
-            public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+            public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
             {
                 // Fewer than two entries leave the dialog uninitialised and invisible.
                 if (actions == null || actions.Count < 2)
@@ -202,7 +202,7 @@ namespace RalbeVex.Private
                     return;
                 }
 
-                this.mGuiId = mMGuiId;
+                this.mGuiId = guiId;
                 this.alertTitle = title;
                 this.alertMessage = message;
 
@@ -229,12 +229,12 @@ namespace RalbeVex.Private
                     return;
                 }
 
-                GUI.depth = (int)(-1 * this.mGuiId);
+                GUI.depth = -1 * this.mGuiId;
 
-                int guiWidth = (int)(Screen.width * 4 / 5);
-                int guiHeight = (int)(Screen.height / 4);
-                int guiY = (int)((Screen.height - guiHeight) / 2);
-                int guiX = (int)((Screen.width - guiWidth) / 2);
+                int guiWidth = Screen.width * 4 / 5;
+                int guiHeight = Screen.height / 4;
+                int guiY = (Screen.height - guiHeight) / 2;
+                int guiX = (Screen.width - guiWidth) / 2;
 
                 GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
                 labelStyle.alignment = TextAnchor.UpperCenter;
@@ -295,7 +295,7 @@ namespace RalbeVex.Private
             private Action alertActionOk;
             private Action alertActionNeutral;
 
-            public void Init(int mMGuiId, string title, string message, Dictionary<string, Action> actions)
+            public void Init(int guiId, string title, string message, Dictionary<string, Action> actions)
             {
                 // Fewer than three entries leave the dialog uninitialised and invisible.
                 if (actions == null || actions.Count < 3)
@@ -303,7 +303,7 @@ namespace RalbeVex.Private
                     return;
                 }
 
-                this.mGuiId = mMGuiId;
+                this.mGuiId = guiId;
                 this.alertTitle = title;
                 this.alertMessage = message;
 
@@ -334,12 +334,12 @@ namespace RalbeVex.Private
                     return;
                 }
 
-                GUI.depth = (int)(-1 * this.mGuiId);
+                GUI.depth = -1 * this.mGuiId;
 
-                int guiWidth = (int)(Screen.width * 4 / 5);
-                int guiHeight = (int)(Screen.height / 4);
-                int guiY = (int)((Screen.height - guiHeight) / 2);
-                int guiX = (int)((Screen.width - guiWidth) / 2);
+                int guiWidth = Screen.width * 4 / 5;
+                int guiHeight = Screen.height / 4;
+                int guiY = (Screen.height - guiHeight) / 2;
+                int guiX = (Screen.width - guiWidth) / 2;
 
                 GUIStyle labelStyle = new GUIStyle(GUI.skin.GetStyle("Label"));
                 labelStyle.alignment = TextAnchor.UpperCenter;

@@ -99,7 +99,7 @@ namespace RalbeVex.Private
             // Prepare ad image
             this.adImageButton.image.sprite = imageSprite;
 
-            (this.adImageButton.GetComponent<RectTransform>() as RectTransform).sizeDelta = new Vector2(displayWidth, displayHeight);
+            this.adImageButton.GetComponent<RectTransform>().sizeDelta = new Vector2(displayWidth, displayHeight);
             this.adImageButton.onClick.RemoveListener(this.OnAdClick);
             this.adImageButton.onClick.AddListener(this.OnAdClick);
 
@@ -111,13 +111,13 @@ namespace RalbeVex.Private
 
             // The 72-unit close button and its -40 offset scale with the display-to-image ratio,
             // doubled. For an image 500 wide shown at 900 wide: a 259.2 button at -144.
-            float buttonX = (displayWidth * originalButtonW / imageWidth) * 2;
-            float buttonY = (displayWidth * originalButtonH / imageWidth) * 2;
+            float buttonW = (displayWidth * originalButtonW / imageWidth) * 2;
+            float buttonH = (displayWidth * originalButtonH / imageWidth) * 2;
             float closeIconX = (displayWidth * originalButtonX / imageWidth) * 2;
             float closeIconY = (displayWidth * originalButtonY / imageWidth) * 2;
 
-            (this.adImageCloseButton.GetComponent<RectTransform>() as RectTransform).sizeDelta = new Vector2(buttonX, buttonY);
-            (this.adImageCloseButton.GetComponent<RectTransform>() as RectTransform).anchoredPosition = new Vector2(closeIconX, closeIconY);
+            this.adImageCloseButton.GetComponent<RectTransform>().sizeDelta = new Vector2(buttonW, buttonH);
+            this.adImageCloseButton.GetComponent<RectTransform>().anchoredPosition = new Vector2(closeIconX, closeIconY);
 
             // Prepare close button image
             TextAsset imageData = Resources.Load<TextAsset>(string.Format("AYImages/{0}", "btn_close"));

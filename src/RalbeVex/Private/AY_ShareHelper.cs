@@ -72,7 +72,7 @@ namespace RalbeVex.Private
             {
                 if (actionsDic[id] != null)
                 {
-                    actionsDic[id].Invoke((int)1);
+                    actionsDic[id].Invoke(1);
                 }
 
                 actionsDic.Remove(id);
@@ -90,7 +90,7 @@ namespace RalbeVex.Private
             {
                 if (actionsDic[id] != null)
                 {
-                    actionsDic[id].Invoke((int)0);
+                    actionsDic[id].Invoke(0);
                 }
 
                 actionsDic.Remove(id);

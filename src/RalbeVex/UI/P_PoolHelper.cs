@@ -11,7 +11,7 @@ namespace RalbeVex.UI
 		{
 			while (pool.Count < count)
 			{
-				GameObject go = Object.Instantiate(pool.m_Prefab) as GameObject;
+				GameObject go = Object.Instantiate(pool.m_Prefab);
 				go.SetActive(false);
 				go.transform.SetParent(pool.transform, false);
 				pool.Pool.Add(go);
