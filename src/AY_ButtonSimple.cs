@@ -14,7 +14,7 @@ public class AY_ButtonSimple : Selectable{
 	{
 		if (state == SelectionState.Pressed)
 		{
-			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 0.7, "y", 0.7, "easetype", AY_Tween.EaseType.easeOutBack)); // "easetype", the key AY_Tween reads (as CoreController writes it)
+			AY_Tween.ScaleTo (this.gameObject, AY_Tween.Hash ("x", 0.7, "y", 0.7, "easetype", AY_Tween.EaseType.easeOutBack));
 			// Makes sure the scale-back tween runs only after a press, not on every highlight or
 			// normal transition.
 			pressed = true;

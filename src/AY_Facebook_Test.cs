@@ -93,9 +93,9 @@ public class AY_Facebook_Test : MonoBehaviour
         {
             Debug.Log("AskFor");
             var tempAskCache = new List<string>();
-            foreach (var inviteData in AY_Facebook.fbFriends)
+            foreach (var friend in AY_Facebook.fbFriends)
             {
-                tempAskCache.Add(inviteData.Key);
+                tempAskCache.Add(friend.Key);
             }
             AY_Facebook.AskForObject("AskForObject title", "AskForObject message", tempAskCache, null, (isSuccess) =>
             {
@@ -116,9 +116,9 @@ public class AY_Facebook_Test : MonoBehaviour
             // Keys from both fbFriends and fbInvitableFriends are merged without removing
             // duplicates, so an id found in both appears twice.
             var tempCache = new List<string>();
-            foreach (var inviteData in AY_Facebook.fbFriends)
+            foreach (var friend in AY_Facebook.fbFriends)
             {
-                tempCache.Add(inviteData.Key);
+                tempCache.Add(friend.Key);
             }
             foreach (var inviteData in AY_Facebook.fbInvitableFriends)
             {

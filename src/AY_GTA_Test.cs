@@ -41,13 +41,13 @@ public class AY_GTA_Test : MonoBehaviour
     {
         // This text is not strict JSON, since the key and the value are unquoted. It relies on
         // SimpleJSON accepting it.
-        var detainJson = JSONNode.Parse("{iap_price: $1.99}");
-        AY_GTA.TrackeventIapBegin("hint_1", detainJson, "iapMethod");
+        var itemInfo = JSONNode.Parse("{iap_price: $1.99}");
+        AY_GTA.TrackeventIapBegin("hint_1", itemInfo, "iapMethod");
     }
     public void IapEnd()
     {
-        var detainJson = JSONNode.Parse("{iap_price: $1.99}");
-        AY_GTA.TrackeventIapEnd("hint_1", detainJson, 1, "iapMethod", "iapDetail", "iapReason");
+        var itemInfo = JSONNode.Parse("{iap_price: $1.99}");
+        AY_GTA.TrackeventIapEnd("hint_1", itemInfo, 1, "iapMethod", "iapDetail", "iapReason");
         // A successful purchase is followed by a separate item-gained event for 10 hints.
         AY_GTA.TrackeventItemGot("hint", 10);
     }

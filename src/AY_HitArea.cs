@@ -19,46 +19,46 @@ public class AY_HitArea : MonoBehaviour,IPointerUpHandler,IPointerClickHandler,I
 	{
 		// Only the first matching component on the parent gets the event. If there is none, the
 		// event is dropped.
-		var pop = parentTransform.GetComponent<IPointerClickHandler>();
-		if(pop!=null)
+		var parentHandler = parentTransform.GetComponent<IPointerClickHandler>();
+		if(parentHandler!=null)
 		{
-			pop.OnPointerClick(eventData);
+			parentHandler.OnPointerClick(eventData);
 		}
 	}
 
 	public void OnPointerDown (PointerEventData eventData)
 	{
-		var pop = parentTransform.GetComponent<IPointerDownHandler>();
-		if(pop!=null)
+		var parentHandler = parentTransform.GetComponent<IPointerDownHandler>();
+		if(parentHandler!=null)
 		{
-			pop.OnPointerDown(eventData);
+			parentHandler.OnPointerDown(eventData);
 		}
 	}
 
 	public void OnPointerEnter (PointerEventData eventData)
 	{
-		var pop = parentTransform.GetComponent<IPointerEnterHandler>();
-		if(pop!=null)
+		var parentHandler = parentTransform.GetComponent<IPointerEnterHandler>();
+		if(parentHandler!=null)
 		{
-			pop.OnPointerEnter(eventData);
+			parentHandler.OnPointerEnter(eventData);
 		}
 	}
 
 	public void OnPointerExit (PointerEventData eventData)
 	{
-		var pop = parentTransform.GetComponent<IPointerExitHandler>();
-		if(pop!=null)
+		var parentHandler = parentTransform.GetComponent<IPointerExitHandler>();
+		if(parentHandler!=null)
 		{
-			pop.OnPointerExit(eventData);
+			parentHandler.OnPointerExit(eventData);
 		}
 	}
 
 	public void OnPointerUp (PointerEventData eventData)
 	{
-		var pop = parentTransform.GetComponent<IPointerUpHandler>();
-		if(pop!=null)
+		var parentHandler = parentTransform.GetComponent<IPointerUpHandler>();
+		if(parentHandler!=null)
 		{
-			pop.OnPointerUp(eventData);
+			parentHandler.OnPointerUp(eventData);
 		}
 	}
 }
