@@ -170,11 +170,11 @@ namespace GameServer
 				if (!users.ContainsKey(fbu)) users[fbu] = new Dictionary<string, string>();
 				for (int i = 0; ; i++)
 				{
-					string s = i == 0 ? "" : i.ToString();
-					string name = form["n" + s], value = form["v" + s] ?? string.Empty;
+					string suffix = i == 0 ? "" : i.ToString();
+					string name = form["n" + suffix], value = form["v" + suffix] ?? string.Empty;
 					if (name == null) break;
 					long oldValue, newValue;
-					if (form["t" + s] == "large" && users[fbu].ContainsKey(name) && long.TryParse(users[fbu][name], out oldValue)
+					if (form["t" + suffix] == "large" && users[fbu].ContainsKey(name) && long.TryParse(users[fbu][name], out oldValue)
 						&& (!long.TryParse(value, out newValue) || newValue < oldValue))
 						continue;
 					users[fbu][name] = value;

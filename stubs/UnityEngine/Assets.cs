@@ -27,19 +27,19 @@ namespace UnityEngine
 		}
 		static Object LoadUncached(string path, Type type)
 		{
-			string b = Path.Combine(Root, path);
+			string basePath = Path.Combine(Root, path);
 			string name = Path.GetFileName(path);
 			bool any = type == typeof(Object);
-			if ((any || type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)) && File.Exists(b + ".prefab.json"))
+			if ((any || type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type)) && File.Exists(basePath + ".prefab.json"))
 			{
-				GameObject go = PrefabLoader.Load(b + ".prefab.json");
+				GameObject go = PrefabLoader.Load(basePath + ".prefab.json");
 				if (go == null) return null;
 				if (typeof(Component).IsAssignableFrom(type)) return go.GetComponent(type);
 				return go;
 			}
 			if (any || type == typeof(TextAsset))
-				foreach (string e in s_TextExt) if (File.Exists(b + e)) return new TextAsset(File.ReadAllBytes(b + e)) { name = name };
-			return Blank(type, name, b);
+				foreach (string e in s_TextExt) if (File.Exists(basePath + e)) return new TextAsset(File.ReadAllBytes(basePath + e)) { name = name };
+			return Blank(type, name, basePath);
 		}
 		// Art is not rebuilt: a blank texture or sprite (as large as the image file, if any), audio clip or font; null for other types.
 		internal static Object Blank(Type type, string name, string file)
@@ -164,20 +164,20 @@ namespace UnityEngine
 			MemoryStream o = new MemoryStream();
 			o.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A }, 0, 8);
 			byte[] ihdr = new byte[13];
-			Be(ihdr, 0, w); Be(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
+			WriteBigEndian(ihdr, 0, w); WriteBigEndian(ihdr, 4, h); ihdr[8] = 8; ihdr[9] = 6;
 			Chunk(o, "IHDR", ihdr); Chunk(o, "IDAT", z.ToArray()); Chunk(o, "IEND", new byte[0]);
 			return o.ToArray();
 		}
-		static void Be(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
+		static void WriteBigEndian(byte[] b, int i, int v) { b[i] = (byte)(v >> 24); b[i + 1] = (byte)(v >> 16); b[i + 2] = (byte)(v >> 8); b[i + 3] = (byte)v; }
 		static void Chunk(Stream o, string type, byte[] data)
 		{
-			byte[] len = new byte[4]; Be(len, 0, data.Length); o.Write(len, 0, 4);
+			byte[] len = new byte[4]; WriteBigEndian(len, 0, data.Length); o.Write(len, 0, 4);
 			byte[] td = new byte[4 + data.Length];
 			Encoding.ASCII.GetBytes(type).CopyTo(td, 0); data.CopyTo(td, 4);
 			o.Write(td, 0, td.Length);
 			uint crc = 0xFFFFFFFF;
 			foreach (byte b in td) { crc ^= b; for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1; }
-			byte[] c = new byte[4]; Be(c, 0, (int)~crc); o.Write(c, 0, 4);
+			byte[] c = new byte[4]; WriteBigEndian(c, 0, (int)~crc); o.Write(c, 0, 4);
 		}
 	}
 

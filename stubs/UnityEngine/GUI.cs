@@ -68,12 +68,12 @@ namespace UnityEngine
 			if (s_PendingValues.Peek() == "-") { s_PendingValues.Dequeue(); return null; }
 			return s_PendingValues.Peek().Trim().ToLowerInvariant();
 		}
-		internal static float EditSlider(float value, float a, float b)
+		internal static float EditSlider(float value, float leftValue, float rightValue)
 		{
 			float f;
 			if (float.TryParse(NextValue(), NumberStyles.Float, CultureInfo.InvariantCulture, out f)) { s_PendingValues.Dequeue(); value = f; }
-			value = Mathf.Clamp(value, Math.Min(a, b), Math.Max(a, b));
-			Record("Slider " + value.ToString(CultureInfo.InvariantCulture) + " (" + a.ToString(CultureInfo.InvariantCulture) + ".." + b.ToString(CultureInfo.InvariantCulture) + ")");
+			value = Mathf.Clamp(value, Math.Min(leftValue, rightValue), Math.Max(leftValue, rightValue));
+			Record("Slider " + value.ToString(CultureInfo.InvariantCulture) + " (" + leftValue.ToString(CultureInfo.InvariantCulture) + ".." + rightValue.ToString(CultureInfo.InvariantCulture) + ")");
 			return value;
 		}
 
